@@ -1,0 +1,93 @@
+// Stand-in for the Unity engine (UnityEngine.Animation): animation is not rebuilt; its clips are kept
+// and a played clip finishes at once, so isPlaying is false from the next frame.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> m_States = new List<AnimationState>();
+		int m_PlayFrame = -1;
+		string m_Playing;
+
+		public AnimationClip clip { get; set; }
+
+		public bool playAutomatically { get; set; } = true;
+
+		public AnimationState this[string name]
+		{
+			get { return m_States.Find(s => s.name == name); }
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return m_States.ToArray().GetEnumerator();
+		}
+
+		public void AddClip(AnimationClip newClip, string newName)
+		{
+			AnimationState state = this[newName];
+			if (state == null)
+			{
+				state = new AnimationState { name = newName };
+				m_States.Add(state);
+			}
+			state.clip = newClip;
+			if (clip == null)
+			{
+				clip = newClip;
+			}
+		}
+
+		public bool isPlaying
+		{
+			get { return m_PlayFrame == Time.frameCount; }
+		}
+
+		public bool IsPlaying(string name)
+		{
+			return isPlaying && m_Playing == name;
+		}
+
+		public bool Play()
+		{
+			return Play(clip != null ? clip.name : null);
+		}
+
+		public bool Play(string name)
+		{
+			m_Playing = name;
+			m_PlayFrame = Time.frameCount;
+			return true;
+		}
+
+		public void PlayQueued(string name)
+		{
+			Play(name);
+		}
+
+		public void Blend(string name)
+		{
+			Play(name);
+		}
+
+		public void Rewind(string name)
+		{
+			AnimationState state = this[name];
+			if (state != null)
+			{
+				state.time = 0f;
+			}
+		}
+
+		public void Sample()
+		{
+		}
+
+		public void Stop()
+		{
+			m_PlayFrame = -1;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine (UnityEngine.BoxCollider): a box in the object's space.
+namespace UnityEngine
+{
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+
+		public Vector3 size { get; set; } = Vector3.one;
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 min = transform.TransformPoint(center - size * 0.5f);
+				Vector3 max = transform.TransformPoint(center + size * 0.5f);
+				return new Bounds((min + max) * 0.5f, max - min);
+			}
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			Bounds b = bounds;
+			Vector3 min = b.center - b.size * 0.5f;
+			Vector3 max = b.center + b.size * 0.5f;
+			return new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+/// The engine stand-in runs the game's own behaviours: life cycle, coroutines across frames, Destroy.
+public class EngineLoopTests : GameTest
+{
+	[Fact]
+	public void NoticeManagerRegisterDeviceTimesOutAfterFiveSecondsOfFrames()
+	{
+		new GameObject("NoticeManager").AddComponent<NoticeManager>();
+		bool called = false;
+		string registered = "unset";
+		Assert.NotNull(NoticeManager.RegisterDevice("sender", id => { called = true; registered = id; }));
+
+		Frames(149);
+		Assert.False(called);
+		Frames(3);
+		Assert.True(called);
+		Assert.Null(registered);
+		Assert.False(NoticeManager.IsRegister);
+	}
+
+	[Fact]
+	public void EquipItemsStartsThenIsDestroyedAtTheEndOfTheFrame()
+	{
+		GameObject go = new GameObject("Equip");
+		EquipItems equip = go.AddComponent<EquipItems>();
+		Assert.True(equip != null);
+
+		Frames(1);
+		Assert.True(equip == null);
+		Assert.True(go != null);
+		Assert.Null(go.GetComponent<EquipItems>());
+	}
+}
