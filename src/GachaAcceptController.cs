@@ -1,9 +1,9 @@
 using UnityEngine;
 using DrariLia;
 using LantaTec;
-using LantaTec.GachaData;
+using Gacha = LantaTec.GachaData.Gacha;
 using LantaTec.Event;
-using LantaTec.Event.Gacha;
+using static LantaTec.Event.Gacha;
 
 // ガシャの購入 確認ダイアログ
 public class GachaAcceptController : WindowBase, IWindowController

@@ -51,6 +51,7 @@ public class PvpMenuScene : AppScene
         ePvsConsumeMunition,    // ＰｖＳ弾数消費
         ePvsVS,                 // PvsVS
         ePvdVS,                 // PvdVS
+        eRankReward = ePvsRankReward, eGreadReward = ePvsGradeReward, eEntry = ePvsConsumeMunition, eMission = ePvsVS, ePvpSingleMenu = ePvsEntrance, // 別名
     }
 
     /// <summary>
@@ -107,6 +108,7 @@ public class PvpMenuScene : AppScene
         ePvs,       // PvSのクライアント
         ePvd_Host,
         ePvd_Guest,
+        eRivalSelect = eGuest, eRivalDummy = ePvd_Guest, // 対戦相手選択からの入室(別名)
     }
 
 

@@ -36,6 +36,7 @@ namespace Battle
 	{
 		Left			= 0,					//! 左のプレイヤー
 		Right,									//! 右のプレイヤー
+		Blue = Left, Red = Right,				//! 左右の色による別名
 	}
 
 	//! 地形属性
@@ -84,5 +85,6 @@ namespace Battle
 		Defense,				//! 敵が攻めてくるまで動かない
 		[DisplayName("おまかせ")]
 		Everything,				//! 気にしない
+		Default = Nothing,		//! 既定(作戦なし=めいれい)の別名
 	}
 }

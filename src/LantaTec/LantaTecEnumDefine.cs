@@ -48,6 +48,7 @@ namespace LantaTec
 		eFIconL,		/// フェイスアイコン左
 		eFIconR,		/// フェイスアイコン右
 		eFull,			/// 立ち絵
+		Left = eCutInL, Right = eCutInR,	/// カットイン(左右)の別名
 	}
 	
 	//! キャラボイスタイプ
@@ -105,6 +106,7 @@ namespace LantaTec
 		eFullLD ,		/// 立ち絵左(破損あり)
 		eFullR ,		/// 立ち絵右(破損なし)
 		eFullRD,		/// 立ち絵右(破損あり)
+		Left = eFullL, Right = eFullR,	/// カットイン(左右)の別名
 	}
 	
 	//! 小隊AI編成パターン
@@ -283,6 +285,7 @@ namespace LantaTec
 		eAptitudeSands,			//! 地形適正(砂地)
 		eModelID,		//! モデルID
 		eMax,			//! 最大
+		ePlatoonNo,		//! 小隊番号(並び替え処理なし)
 	}
 	
 	//! ソートタイプ指定
@@ -338,6 +341,7 @@ namespace LantaTec
 		eSell,		//! 売却アイテム
 		eSkillUp,	//! スキル強化素材
 		eAwake,		//! 覚醒素材
+		All = eAll,	//! 全アイテム(別名)
 	}
 	
 	//! テクスチャのフィットタイプ.
@@ -374,6 +378,7 @@ namespace LantaTec
 		/// eOther at 1000 stays outside the hundreds grouping of the kinds above.
 		/// </summary>
 		eOther				= 1000,		//! その他種類
+		All					= 0,			//! 全種類(絞り込み用)
 	};
 
 	//! 敗北条件
@@ -395,6 +400,7 @@ namespace LantaTec
 		eRepair,		/// 修理
 		eRepairComplete,/// 修理完了
 		NUM,			/// 列挙数
+		eRepairing = eRepair,	/// 修理中(eRepairの別名)
 	}
 
 	//! ルール種類

@@ -1,0 +1,238 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using DrariLia;
+using MessagePack;
+using Xunit;
+
+/// The game's own request layer (HttpRequestManager, HttpMsgPackRequest) and save data (SaveDataAccessor).
+public class NetworkTests : GameTest
+{
+	public override void Dispose()
+	{
+		Environment.SetEnvironmentVariable(HttpMsgPackRequest.PORT_ENVIRONMENT, null);
+		SaveDataAccessor<SDUserData>.Data = null;
+		base.Dispose();
+	}
+
+	static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	[Fact]
+	public void RequestToAPortWhereNothingListensReachesTheCallbackAsAFailure()
+	{
+		int port = FreePort();
+		Environment.SetEnvironmentVariable(HttpMsgPackRequest.PORT_ENVIRONMENT, port.ToString());
+		Assert.Equal("http://127.0.0.1:" + port + "/login/Auth/", HttpMsgPackRequest.GetRequestUrl(HttpRequestDefine.LOGIN_AUTH.Action));
+
+		RequestData_LoginAuth request = new RequestData_LoginAuth();
+		request.pass_phrase = "phrase";
+		HttpMsgPackRequest response = null;
+		HttpRequestManager.Request(HttpRequestDefine.LOGIN_AUTH, request, r => response = r);
+		Assert.Null(response);
+
+		for (int i = 0; i < 1000 && response == null; i++)
+		{
+			Thread.Sleep(10);
+			Frames(1);
+		}
+
+		Assert.NotNull(response);
+		Assert.False(response.isSuccess);
+		Assert.Equal(HttpResponse.CODE_CONNECTION_ERROR, response.ResponseCode);
+		Assert.Equal("login/Auth/", response.ActionName);
+		Assert.Same(request, response.RequestParams);
+		Assert.True(response.RequestRetry);
+		Assert.False(response.GetResponseData<ResponseData_LoginAuth>().isSuccess);
+	}
+
+	[Fact]
+	public void RequestToAServerThatNeverAnswersFailsAfterTheSettingsTimeout()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		float timeout = NetworkSetting.Instance.timeout;
+		NetworkSetting.Instance.timeout = 0.3f;
+		try
+		{
+			Environment.SetEnvironmentVariable(HttpMsgPackRequest.PORT_ENVIRONMENT, ((IPEndPoint)listener.LocalEndpoint).Port.ToString());
+			HttpMsgPackRequest response = null;
+			HttpRequestManager.Request(HttpRequestDefine.BATTLE_COMMAND_POLLING.Action, null, r => response = r, false, false);
+
+			Thread.Sleep(100);
+			Frames(3);
+			Assert.Null(response);
+			for (int i = 0; i < 1000 && response == null; i++)
+			{
+				Thread.Sleep(10);
+				Frames(1);
+			}
+
+			Assert.NotNull(response);
+			Assert.False(response.isSuccess);
+			Assert.Equal(HttpResponse.CODE_CONNECTION_ERROR, response.ResponseCode);
+			Assert.False(response.RequestRetry);
+		}
+		finally
+		{
+			NetworkSetting.Instance.timeout = timeout;
+			listener.Stop();
+		}
+	}
+
+	[Fact]
+	public void UserDataIsSavedEncryptedAndLoadedBackFromTheFile()
+	{
+		Assert.True(SaveDataSetting.Encryption("SDUserData"));
+		SDUserData data = SaveAndForget("phrase-encrypted");
+
+		string file = Path.Combine(DataDir, SaveDataSetting.Directory, SaveDataSetting.GetFilename("SDUserData"));
+		string text = Encoding.UTF8.GetString(File.ReadAllBytes(file));
+		Assert.DoesNotContain("phrase-encrypted", text);
+		Assert.DoesNotContain("userID", text);
+
+		AssertLoadedBack(data);
+	}
+
+	[Fact]
+	public void UserDataIsSavedAsPlainJsonWhenNotFlaggedForEncryption()
+	{
+		SaveDataSetting.DataInfo info = SaveDataSetting.Instance._DataList.Find(d => d.classname == "SDUserData");
+		info.encryption = false;
+		try
+		{
+			SDUserData data = SaveAndForget("phrase-plain");
+			string file = Path.Combine(DataDir, SaveDataSetting.Directory, SaveDataSetting.GetFilename("SDUserData"));
+			Assert.Contains("\"passPhrase\":\"phrase-plain\"", File.ReadAllText(file));
+			AssertLoadedBack(data);
+		}
+		finally
+		{
+			info.encryption = true;
+		}
+	}
+
+	static SDUserData SaveAndForget(string passPhrase)
+	{
+		Assert.True(SaveDataAccessor<SDUserData>.Delete());
+		Assert.True(SaveDataAccessor<SDUserData>.Load());
+		SDUserData data = SaveDataAccessor<SDUserData>.Data;
+		Assert.Equal(string.Empty, data.user.passPhrase);
+
+		data.user.userID = 4000000123;
+		data.user.passPhrase = passPhrase;
+		data.user.bgmVolume = 0.25f;
+		data.user.SetTutorialReadFlag(1000);
+		SaveDataAccessor<SDUserData>.Data = data;
+		SaveDataAccessor.Save(typeof(SDUserData));
+
+		SaveDataAccessor<SDUserData>.Data = null;
+		Assert.False(SaveDataAccessor<SDUserData>.IsLoaded);
+		return data;
+	}
+
+	static void AssertLoadedBack(SDUserData saved)
+	{
+		Assert.True(SaveDataAccessor<SDUserData>.Load());
+		SDUserData loaded = SaveDataAccessor<SDUserData>.Data;
+		Assert.NotSame(saved, loaded);
+		Assert.Equal(4000000123u, loaded.user.userID);
+		Assert.Equal(saved.user.passPhrase, loaded.user.passPhrase);
+		Assert.Equal(0.25f, loaded.user.bgmVolume);
+		Assert.False(loaded.user.IsNeedTutorial(1000));
+		Assert.True(loaded.user.IsNeedTutorial(1010));
+	}
+
+	[Fact]
+	public void RequestAndResponseClassesRoundTripWithTheContractlessResolver()
+	{
+		int count = 0;
+		foreach (Type type in typeof(ResponseData_Base).Assembly.GetTypes())
+		{
+			bool message = typeof(RequestData_Base).IsAssignableFrom(type) || typeof(ResponseData_Base).IsAssignableFrom(type);
+			if (!message || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+			{
+				continue;
+			}
+			object value = Fill(type, 0);
+			byte[] bytes = MessagePackSerializer.Serialize(type, value, HttpMsgPackRequest.Options);
+			object back = MessagePackSerializer.Deserialize(type, bytes, HttpMsgPackRequest.Options);
+			Assert.Equal(MessagePackSerializer.ConvertToJson(bytes), MessagePackSerializer.ConvertToJson(MessagePackSerializer.Serialize(type, back, HttpMsgPackRequest.Options)));
+			count++;
+		}
+		Assert.True(count > 0);
+
+		ResponseData_Base ok = new ResponseData_Base();
+		ok.response_code = HttpResponse.CODE_SUCCESS;
+		byte[] okBytes = MessagePackSerializer.Serialize(typeof(ResponseData_Base), ok, HttpMsgPackRequest.Options);
+		Assert.DoesNotContain("isSuccess", MessagePackSerializer.ConvertToJson(okBytes));
+		Assert.True(((ResponseData_Base)MessagePackSerializer.Deserialize(typeof(ResponseData_Base), okBytes, HttpMsgPackRequest.Options)).isSuccess);
+	}
+
+	/// A value of the type with every public field set, a few levels deep.
+	static object Fill(Type type, int depth)
+	{
+		if (type == typeof(string))
+		{
+			return "s" + depth;
+		}
+		if (type == typeof(bool))
+		{
+			return true;
+		}
+		if (type.IsEnum)
+		{
+			Array values = Enum.GetValues(type);
+			return values.Length > 0 ? values.GetValue(values.Length - 1) : Activator.CreateInstance(type);
+		}
+		if (type.IsPrimitive || type == typeof(decimal))
+		{
+			return Convert.ChangeType(depth + 2, type);
+		}
+		if (depth > 3)
+		{
+			return type.IsValueType ? Activator.CreateInstance(type) : null;
+		}
+		if (type.IsArray)
+		{
+			Array array = Array.CreateInstance(type.GetElementType(), 1);
+			array.SetValue(Fill(type.GetElementType(), depth + 1), 0);
+			return array;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+		{
+			IList list = (IList)Activator.CreateInstance(type);
+			list.Add(Fill(type.GetGenericArguments()[0], depth + 1));
+			return list;
+		}
+		if (type.IsAbstract || (!type.IsValueType && (type.GetConstructor(Type.EmptyTypes) == null || typeof(UnityEngine.Object).IsAssignableFrom(type))))
+		{
+			return null;
+		}
+		object value = Activator.CreateInstance(type);
+		if (value == null)
+		{
+			return null;
+		}
+		foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (!field.IsInitOnly)
+			{
+				field.SetValue(value, Fill(field.FieldType, depth + 1));
+			}
+		}
+		return value;
+	}
+}
