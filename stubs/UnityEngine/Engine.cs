@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -601,7 +602,7 @@ namespace UnityEngine
 			}
 			if (value.GetType().IsSerializable)
 			{
-				object copy = Activator.CreateInstance(value.GetType(), true);
+				object copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
 				map[value] = copy;
 				foreach (FieldInfo f in value.GetType().GetFields(Members))
 				{

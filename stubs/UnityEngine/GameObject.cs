@@ -96,6 +96,13 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				if (GetComponent(require.m_Type0) == null)
+				{
+					AddComponent(require.m_Type0);
+				}
+			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);

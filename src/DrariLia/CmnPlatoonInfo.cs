@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using LantaTec;
+
+namespace DrariLia
+{
+	/// <summary>
+	/// 出撃する小隊の情報パネル: 小隊名・コスト・各チーム・出撃できない理由と、小隊選択を開くボタン.
+	/// チームの表示は m_TeamInfoTemplate を複製して "Team&lt;番号&gt;" と名付ける.
+	/// </summary>
+	public class CmnPlatoonInfo : CMNBehaviour
+	{
+		[SerializeField, DisplayName("小隊名")]
+		private UILabel m_LabelPlatoonName = null;
+		[SerializeField, DisplayName("コスト")]
+		private UILabel m_LabelCost = null;
+		[SerializeField, DisplayName("出撃できない理由")]
+		private UILabel m_LabelCondition = null;
+		[SerializeField, DisplayName("チーム表示の雛形")]
+		private CmnPlatoonSelectTeamInfo m_TeamInfoTemplate = null;
+		[SerializeField, DisplayName("小隊選択ボタン")]
+		private UIButton ButtonPlatoonSelect = null;
+
+		private List<CmnPlatoonSelectTeamInfo> m_TeamInfos = new List<CmnPlatoonSelectTeamInfo>();
+		private Action m_OpenPlatoonSelectFunc = null;
+
+		/// <summary>
+		/// 小隊選択ボタンで呼ぶ処理 (小隊選択ウィンドウを開く).
+		/// </summary>
+		public Action OpenPlatoonSelectFunc
+		{
+			set { m_OpenPlatoonSelectFunc = value; }
+		}
+
+		void Awake()
+		{
+			if (m_TeamInfoTemplate != null)
+			{
+				m_TeamInfoTemplate.gameObject.SetActive(false);
+			}
+			if (ButtonPlatoonSelect != null)
+			{
+				EventDelegate.Add(ButtonPlatoonSelect.onClick, new EventDelegate(OnClickButtonPlatoonSelect));
+			}
+		}
+
+		/// <summary>
+		/// 出撃する小隊を表示する.
+		/// </summary>
+		/// <param name="platoonList">小隊の一覧.</param>
+		/// <param name="selectPlatoonNo">出撃する小隊の番号.</param>
+		/// <param name="pveCheck">クエスト用の確認 (戦車の状態・搭乗制限・出撃できる戦車) もするか.</param>
+		/// <param name="stage">出撃するステージ (無ければ null).</param>
+		public void SetData(PlatoonData[] platoonList, int selectPlatoonNo, bool pveCheck, StageData stage)
+		{
+			PlatoonData platoon = (platoonList != null) ? Array.Find(platoonList, x => x != null && x.platoon_no == selectPlatoonNo) : null;
+			int costLimit = (stage != null) ? stage.cost_limit : 0;
+
+			m_LabelPlatoonName.SafeText(CMNUtil.StrFormat(TextData.GetText("Formation", 60100), selectPlatoonNo.ToString()));
+
+			if (platoon == null)
+			{
+				m_LabelCost.SafeText(string.Empty);
+				m_LabelCondition.SafeText(string.Empty);
+				SetTeams(null, pveCheck, stage);
+				return;
+			}
+
+			m_LabelCost.SafeText(costLimit > 0 ? platoon.Cost + "/" + costLimit : platoon.Cost.ToString());
+			m_LabelCondition.SafeText(StageSelectUtil.GetPlatoonSelectConditionText(platoon, pveCheck, stage, costLimit));
+			SetTeams(platoon, pveCheck, stage);
+		}
+
+		/// <summary>
+		/// チームの表示を小隊のチームの数だけ用意して設定する (余りは隠す).
+		/// </summary>
+		private void SetTeams(PlatoonData platoon, bool pveCheck, StageData stage)
+		{
+			int count = 0;
+			if (platoon != null && platoon.teamArray != null && m_TeamInfoTemplate != null)
+			{
+				foreach (TeamData team in platoon.teamArray)
+				{
+					if (team == null)
+					{
+						continue;
+					}
+					if (m_TeamInfos.Count <= count)
+					{
+						GameObject obj = CMNUtil.InstantiatePrefub(m_TeamInfoTemplate.gameObject, "Team" + team.No, m_TeamInfoTemplate.transform.parent);
+						m_TeamInfos.Add(obj.GetComponent<CmnPlatoonSelectTeamInfo>());
+					}
+					CmnPlatoonSelectTeamInfo info = m_TeamInfos[count++];
+					info.gameObject.name = "Team" + team.No;
+					info.gameObject.SetActive(true);
+					info.m_TeamNum = team.No;
+					info.SetData(team, pveCheck, stage, team.IsLeader);
+				}
+			}
+			for (int i = count; i < m_TeamInfos.Count; i++)
+			{
+				m_TeamInfos[i].gameObject.SetActive(false);
+			}
+		}
+
+		/// <summary>
+		/// 小隊選択ボタン.
+		/// </summary>
+		public void OnClickButtonPlatoonSelect()
+		{
+			if (m_OpenPlatoonSelectFunc != null)
+			{
+				m_OpenPlatoonSelectFunc();
+			}
+		}
+	}
+}
