@@ -61,6 +61,14 @@ public abstract class AppScene : SceneBase
 	}
 
 	/// <summary>
+	/// チュートリアルシーンのメニュー (TutorialScene.EMenu の値).
+	/// </summary>
+	public enum EWINDOW
+	{
+		StoryMovie = 2,			// TutorialScene.EMenu.eExplain
+	}
+
+	/// <summary>
 	/// 遷移先シーンで開くメニュー.
 	/// </summary>
 	public static class TransitionScene
@@ -430,6 +438,19 @@ public abstract class AppScene : SceneBase
 	public virtual void OpenMenu(int menuId, bool historyEnable = true, bool closeEnable = true)
 	{
 		OpenMenu(menuId, null, historyEnable, closeEnable);
+	}
+
+	/// <summary>
+	/// シーンのメニュー列挙値で開く.
+	/// </summary>
+	public void OpenMenu(Enum menuId, bool historyEnable = true, bool closeEnable = true)
+	{
+		OpenMenu(Convert.ToInt32(menuId), historyEnable, closeEnable);
+	}
+
+	public void OpenMenuAnimWait(Enum menuId, bool isHistoryEnable = true, bool isBackEnable = true)
+	{
+		OpenMenuAnimWait(Convert.ToInt32(menuId), isHistoryEnable, isBackEnable);
 	}
 
 	/// <summary>

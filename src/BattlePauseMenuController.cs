@@ -156,18 +156,18 @@ public class BattlePauseMenuController : WindowBase, IWindowController
 		{
 			switch ( speedButton.speedType ) 
 			{
-			case BattleSpeedChangeButton.eSpeedType.NORMAL: // 通常
+			case BattleSpeedChangeButton.SPEED_NORMAL: // 通常
 				BattleData.doubleSpeed = false;
 				BattleData.slowSpeed = false;
 				BattleTime.timeScale = 1f;
 				break;
-			case BattleSpeedChangeButton.eSpeedType.FAST:
+			case BattleSpeedChangeButton.SPEED_FAST:
 				BattleData.doubleSpeed = true;
 				// ResetCountDown maps doubleSpeed and slowSpeed back to these same scales (3, 0.5,
 				// 1), so change both places together.
 				BattleTime.timeScale = 3f;
 				break;
-			case BattleSpeedChangeButton.eSpeedType.SLOW: // 1/2
+			case BattleSpeedChangeButton.SPEED_SLOW: // 1/2
 				BattleData.slowSpeed = true;
 				BattleTime.timeScale = 0.5f;
 				break;

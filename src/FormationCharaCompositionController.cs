@@ -500,7 +500,7 @@ public class FormationCharaCompositionController : AppWindowBase, IWindowControl
             //並び替え
             if (m_Adapter != null)
             {
-                m_Adapter.Sort(FormationCharaCompositionListItem.Compare);
+                m_Adapter.Sort<FormationCharaCompositionListItem.Data>(FormationCharaCompositionListItem.Compare);
             }
         }
 

@@ -288,7 +288,7 @@ public class FormationPlatoonCustomController : AppWindowBase, IWindowController
 	/// リストアダプターから現在選択している小隊のデータを取得する.
 	/// </summary>
 	private LantaTec.PlatoonData SelectPlatoon() {
-		return m_Adapter[m_Adapter.PageIndex].data;
+		return ((FormationPlatoonCustomListItem.Data)m_Adapter[m_Adapter.PageIndex]).data;
 	}
 
 	//-------------------------------------------------------------

@@ -124,7 +124,7 @@ public class FormationScene : AppScene
 		/// <param name="data">キャラデータ.</param>
 		/// <param name="active">編成中更新可能にするフラグ.</param>
 		/// <param name="mode">表示モード.</param>
-		public void SetDetailChara(CharaData data, bool active, int mode) {
+		public void SetDetailChara(CharaData data, bool active = false, int mode = 0) {
 			m_DetailChara = data;
 			m_DetailCharaButtonActive = active;
 			m_DetailCharaDispMode = mode;

@@ -171,7 +171,7 @@ public class MypageTopController : AppWindowBase, IWindowController
 		}
 		if(m_LoginStampCtrl != null)
 		{
-			m_LoginBonusCtrl.CloseFunction = new Action(m_LoginStampCtrl.Close);
+			m_LoginBonusCtrl.CloseFunction = () => m_LoginStampCtrl.Close();
 		}
 		m_LoginBonusCtrl.SetData();
 		m_LoginBonusCtrl.BackGround = AppUtil.CreateBackGround(new Color(0f, 0f, 0f, 0.5f));

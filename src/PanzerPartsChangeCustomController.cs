@@ -498,7 +498,7 @@ public class PanzerPartsChangeCustomController : AppWindowBase, IWindowControlle
 		// way.
 		if( oldType != sort_type ) {
 			if( m_Adapter != null ) {
-				m_Adapter.Sort( PanzerPartsCatalogListItem.Compare );
+				m_Adapter.Sort<PanzerPartsCatalogListItem.Data>( PanzerPartsCatalogListItem.Compare );
 			}
 		}
 		UILabelExtension.SafeText( m_LabelSortButton, GetSortTypeName( RuntimeData.PartsChangeSortTypeParam ) );

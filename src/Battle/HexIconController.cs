@@ -15,6 +15,11 @@ namespace Battle
 		private MEMapSelect m_MapSelect;
 
 		/// <summary>
+		/// 移動範囲・移動経路・攻撃対象のアイコンの種類 (スキルの EAttackHexType と重ならない値).
+		/// </summary>
+		public static class Type { public const int MOVE_AREA = 10, MOVE_PATH = 11, TARGET_AREA = 12; }
+
+		/// <summary>
 		/// 初期化
 		/// </summary>
 		void Start()

@@ -457,27 +457,47 @@ namespace UnityEngine
 		}
 
 		/// Gives each null serialized component or GameObject field a new child holding it, as the
-		/// scene or prefab file would have wired it.
+		/// scene or prefab file would have wired it. Serializable class fields are never null, as the
+		/// engine's serializer makes them, and their fields are wired in turn.
 		internal static void Wire(Component c, List<Type> chain)
 		{
-			foreach (FieldInfo field in SerializedFields(c.GetType()))
+			WireFields(c, c, chain);
+		}
+
+		static void WireFields(object target, Component owner, List<Type> chain)
+		{
+			foreach (FieldInfo field in SerializedFields(target.GetType()))
 			{
 				Type type = field.FieldType;
-				if (!ReferenceEquals(field.GetValue(c), null) || chain.Contains(type))
+				object value = field.GetValue(target);
+				if (chain.Contains(type))
 				{
 					continue;
 				}
-				if (type == typeof(GameObject))
+				if (value == null && type == typeof(GameObject))
 				{
-					field.SetValue(c, Child(c, field.Name).gameObject);
+					field.SetValue(target, Child(owner, field.Name).gameObject);
 				}
-				else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition)
+				else if (value == null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition
+					&& type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component))
 				{
-					Transform child = Child(c, field.Name);
+					Transform child = Child(owner, field.Name);
 					Component part = type == typeof(Transform) ? child : child.gameObject.AddComponent(type);
-					field.SetValue(c, part);
+					field.SetValue(target, part);
 					chain.Add(type);
-					Wire(part, chain);
+					WireFields(part, part, chain);
+					chain.RemoveAt(chain.Count - 1);
+				}
+				else if (type.IsClass && type.IsSerializable && type != typeof(string) && !type.IsArray && !typeof(IList).IsAssignableFrom(type)
+					&& !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
+				{
+					if (value == null)
+					{
+						value = type.GetConstructor(Members, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+						field.SetValue(target, value);
+					}
+					chain.Add(type);
+					WireFields(value, owner, chain);
 					chain.RemoveAt(chain.Count - 1);
 				}
 			}
