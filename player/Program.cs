@@ -5,7 +5,7 @@
 //   send PATH METHOD    sends the message METHOD to the object at PATH, as a button wired to it would
 //   input PATH TEXT     sets a UIInput's value and fires its events
 //   screen              prints the active objects with their labels' text and sprite names
-//   frames N            runs N frames
+//   frames N            runs N frames, at 30 a second as the game runs
 //   quit
 // PATH is an object's path from its root (Title/Top/StartButton), the end of one, or a name.
 using System;
@@ -90,6 +90,7 @@ public static class Program
 				for (int i = 0; i < count && !Engine.IsQuit; i++)
 				{
 					Engine.Step();
+					Thread.Sleep(1000 / 30);
 				}
 				return count;
 			case "click":

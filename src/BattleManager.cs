@@ -197,11 +197,26 @@ public class BattleManager : CMNBehaviour<BattleManager>
 	#region 静的プロパティ
 
 	/// <summary>
+	/// バトルマネージャ. バトルシーンに置かれていなければ Prefabs/Battle/BattleManager からシーンの下に作る.
+	/// </summary>
+	public static new BattleManager Instance
+	{
+		get
+		{
+			if (null == instance && SceneBase.Instance is BattleScene)
+			{
+				CMNUtil.InstantiatePrefub(PREFAB_DIR + "BattleManager", "BattleManager", SceneBase.Instance.transform);
+			}
+			return instance;
+		}
+	}
+
+	/// <summary>
 	/// マップコントロール (バトルが無ければ null).
 	/// </summary>
 	public static MEMapControl mapControl
 	{
-		get { return (null != instance) ? instance.m_MapControl : null; }
+		get { return (null != Instance) ? instance.m_MapControl : null; }
 	}
 
 	/// <summary>

@@ -28,7 +28,7 @@ namespace UnityEngine
 
 		public static void LogException(Exception exception)
 		{
-			Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace);
+			Write(exception.GetType().Name + ": " + exception.Message + " | " + (exception.StackTrace ?? string.Empty).Trim().Replace(Environment.NewLine, " | "), LogType.Exception, exception.StackTrace);
 		}
 
 		static void Write(object message, LogType type, string stackTrace)
