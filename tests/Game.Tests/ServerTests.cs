@@ -5,27 +5,8 @@ using Xunit;
 
 /// The game's own request layer (HttpRequestManager) against the server stand-in, started in this
 /// process on a free loopback port.
-public class ServerTests : GameTest
+public class ServerTests : ServerGameTest
 {
-	readonly GameServer m_Server = new GameServer();
-
-	public ServerTests()
-	{
-		m_Server.Start(0);
-		Environment.SetEnvironmentVariable(HttpMsgPackRequest.PORT_ENVIRONMENT, m_Server.Port.ToString());
-		HttpRequestManager.UserId = 0;
-		HttpRequestManager.AuthToken = string.Empty;
-	}
-
-	public override void Dispose()
-	{
-		m_Server.Stop();
-		Environment.SetEnvironmentVariable(HttpMsgPackRequest.PORT_ENVIRONMENT, null);
-		HttpRequestManager.UserId = 0;
-		HttpRequestManager.AuthToken = string.Empty;
-		base.Dispose();
-	}
-
 	/// Sends through HttpRequestManager and runs frames until its callback comes.
 	static HttpMsgPackRequest Send(HttpRequest define, RequestData_Base data)
 	{
@@ -51,10 +32,10 @@ public class ServerTests : GameTest
 		Assert.True(data.isSuccess);
 		Assert.True(data.play_enable);
 
-		lock (m_Server.State)
+		lock (Server.State)
 		{
-			m_Server.State.Maintenance = true;
-			m_Server.State.MaintenanceMessage = "点検中";
+			Server.State.Maintenance = true;
+			Server.State.MaintenanceMessage = "点検中";
 		}
 		data = Send(HttpRequestDefine.TITLE_CHECK_MAINTENANCE, request).GetResponseData<ResponseData_TitleCheckMaintenance>();
 		Assert.True(data.isSuccess);
@@ -136,9 +117,9 @@ public class ServerTests : GameTest
 	public void TutorialBattleIsInitializedResumedByItsHashesAndClosedByItsResult()
 	{
 		ServerAccount account;
-		lock (m_Server.State)
+		lock (Server.State)
 		{
-			account = m_Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
+			account = Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
 		}
 		HttpRequestManager.UserId = account.UserId;
 		HttpRequestManager.AuthToken = account.AuthToken;

@@ -16,7 +16,7 @@ using System.Text;
 using System.Threading;
 using UnityEngine;
 
-public static class Program
+public static class Player
 {
 	static readonly BlockingCollection<string> s_Commands = new BlockingCollection<string>();
 

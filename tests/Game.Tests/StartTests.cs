@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using DrariLia;
+using UnityEngine;
+using Xunit;
+
+/// The game started as its players start it: the player's scene registry, the Title scene, taps
+/// through the player's commands, the server stand-in in this process and a fresh data folder.
+public class StartTests : ServerGameTest
+{
+	readonly List<string> m_Exceptions = new List<string>();
+
+	public StartTests()
+	{
+		Application.logMessageReceived += OnLog;
+		SaveDataAccessor<SDUserData>.Data = null;
+		Player.RegisterScenes();
+		Engine.LoadScene(SceneName.Title);
+	}
+
+	public override void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		SaveDataAccessor<SDUserData>.Data = null;
+		base.Dispose();
+	}
+
+	void OnLog(string condition, string stackTrace, LogType type)
+	{
+		if (type == LogType.Exception)
+		{
+			m_Exceptions.Add(condition);
+		}
+	}
+
+	static void Tap(string command)
+	{
+		Player.Execute(command, 0);
+	}
+
+	void ReachScene(string name)
+	{
+		RunUntil(() => Application.loadedLevelName == name && SceneBase.Instance != null && SceneBase.Instance.name == name, "scene " + name);
+		Frames(30);
+		Assert.True(m_Exceptions.Count == 0, string.Join("\n", m_Exceptions));
+	}
+
+	void StartFromTitle()
+	{
+		RunUntil(() => Player.Find("ButtonStart") != null, "title top");
+		Frames(30);
+		Tap("click ButtonStart");
+		ReachScene(SceneName.Startup);
+	}
+
+	[Fact]
+	public void NewUserPlaysTheDemoBattleThenRegistersAndKeepsAPassPhrase()
+	{
+		StartFromTitle();
+		ReachScene(SceneName.Battle);
+		Assert.Equal(string.Empty, SaveDataAccessor<SDUserData>.Data.user.passPhrase);
+
+		RunUntil(() => BattleManager.isOperationPhase, "the first turn's operation phase");
+		// The end of the demo battle, as the battle reports it.
+		((BattleScene)SceneBase.Instance).NotifyBattleFinish(Battle.ResultType.Win);
+		ReachScene(SceneName.Startup);
+		ReachScene(SceneName.Tutorial);
+		RunUntil(() => Player.Find("m_uiInputUserName") != null, "name input");
+		Tap("input m_uiInputUserName Tester");
+		Tap("click m_uiPolicy");
+		Tap("send TurorialRegister OnClickButton_Confirm");
+		Frames(10);
+		Tap("send TurorialRegister OnClickButton_Decide_OK");
+		RunUntil(() => ((TutorialScene)SceneBase.Instance).m_SceneParam.m_StartupEnable, "the account");
+		Assert.Single(Server.State.Accounts);
+
+		SaveDataAccessor<SDUserData>.Data = null;
+		SaveDataAccessor<SDUserData>.Load();
+		Assert.False(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
+	}
+}
