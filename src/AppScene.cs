@@ -18,14 +18,10 @@ public abstract class AppScene : SceneBase
 	/// <summary>
 	/// シーンパラメータ.
 	/// </summary>
-	public class SceneParam
+	public struct SceneParam
 	{
 		public int id;
 		public object param;
-
-		public SceneParam()
-		{
-		}
 
 		public SceneParam(int _id, object _param)
 		{
@@ -97,7 +93,7 @@ public abstract class AppScene : SceneBase
 	}
 
 	// 次のシーンへ渡すパラメータと戻りフラグ.
-	private static SceneParam s_NextSceneParam = null;
+	private static SceneParam? s_NextSceneParam = null;
 	private static bool s_NextBackEnable = false;
 
 	[SerializeField] private Camera m_BGCamera;
@@ -147,7 +143,7 @@ public abstract class AppScene : SceneBase
 		base.Awake();
 
 		m_ActiveSceneName = Application.loadedLevelName;
-		m_SceneParam = (s_NextSceneParam != null) ? s_NextSceneParam : new SceneParam();
+		m_SceneParam = s_NextSceneParam.GetValueOrDefault();
 		m_BackEnable = s_NextBackEnable;
 		s_NextSceneParam = null;
 		s_NextBackEnable = false;
@@ -275,11 +271,7 @@ public abstract class AppScene : SceneBase
 			}
 		}
 
-		SceneParam param = sceneParam as SceneParam;
-		if (param == null)
-		{
-			param = new SceneParam(0, sceneParam);
-		}
+		SceneParam param = (sceneParam is SceneParam) ? (SceneParam)sceneParam : new SceneParam(0, sceneParam);
 		if (historyEnable)
 		{
 			AddHistory(sceneName, param, HISTORY_MODE.SCENE);
@@ -304,7 +296,7 @@ public abstract class AppScene : SceneBase
 			return;
 		}
 		HistoryData prev = GetHistory();
-		SceneParam param = prev.param as SceneParam;
+		SceneParam param = (prev.param is SceneParam) ? (SceneParam)prev.param : new SceneParam();
 		if (prev.mode == HISTORY_MODE.MENU)
 		{
 			// 前のシーンのメニューの履歴はそのシーンが開くときに使うので残す.
@@ -367,6 +359,14 @@ public abstract class AppScene : SceneBase
 	public void SetSceneParamCtrl(object ctrlParam)
 	{
 		m_SceneParam.param = ctrlParam;
+
+		// このシーンの履歴にも残して、戻ってきた時に使う.
+		List<HistoryData> history = GetAllHistory();
+		int index = history.FindLastIndex(h => h.mode == HISTORY_MODE.SCENE && h.name == m_ActiveSceneName);
+		if (index >= 0)
+		{
+			history[index] = new HistoryData(m_ActiveSceneName, m_SceneParam, HISTORY_MODE.SCENE);
+		}
 	}
 
 	/// <summary>
@@ -508,9 +508,9 @@ public abstract class AppScene : SceneBase
 		}
 		DeleteHistory();
 		HistoryData prev = GetHistory();
-		SceneParam param = prev.param as SceneParam;
-		if (prev.mode == HISTORY_MODE.MENU && prev.name == m_ActiveSceneName && param != null)
+		if (prev.mode == HISTORY_MODE.MENU && prev.name == m_ActiveSceneName && prev.param is SceneParam)
 		{
+			SceneParam param = (SceneParam)prev.param;
 			OpenMenu(param.id, param.param as CtrlParam, false, false);
 		}
 		else

@@ -49,7 +49,7 @@ public class MypageBannerController : CMNBehaviour
 			return;
 		}
 		int menuId;
-		AppScene.SceneParam param = null;
+		AppScene.SceneParam param = new AppScene.SceneParam();
 		if (!string.IsNullOrEmpty(banner.param) && int.TryParse(banner.param, out menuId))
 		{
 			param = new AppScene.SceneParam(menuId, null);

@@ -77,4 +77,35 @@ public class StartTests : ServerGameTest
 		SaveDataAccessor<SDUserData>.Load();
 		Assert.False(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
 	}
+
+	/// A user saved on this device as the game saves one: id, pass phrase and read tutorials.
+	static void SaveUser(uint userId, string passPhrase)
+	{
+		SaveDataAccessor<SDUserData>.Load();
+		SDUserData data = SaveDataAccessor<SDUserData>.Data;
+		data.user.userID = userId;
+		data.user.passPhrase = passPhrase;
+		foreach (int tutorial in new[] { 1000, 1010, 1020, 1070, 1080, 1090 })
+		{
+			data.user.SetTutorialReadFlag(tutorial);
+		}
+		SaveDataAccessor<SDUserData>.Save();
+		SaveDataAccessor<SDUserData>.Data = null;
+	}
+
+	[Fact]
+	public void SavedUserAuthenticatesAndReachesMypage()
+	{
+		ServerAccount account;
+		lock (Server.State)
+		{
+			account = Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
+		}
+		SaveUser(account.UserId, "phrase");
+
+		StartFromTitle();
+		ReachScene(SceneName.Mypage);
+		Assert.Equal(account.UserId, HttpRequestManager.UserId);
+		Assert.Equal(Server.State.Accounts[account.UserId].AuthToken, HttpRequestManager.AuthToken);
+	}
 }
