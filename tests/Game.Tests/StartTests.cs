@@ -108,4 +108,45 @@ public class StartTests : ServerGameTest
 		Assert.Equal(account.UserId, HttpRequestManager.UserId);
 		Assert.Equal(Server.State.Accounts[account.UserId].AuthToken, HttpRequestManager.AuthToken);
 	}
+
+	[Fact]
+	public void TransferCodePublishedByOneUserBringsThatUserBackOnAFreshDataFolder()
+	{
+		ServerAccount account;
+		lock (Server.State)
+		{
+			account = Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
+		}
+		SaveUser(account.UserId, "phrase");
+		RunUntil(() => Player.Find("ButtonTransferPublish") != null, "title top");
+		Frames(30);
+		Tap("click ButtonTransferPublish");
+		RunUntil(() => Player.Find("m_CodeLavel") != null, "published code");
+		string code = Player.Find("m_CodeLavel").GetComponent<UILabel>().text;
+		Assert.False(string.IsNullOrEmpty(code));
+
+		// Another device: a fresh data folder and a fresh start.
+		string otherDevice = DataDir + "-other";
+		System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", otherDevice);
+		SaveDataAccessor<SDUserData>.Data = null;
+		Engine.Reset();
+		Engine.LoadScene(SceneName.Title);
+		RunUntil(() => Player.Find("ButtonTransferInput") != null, "title top");
+		Frames(30);
+		Tap("click ButtonTransferInput");
+		RunUntil(() => Player.Find("m_Input") != null, "code input");
+		Tap("input m_Input " + code);
+		Tap("send CmnTransferCodeInputWindow OnClickOK");
+		RunUntil(() => Player.Find("ButtonOk") != null, "transfer done dialog");
+		Tap("click ButtonOk");
+		ReachScene(SceneName.Startup);
+
+		SaveDataAccessor<SDUserData>.Data = null;
+		SaveDataAccessor<SDUserData>.Load();
+		SDUserData.UserData user = SaveDataAccessor<SDUserData>.Data.user;
+		Assert.Equal(account.UserId, user.userID);
+		Assert.Equal(Server.State.Accounts[account.UserId].PassPhrase, user.passPhrase);
+		Assert.NotEqual("phrase", user.passPhrase);
+		System.IO.Directory.Delete(otherDevice, true);
+	}
 }
