@@ -1,57 +1,10 @@
-using System.Collections.Generic;
 using DrariLia;
 using UnityEngine;
 using Xunit;
 
-/// The game started as its players start it: the player's scene registry, the Title scene, taps
-/// through the player's commands, the server stand-in in this process and a fresh data folder.
-public class StartTests : ServerGameTest
+/// Title, start-up and log-in, driven from the Title scene.
+public class StartTests : PlayerGameTest
 {
-	readonly List<string> m_Exceptions = new List<string>();
-
-	public StartTests()
-	{
-		Application.logMessageReceived += OnLog;
-		SaveDataAccessor<SDUserData>.Data = null;
-		Player.RegisterScenes();
-		Engine.LoadScene(SceneName.Title);
-	}
-
-	public override void Dispose()
-	{
-		Application.logMessageReceived -= OnLog;
-		SaveDataAccessor<SDUserData>.Data = null;
-		base.Dispose();
-	}
-
-	void OnLog(string condition, string stackTrace, LogType type)
-	{
-		if (type == LogType.Exception)
-		{
-			m_Exceptions.Add(condition);
-		}
-	}
-
-	static void Tap(string command)
-	{
-		Player.Execute(command, 0);
-	}
-
-	void ReachScene(string name)
-	{
-		RunUntil(() => Application.loadedLevelName == name && SceneBase.Instance != null && SceneBase.Instance.name == name, "scene " + name);
-		Frames(30);
-		Assert.True(m_Exceptions.Count == 0, string.Join("\n", m_Exceptions));
-	}
-
-	void StartFromTitle()
-	{
-		RunUntil(() => Player.Find("ButtonStart") != null, "title top");
-		Frames(30);
-		Tap("click ButtonStart");
-		ReachScene(SceneName.Startup);
-	}
-
 	[Fact]
 	public void NewUserPlaysTheDemoBattleThenRegistersAndKeepsAPassPhrase()
 	{
@@ -78,30 +31,10 @@ public class StartTests : ServerGameTest
 		Assert.False(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
 	}
 
-	/// A user saved on this device as the game saves one: id, pass phrase and read tutorials.
-	static void SaveUser(uint userId, string passPhrase)
-	{
-		SaveDataAccessor<SDUserData>.Load();
-		SDUserData data = SaveDataAccessor<SDUserData>.Data;
-		data.user.userID = userId;
-		data.user.passPhrase = passPhrase;
-		foreach (int tutorial in new[] { 1000, 1010, 1020, 1070, 1080, 1090 })
-		{
-			data.user.SetTutorialReadFlag(tutorial);
-		}
-		SaveDataAccessor<SDUserData>.Save();
-		SaveDataAccessor<SDUserData>.Data = null;
-	}
-
 	[Fact]
 	public void SavedUserAuthenticatesAndReachesMypage()
 	{
-		ServerAccount account;
-		lock (Server.State)
-		{
-			account = Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
-		}
-		SaveUser(account.UserId, "phrase");
+		ServerAccount account = SavedUser();
 
 		StartFromTitle();
 		ReachScene(SceneName.Mypage);
@@ -112,12 +45,7 @@ public class StartTests : ServerGameTest
 	[Fact]
 	public void TransferCodePublishedByOneUserBringsThatUserBackOnAFreshDataFolder()
 	{
-		ServerAccount account;
-		lock (Server.State)
-		{
-			account = Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
-		}
-		SaveUser(account.UserId, "phrase");
+		ServerAccount account = SavedUser();
 		RunUntil(() => Player.Find("ButtonTransferPublish") != null, "title top");
 		Frames(30);
 		Tap("click ButtonTransferPublish");

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using DrariLia;
+using UnityEngine;
+using Xunit;
+
+/// The game started as its players start it: the player's scene registry, the Title scene, taps
+/// through the player's commands, the server stand-in in this process and a fresh data folder.
+public abstract class PlayerGameTest : ServerGameTest
+{
+	readonly List<string> m_Exceptions = new List<string>();
+
+	protected PlayerGameTest()
+	{
+		Application.logMessageReceived += OnLog;
+		SaveDataAccessor<SDUserData>.Data = null;
+		Player.RegisterScenes();
+		Engine.LoadScene(SceneName.Title);
+	}
+
+	public override void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		SaveDataAccessor<SDUserData>.Data = null;
+		base.Dispose();
+	}
+
+	void OnLog(string condition, string stackTrace, LogType type)
+	{
+		if (type == LogType.Exception)
+		{
+			m_Exceptions.Add(condition);
+		}
+	}
+
+	protected static void Tap(string command)
+	{
+		Player.Execute(command, 0);
+	}
+
+	protected void ReachScene(string name)
+	{
+		RunUntil(() => Application.loadedLevelName == name && SceneBase.Instance != null && SceneBase.Instance.name == name, "scene " + name);
+		Frames(30);
+		Assert.True(m_Exceptions.Count == 0, string.Join("\n", m_Exceptions));
+	}
+
+	protected void StartFromTitle()
+	{
+		RunUntil(() => Player.Find("ButtonStart") != null, "title top");
+		Frames(30);
+		Tap("click ButtonStart");
+		ReachScene(SceneName.Startup);
+	}
+
+	/// An account on the server, saved on this device as the game saves one: id, pass phrase and
+	/// read tutorials.
+	protected ServerAccount SavedUser()
+	{
+		ServerAccount account;
+		lock (Server.State)
+		{
+			account = Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
+		}
+		SaveUser(account.UserId, account.PassPhrase);
+		return account;
+	}
+
+	static void SaveUser(uint userId, string passPhrase)
+	{
+		SaveDataAccessor<SDUserData>.Load();
+		SDUserData data = SaveDataAccessor<SDUserData>.Data;
+		data.user.userID = userId;
+		data.user.passPhrase = passPhrase;
+		foreach (int tutorial in new[] { 1000, 1010, 1020, 1070, 1080, 1090 })
+		{
+			data.user.SetTutorialReadFlag(tutorial);
+		}
+		SaveDataAccessor<SDUserData>.Save();
+		SaveDataAccessor<SDUserData>.Data = null;
+	}
+}
