@@ -294,12 +294,7 @@ public static class BattleRoutes
 		}
 		init.drop_items = drops.ToArray();
 
-		init.mission_data = new MissionData();
-		init.mission_data.mission_no = 1;
-		init.mission_data.name = "全車生還";
-		init.mission_data.next_name = string.Empty;
-		init.mission_data.condition_text = "味方の戦車を1両も失わずに勝利する";
-		init.mission_data.rewardArray = new ItemData[] { ServerCatalogue.Item(ServerCatalogue.ITEM_FREE_STONE, 1) };
+		init.mission_data = Mission();
 
 		init.continue_enable = single && !isTutorial;
 		init.continue_price = CONTINUE_PRICE;
@@ -315,9 +310,23 @@ public static class BattleRoutes
 	}
 
 	/// <summary>
+	/// The mission of every stage.
+	/// </summary>
+	public static MissionData Mission()
+	{
+		MissionData mission = new MissionData();
+		mission.mission_no = 1;
+		mission.name = "全車生還";
+		mission.next_name = string.Empty;
+		mission.condition_text = "味方の戦車を1両も失わずに勝利する";
+		mission.rewardArray = new ItemData[] { ServerCatalogue.Item(ServerCatalogue.ITEM_FREE_STONE, 1) };
+		return mission;
+	}
+
+	/// <summary>
 	/// The player's selected platoon: each team with a tank that is not destroyed.
 	/// </summary>
-	private static BattleEntryUserData PlayerEntry(ServerAccount account, int groupNo)
+	public static BattleEntryUserData PlayerEntry(ServerAccount account, int groupNo)
 	{
 		BattleEntryUserData entry = new BattleEntryUserData();
 		entry.user_id = account.UserId;

@@ -61,6 +61,10 @@ public class GameServer
 		MypageRoutes.Register(this);
 		BattleRoutes.Register(this);
 		ShopRoutes.Register(this);
+		FormationRoutes.Register(this);
+		FriendRoutes.Register(this);
+		QuestRoutes.Register(this);
+		PvpRoutes.Register(this);
 	}
 
 	/// <summary>

@@ -147,14 +147,14 @@ public static class MypageRoutes
 
 	/// <summary>
 	/// The front menu's flags: limited quests (none here), a stage not yet cleared, the mode menu
-	/// and PvP (off: its routes are not answered yet).
+	/// and PvP.
 	/// </summary>
 	private static void FillMenuFlags(ServerAccount account, out bool limitedQuest, out bool questNew, out bool menuNew, out bool competition)
 	{
 		limitedQuest = false;
 		questNew = account.ClearedStages.Count < ServerCatalogue.Stages.Length;
 		menuNew = false;
-		competition = false;
+		competition = true;
 	}
 
 	/// <summary>

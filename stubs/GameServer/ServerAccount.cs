@@ -1,5 +1,6 @@
 // Part of the stand-in for the game's server: one user's account and what it owns (parameters,
-// currencies, items, characters, tanks, platoons of teams, presents, tutorial state, options).
+// currencies, items, characters, tanks, platoons of teams, presents, tutorial state, options,
+// repair garages, friends and friend requests).
 using System;
 using System.Collections.Generic;
 using LantaTec;
@@ -12,6 +13,9 @@ public class ServerAccount
 		public int card_id;				// 所持ID
 		public int item_id;				// CharaMaster
 		public int level = 1;
+		public int skill_exp = 0;
+		public int awaken_step = 0;
+		public bool protect;
 	}
 
 	/// <summary>所持戦車.</summary>
@@ -20,6 +24,15 @@ public class ServerAccount
 		public int tank_id;				// 所持ID
 		public int item_id;				// TankMaster
 		public int hp_current;
+		public bool protect;
+	}
+
+	/// <summary>ガレージ: 修理中の戦車と完了時刻 (tank_id 0: 空き).</summary>
+	public class Garage
+	{
+		public int slot_no;
+		public int tank_id;
+		public DateTime complete;
 	}
 
 	/// <summary>戦隊: 戦車1両とそのクルー (先頭が車長).</summary>
@@ -36,6 +49,7 @@ public class ServerAccount
 	public class Platoon
 	{
 		public int platoon_no;
+		public int pvp_ai_type;
 		public List<Team> teams = new List<Team>();
 	}
 
@@ -67,6 +81,9 @@ public class ServerAccount
 	public int RepairSlotMax = 2;
 	public int CardExtendCount = 0;
 	public int RepairExtendCount = 0;
+	public int TankExtendCount = 0;
+	public int PartsExtendCount = 0;
+	public const int FRIEND_MAX = 30;
 
 	public int LoginDays = 0;			// login stamp days
 	public DateTime LastStampDay = DateTime.MinValue;
@@ -79,6 +96,9 @@ public class ServerAccount
 	public readonly List<PresentBoxData> Presents = new List<PresentBoxData>();
 	public readonly List<int> Tutorials = new List<int>();
 	public readonly HashSet<int> ClearedStages = new HashSet<int>();
+	public readonly List<Garage> Garages = new List<Garage>();
+	public readonly HashSet<uint> Friends = new HashSet<uint>();
+	public readonly List<uint> FriendRequests = new List<uint>();		// users who asked to be friends
 
 	//----------------------------------------------------------------
 	/// <summary>

@@ -1,11 +1,13 @@
 // Part of the stand-in for the game's server: one battle room, kept from its creation to its result:
 // the init data it was opened with (answered again on battle/Init and checked by battle/Resume), who
 // is ready, the commands sent for each turn, the turns each player has finished and the results.
+using System;
 using System.Collections.Generic;
 
 public class ServerBattle
 {
 	public int BattleId;
+	public DateTime Created;
 	public ServerCatalogue.Stage Stage;
 
 	/// <summary>

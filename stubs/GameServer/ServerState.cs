@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's server: its in-memory state. Accounts keyed by user id (made
-// by login/Startup), transfer codes, battle rooms, and the maintenance switch. Nothing is written
-// to disk: a restart forgets everything.
+// by login/Startup), transfer codes, battle rooms, PvP rooms waiting for players, and the
+// maintenance switch. Nothing is written to disk: a restart forgets everything.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -26,6 +26,7 @@ public class ServerState
 	public readonly Dictionary<uint, ServerAccount> Accounts = new Dictionary<uint, ServerAccount>();
 	public readonly Dictionary<string, TransferCode> TransferCodes = new Dictionary<string, TransferCode>();
 	public readonly Dictionary<int, ServerBattle> Battles = new Dictionary<int, ServerBattle>();
+	public readonly List<ServerRoom> Rooms = new List<ServerRoom>();
 
 	/// <summary>
 	/// title/CheckMaintenance answers play_enable false with this message while set.
@@ -203,8 +204,25 @@ public class ServerState
 	/// </summary>
 	public ServerBattle CreateBattle(ServerCatalogue.Stage stage, bool isTutorial, params ServerAccount[] players)
 	{
+		return CreateBattle(NewBattleId(), stage, isTutorial, players);
+	}
+
+	/// <summary>
+	/// A battle id not used yet (a PvP room takes it before its battle is opened).
+	/// </summary>
+	public int NewBattleId()
+	{
+		return m_NextBattleId++;
+	}
+
+	/// <summary>
+	/// Opens a battle room under an id taken with NewBattleId.
+	/// </summary>
+	public ServerBattle CreateBattle(int battleId, ServerCatalogue.Stage stage, bool isTutorial, params ServerAccount[] players)
+	{
 		ServerBattle battle = new ServerBattle();
-		battle.BattleId = m_NextBattleId++;
+		battle.BattleId = battleId;
+		battle.Created = Now;
 		battle.Stage = stage;
 		foreach (ServerAccount player in players)
 		{

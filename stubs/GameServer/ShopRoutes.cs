@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's server: the platoon selection (common/), gacha and shop
 // routes. Stones spent here are the free ones the account was given: nothing here sells paid
-// stones (a purchase stays unpaid).
+// stones (a purchase stays unpaid: payment/VerifyReceipt fails, there is no store to verify with).
 using System;
 using System.Collections.Generic;
 using LantaTec;
@@ -13,6 +13,9 @@ public static class ShopRoutes
 	public const int CARD_EXTEND_MAX = 10;
 	/// <summary>ガレージ (修理枠) の上限.</summary>
 	public const int REPAIR_SLOT_MAX = 5;
+	/// <summary>戦車・パーツ保管枠拡張1回で増える枠と拡張できる回数.</summary>
+	public const int TANK_EXTEND_SLOTS = 5;
+	public const int TANK_EXTEND_MAX = 10;
 
 	public static void Register(GameServer server)
 	{
@@ -21,6 +24,13 @@ public static class ShopRoutes
 		// the client sends these two without request data
 		server.Add<RequestData_Base>(HttpRequestDefine.SHOP_EXTEND_CHARA_INVENTORY, true, ExtendCharaInventory);
 		server.Add<RequestData_ShopExtendTankRepairSlot>(HttpRequestDefine.SHOP_EXTEND_TANK_REPAIR_SLOT, true, ExtendTankRepairSlot);
+		server.Add<RequestData_GachaPlay>(HttpRequestDefine.GACHA_PLAY, true, GachaPlay);
+		server.Add<RequestData_ShopInit>(HttpRequestDefine.SHOP_INIT, true, ShopInit);
+		server.Add<RequestData_ShopList>(HttpRequestDefine.SHOP_LIST, true, ShopList);
+		server.Add<RequestData_ShopUserRecoverStamina>(HttpRequestDefine.SHOP_USER_RECOVER_STAMINA, true, UserRecoverStamina);
+		server.Add<RequestData_ShopExtendTankInventory>(HttpRequestDefine.SHOP_EXTEND_TANK_INVENTORY, true, ExtendTankInventory);
+		server.Add<RequestData_ShopExtendTankPartsInventory>(HttpRequestDefine.SHOP_EXTEND_PARTS_INVENTORY, true, ExtendTankPartsInventory);
+		server.Add<RequestData_BuyStone>(HttpRequestDefine.SHOP_BUY_STONE, true, BuyStone);
 	}
 
 	//----------------------------------------------------------------
@@ -154,5 +164,212 @@ public static class ShopRoutes
 		response.tank_repair_extend_vmoney_value = EXTEND_PRICE;
 		response.vmoney_data = account.ToVMoney();
 		return response;
+	}
+
+	/// <summary>
+	/// ガチャ: the button's price in its currency, then play_count draws from the catalogue
+	/// (characters, or tanks on the tank page) with the state's random.
+	/// </summary>
+	private static ResponseData_Base GachaPlay(ServerCall call, RequestData_GachaPlay request)
+	{
+		ServerAccount account = call.Account;
+		ServerCatalogue.GachaPage page = Array.Find(ServerCatalogue.Gachas, g => g.gacha_group_id == request.gacha_group_id && g.gacha_id == request.gacha_id);
+		if (page == null)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_GACHA_MASTER_NOTFOUND);
+		}
+		ServerCatalogue.GachaButton button = Array.Find(page.buttons, b => b.button_id == request.button_id);
+		if (button == null)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_GACHA_BUTTON_NOTFOUND);
+		}
+		if (request.play_count != button.play_count)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_GACHA_PLAYCOUNT_INVALID);
+		}
+		bool tanks = page.category == EGachaCategory.ePanzer;
+		if (tanks ? account.Tanks.Count + button.play_count > account.TankMax : account.Cards.Count + button.play_count > account.CardMax)
+		{
+			return ServerCall.Fail(tanks ? HttpResponseDefine.CODE_FAILED_TANK_INVENTORY_FULL : HttpResponseDefine.CODE_FAILED_CARD_INVENTORY_FULL);
+		}
+		if (!Pay(account, button.item_id, button.price))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_GACHA_PAYITEM_SHORTAGE);
+		}
+		Random random = call.State.Random;
+		LantaTec.GachaResultData[] prizes = new LantaTec.GachaResultData[button.play_count];
+		for (int i = 0; i < prizes.Length; i++)
+		{
+			prizes[i] = new LantaTec.GachaResultData();
+			if (tanks)
+			{
+				prizes[i].tank = FormationRoutes.Panzer(account, account.AddTank(ServerCatalogue.Tanks[random.Next(ServerCatalogue.Tanks.Length)].item_id), call.State.Now);
+				prizes[i].tank.new_registered = true;
+			}
+			else
+			{
+				int itemId = ServerCatalogue.Charas[random.Next(ServerCatalogue.Charas.Length)].item_id;
+				bool known = account.Cards.Exists(c => c.item_id == itemId);
+				prizes[i].card = FormationRoutes.Chara(account, account.AddCard(itemId));
+				prizes[i].card.new_registered = !known;
+			}
+		}
+		if (request.tutorial_type > 0)
+		{
+			account.SetTutorial(request.tutorial_type);
+		}
+		ResponseData_GachaPlay response = new ResponseData_GachaPlay();
+		response.prizeArray = prizes;
+		response.bonusArray = new LantaTec.GachaResultData[0];
+		response.voice = new LantaTec.GachaMovie.GachaMovieWordData();
+		return response;
+	}
+
+	/// <summary>
+	/// Pays price of an item (stones: the free ones first). False (and nothing paid) when short.
+	/// </summary>
+	private static bool Pay(ServerAccount account, int itemId, int price)
+	{
+		if (itemId == ServerCatalogue.ITEM_FREE_STONE || itemId == ServerCatalogue.ITEM_CHARGE_STONE)
+		{
+			return account.PayStones(price);
+		}
+		if (account.Count(itemId) < price)
+		{
+			return false;
+		}
+		if (itemId == ServerCatalogue.ITEM_GAME_MONEY)
+		{
+			account.GameMoney -= price;
+		}
+		else if (itemId == ServerCatalogue.ITEM_FRIEND_POINT)
+		{
+			account.FriendPoint -= price;
+		}
+		else
+		{
+			account.Items[itemId] -= price;
+		}
+		return true;
+	}
+
+	private static ResponseData_Base ShopInit(ServerCall call, RequestData_ShopInit request)
+	{
+		ServerAccount account = call.Account;
+		ResponseData_ShopInit response = new ResponseData_ShopInit();
+		response.user_data = account.ToUserParam(call.State.Now);
+		response.vmoney_data = account.ToVMoney();
+		response.card_manage = new ShopCardManageData();
+		response.card_manage.card_num = account.Cards.Count;
+		response.card_manage.card_num_max = account.CardMax;
+		response.tank_manage = new ShopTankManageData();
+		response.tank_manage.tank_num = account.Tanks.Count;
+		response.tank_manage.tank_num_max = account.TankMax;
+		response.tank_manage.parts_num = 0;
+		response.tank_manage.parts_num_max = account.PartsMax;
+		response.tank_repair_num_max = account.RepairSlotMax;
+		response.stamina_vmoney_value = QuestRoutes.STAMINA_PRICE;
+		response.card_extend_vmoney_value = EXTEND_PRICE;
+		response.tank_extend_vmoney_value = EXTEND_PRICE;
+		response.tank_parts_extend_vmoney_value = EXTEND_PRICE;
+		response.tank_repair_extend_vmoney_value = EXTEND_PRICE;
+		response.card_extend_max = CARD_EXTEND_MAX;
+		response.tank_extend_max = TANK_EXTEND_MAX;
+		response.tank_parts_extend_max = TANK_EXTEND_MAX;
+		response.tank_repair_extend_max = REPAIR_SLOT_MAX - (account.RepairSlotMax - account.RepairExtendCount);
+		response.card_extend_num = account.CardExtendCount;
+		response.tank_extend_num = account.TankExtendCount;
+		response.tank_parts_extend_num = account.PartsExtendCount;
+		response.voice = new SceneVoiceData();
+		return response;
+	}
+
+	/// <summary>
+	/// The stones the account has and the store products (named after the stone item).
+	/// </summary>
+	private static ResponseData_Base ShopList(ServerCall call, RequestData_ShopList request)
+	{
+		ResponseData_ShopList response = new ResponseData_ShopList();
+		response.vmoney_data = call.Account.ToVMoney();
+		string stone = ServerCatalogue.Item(ServerCatalogue.ITEM_CHARGE_STONE, 1).name;
+		response.productList = new ShopStoneProduct[ServerCatalogue.Products.Length];
+		response.itemList = new ShopStoneItem[ServerCatalogue.Products.Length];
+		for (int i = 0; i < ServerCatalogue.Products.Length; i++)
+		{
+			ServerCatalogue.Product product = ServerCatalogue.Products[i];
+			response.productList[i] = new ShopStoneProduct { shop_goods_id = i + 1, product_id = product.product_id, name = stone + "×" + product.stones, price = product.stones };
+			response.itemList[i] = new ShopStoneItem { shop_goods_id = i + 1 };
+		}
+		return response;
+	}
+
+	private static ResponseData_Base UserRecoverStamina(ServerCall call, RequestData_ShopUserRecoverStamina request)
+	{
+		ResponseData_ShopUserRecoverStamina response = new ResponseData_ShopUserRecoverStamina();
+		response.stamina_before = call.Account.ToUserParam(call.State.Now).stamina;
+		int error = QuestRoutes.Recover(call.State, call.Account);
+		if (error != 0)
+		{
+			return ServerCall.Fail(error);
+		}
+		response.stamina_after = call.Account.Stamina;
+		response.vmoney_data = call.Account.ToVMoney();
+		return response;
+	}
+
+	private static ResponseData_Base ExtendTankInventory(ServerCall call, RequestData_ShopExtendTankInventory request)
+	{
+		ServerAccount account = call.Account;
+		if (account.TankExtendCount >= TANK_EXTEND_MAX)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_INVENTORY_FULL);
+		}
+		if (!account.PayStones(EXTEND_PRICE))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE);
+		}
+		ResponseData_ShopExtendTankInventory response = new ResponseData_ShopExtendTankInventory();
+		response.tank_num_max_before = account.TankMax;
+		account.TankMax += TANK_EXTEND_SLOTS;
+		account.TankExtendCount++;
+		response.tank_num_max_after = account.TankMax;
+		response.vmoney_data = account.ToVMoney();
+		return response;
+	}
+
+	private static ResponseData_Base ExtendTankPartsInventory(ServerCall call, RequestData_ShopExtendTankPartsInventory request)
+	{
+		ServerAccount account = call.Account;
+		if (account.PartsExtendCount >= TANK_EXTEND_MAX)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_INVENTORY_EXTEND_LIMIT);
+		}
+		if (!account.PayStones(EXTEND_PRICE))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE);
+		}
+		ResponseData_ShopExtendTankPartsInventory response = new ResponseData_ShopExtendTankPartsInventory();
+		response.parts_num_max_before = account.PartsMax;
+		account.PartsMax += TANK_EXTEND_SLOTS;
+		account.PartsExtendCount++;
+		response.parts_num_max_after = account.PartsMax;
+		response.vmoney_data = account.ToVMoney();
+		return response;
+	}
+
+	/// <summary>
+	/// ストーン購入: there is no store to verify a receipt with, so none is accepted (no paid stones).
+	/// </summary>
+	private static ResponseData_Base BuyStone(ServerCall call, RequestData_BuyStone request)
+	{
+		if (string.IsNullOrEmpty(request.receipt))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_RECEIPT_STRING_EMPTY);
+		}
+		if (Array.Find(ServerCatalogue.Products, p => p.product_id == request.productId) == null)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_SHOP_PRODUCT_NOTFOUND);
+		}
+		return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_RECEIPT_ID_INVALID);
 	}
 }
