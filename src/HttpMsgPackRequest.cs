@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
+using System.Reflection;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
@@ -151,9 +153,18 @@ public class HttpMsgPackRequest
 			return;
 		}
 
-		// 送信内容は呼び出し時点のもの
-		Type type = (m_RequestParams == null) ? typeof(object) : m_RequestParams.GetType();
-		byte[] body = MessagePackSerializer.Serialize(type, m_RequestParams, Options);
+		// 送信内容は呼び出し時点のもの. 公開フィールドの名前と値のマップとして送る
+		// (フィールドに合うコンストラクタを持たないリクエストもあるため).
+		Dictionary<string, object> fields = null;
+		if (m_RequestParams != null)
+		{
+			fields = new Dictionary<string, object>();
+			foreach (FieldInfo field in m_RequestParams.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				fields[field.Name] = field.GetValue(m_RequestParams);
+			}
+		}
+		byte[] body = MessagePackSerializer.Serialize(fields, Options);
 		float timeout = NetworkSetting.Instance.timeout;
 
 		m_Task = Task.Run(() => PostAsync(url, body, userId, authToken, timeout));

@@ -164,4 +164,21 @@ public class ServerTests : ServerGameTest
 		Assert.True(menu.formation_badge_data.is_damage);
 		Assert.Equal(HttpResponseDefine.CODE_FAILED_INVALID_BATTLE_ID, Send(HttpRequestDefine.BATTLE_INIT, init).ResponseCode);
 	}
+
+	[Fact]
+	public void RequestWithoutAMatchingConstructorIsStillSentByItsFields()
+	{
+		ServerAccount account;
+		lock (Server.State)
+		{
+			account = Server.State.CreateAccount("Tester", "phrase", string.Empty, "android");
+		}
+		HttpRequestManager.UserId = account.UserId;
+		HttpRequestManager.AuthToken = account.AuthToken;
+
+		// The server reads the card id and answers that this account has no such card.
+		HttpMsgPackRequest response = Send(HttpRequestDefine.FORMATION_PROTECT_CHARA, new RequestData_FormationProtectChara(999999, true));
+		Assert.False(response.isSuccess);
+		Assert.True(response.ResponseCode > 100000, "a game error code, not a transport failure: " + response.ResponseCode);
+	}
 }
