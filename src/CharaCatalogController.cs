@@ -131,7 +131,7 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 
 		ChangeMode(mode);
 
-		m_LabelSortButton.SafeText(GetSortTypeName(RuntimeData.CharaCatalogSortTypeParam));
+		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(RuntimeData.CharaCatalogSortTypeParam));
 
 		int tutorial = TutorialType.CHARACTER_LIST;
 		string tutorialName = TutorialName.CHARACTER_LIST;
@@ -377,7 +377,7 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 			FormationScene scene = SceneBase.Instance as FormationScene;
 			m_CtrlSort = scene.CreateLinkPrefab("CmnSort").GetComponent<CmnSortController>();
 		}
-		m_CtrlSort.SetData(null, GetSortParamButton(RuntimeData.CharaCatalogSortTypeParam), OnClickButtonSortDecide);
+		m_CtrlSort.SetData(null, CmnSortController.GetSortParamButton(SORT_TYPES, RuntimeData.CharaCatalogSortTypeParam), OnClickButtonSortDecide);
 		m_CtrlSort.BackGround = AppUtil.CreateBackGround(new Color(0, 0, 0, 0.5f), m_CtrlSort.transform.parent.gameObject);
 		m_CtrlSort.Open();
 	}
@@ -393,33 +393,7 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 		{
 			m_Adapter.Sort<CharaCatalogListItem.Data>(CharaCatalogListItem.Compare);
 		}
-		m_LabelSortButton.SafeText(GetSortTypeName(sort_type));
-	}
-
-	#endregion
-
-	#region 並び順
-
-	/// <summary>
-	/// 並び順の選択肢 (今の並び順を選んだ状態).
-	/// </summary>
-	private static SortParam[] GetSortParamButton(int type)
-	{
-		SortParam[] sort_param = new SortParam[SORT_TYPES.Length];
-		for (int i = 0; i < SORT_TYPES.Length; i++)
-		{
-			sort_param[i] = new SortParam((int)SORT_TYPES[i], GetSortTypeName((int)SORT_TYPES[i]));
-			sort_param[i].select = ((int)SORT_TYPES[i] == type);
-		}
-		return sort_param;
-	}
-
-	/// <summary>
-	/// 並び順の名前 (Common 23400 + ESortTypeParam).
-	/// </summary>
-	private static string GetSortTypeName(int type)
-	{
-		return TextData.GetText("Common", 23400 + type);
+		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(sort_type));
 	}
 
 	#endregion

@@ -104,7 +104,7 @@ public class PanzerPartsCatalogController : AppWindowBase, IWindowController
 
 		ChangeMode(PanzerPartsCatalogListItem.EDispMode.eCatalog);
 
-		m_LabelSortButton.SafeText(GetSortTypeName(RuntimeData.PartsCatalogSortTypeParam));
+		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(RuntimeData.PartsCatalogSortTypeParam));
 
 		if (AppUtil.IsNeedTutorial(TutorialType.PANZER_PARTS_LIST))
 		{
@@ -291,7 +291,7 @@ public class PanzerPartsCatalogController : AppWindowBase, IWindowController
 			FormationScene scene = SceneBase.Instance as FormationScene;
 			m_CtrlSort = scene.CreateLinkPrefab("CmnSort").GetComponent<CmnSortController>();
 		}
-		m_CtrlSort.SetData(null, GetSortParamButton(RuntimeData.PartsCatalogSortTypeParam), OnClickButtonSortDecide);
+		m_CtrlSort.SetData(null, CmnSortController.GetSortParamButton(SORT_TYPES, RuntimeData.PartsCatalogSortTypeParam), OnClickButtonSortDecide);
 		m_CtrlSort.BackGround = AppUtil.CreateBackGround(new Color(0, 0, 0, 0.5f), m_CtrlSort.transform.parent.gameObject);
 		m_CtrlSort.Open();
 	}
@@ -307,33 +307,7 @@ public class PanzerPartsCatalogController : AppWindowBase, IWindowController
 		{
 			m_Adapter.Sort<PanzerPartsCatalogListItem.Data>(PanzerPartsCatalogListItem.Compare);
 		}
-		m_LabelSortButton.SafeText(GetSortTypeName(sort_type));
-	}
-
-	#endregion
-
-	#region 並び順
-
-	/// <summary>
-	/// 並び順の選択肢 (今の並び順を選んだ状態).
-	/// </summary>
-	private static SortParam[] GetSortParamButton(int type)
-	{
-		SortParam[] sort_param = new SortParam[SORT_TYPES.Length];
-		for (int i = 0; i < SORT_TYPES.Length; i++)
-		{
-			sort_param[i] = new SortParam((int)SORT_TYPES[i], GetSortTypeName((int)SORT_TYPES[i]));
-			sort_param[i].select = ((int)SORT_TYPES[i] == type);
-		}
-		return sort_param;
-	}
-
-	/// <summary>
-	/// 並び順の名前 (Common 23400 + ESortTypeParam).
-	/// </summary>
-	private static string GetSortTypeName(int type)
-	{
-		return TextData.GetText("Common", 23400 + type);
+		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(sort_type));
 	}
 
 	#endregion

@@ -198,5 +198,27 @@ namespace LantaTec
 			}
 			return sortParams[index].type;
 		}
+
+		/// <summary>
+		/// 並び順の選択肢 (今の並び順を選んだ状態).
+		/// </summary>
+		public static SortParam[] GetSortParamButton(ESortTypeParam[] types, int type)
+		{
+			SortParam[] sort_param = new SortParam[types.Length];
+			for (int i = 0; i < types.Length; i++)
+			{
+				sort_param[i] = new SortParam((int)types[i], GetSortTypeName((int)types[i]));
+				sort_param[i].select = ((int)types[i] == type);
+			}
+			return sort_param;
+		}
+
+		/// <summary>
+		/// 並び順の名前 (Common 23400 + ESortTypeParam).
+		/// </summary>
+		public static string GetSortTypeName(int type)
+		{
+			return TextData.GetText("Common", 23400 + type);
+		}
 	}
 }
