@@ -4,6 +4,8 @@
 //   click PATH          sends OnClick to the object at PATH, as a tap does (a UIButton runs its onClick)
 //   send PATH METHOD    sends the message METHOD to the object at PATH, as a button wired to it would
 //   input PATH TEXT     sets a UIInput's value and fires its events
+//   tap X Y             a finger's tap at a screen point, as Input reports it over the next two frames
+//   drag PATH DX DY     drags the scroll view at PATH (or above it) by DX, DY, as a finger does
 //   screen              prints the active objects with their labels' text and sprite names
 //   frames N            runs N frames, at 30 a second as the game runs
 //   quit
@@ -11,6 +13,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -114,6 +117,20 @@ public static class Player
 				}
 				input.value = words.Length > 2 ? words[2] : string.Empty;
 				input.Submit();
+				return 0;
+			case "tap":
+				string[] point = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				Engine.Tap(new Vector2(float.Parse(point[1], CultureInfo.InvariantCulture), float.Parse(point[2], CultureInfo.InvariantCulture)));
+				return 0;
+			case "drag":
+				string[] move = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				UIScrollView view = target != null ? target.GetComponentInParent<UIScrollView>() : null;
+				if (view == null)
+				{
+					Console.Error.WriteLine("[player] no scroll view at " + (words.Length > 1 ? words[1] : ""));
+					return 0;
+				}
+				view.Drag(new Vector2(float.Parse(move[2], CultureInfo.InvariantCulture), float.Parse(move[3], CultureInfo.InvariantCulture)));
 				return 0;
 			case "screen":
 				Console.Out.Write(Screen());

@@ -50,14 +50,6 @@ namespace Billing
 		public static bool AnswerPaid { get; set; }
 
 		/// <summary>
-		/// Whether Connect has been made.
-		/// </summary>
-		public static bool IsConnected
-		{
-			get { return s_Connected; }
-		}
-
-		/// <summary>
 		/// Connects to the store with the products the game sells. True when the store is reachable
 		/// and knows them (it always is here).
 		/// </summary>
@@ -124,18 +116,6 @@ namespace Billing
 		public static void Consume(string orderId)
 		{
 			s_Unconsumed.RemoveAll(delegate(Receipt r) { return r.orderId == orderId; });
-		}
-
-		/// <summary>
-		/// Back to the first state (not connected, unpaid, nothing owned), for tests.
-		/// </summary>
-		public static void Reset()
-		{
-			s_Products.Clear();
-			s_Unconsumed.Clear();
-			s_Connected = false;
-			s_OrderCount = 0;
-			AnswerPaid = false;
 		}
 	}
 }

@@ -12,14 +12,20 @@ public class EventDelegate
 	{
 		public UnityEngine.Object obj;
 		public string field;
+		[SerializeField] object mValue;
 
+		// The object's field when an object is set, else the value the inspector gave.
 		public object value
 		{
+			set
+			{
+				mValue = value;
+			}
 			get
 			{
 				if (obj == null)
 				{
-					return null;
+					return mValue;
 				}
 				if (string.IsNullOrEmpty(this.field))
 				{

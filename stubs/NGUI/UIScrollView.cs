@@ -65,6 +65,37 @@ public class UIScrollView : MonoBehaviour
 		panel.clipOffset = new Vector2(clip.x - cr.x, clip.y - cr.y);
 	}
 
+	// A finger's drag over the view: the content follows it along the view's movement, is kept
+	// within the clip when restrictWithinPanel, and the drag ends.
+	public void Drag(Vector2 delta)
+	{
+		onDragStarted?.Invoke();
+		MoveRelative(new Vector3(movement == Movement.Vertical ? 0f : delta.x, movement == Movement.Horizontal ? 0f : delta.y, 0f));
+		UIPanel panel = GetComponent<UIPanel>();
+		if (restrictWithinPanel && panel != null)
+		{
+			Bounds b = bounds;
+			Vector4 clip = panel.finalClipRegion;
+			Vector2 soft = panel.clipSoftness;
+			float x = Restrict(clip.x - clip.z * 0.5f - soft.x, clip.x + clip.z * 0.5f + soft.x, b.center.x - b.size.x * 0.5f, b.center.x + b.size.x * 0.5f, true);
+			float y = Restrict(clip.y - clip.w * 0.5f - soft.y, clip.y + clip.w * 0.5f + soft.y, b.center.y - b.size.y * 0.5f, b.center.y + b.size.y * 0.5f, false);
+			MoveRelative(new Vector3(movement == Movement.Vertical ? 0f : x, movement == Movement.Horizontal ? 0f : y, 0f));
+		}
+		onDragFinished?.Invoke();
+		onStoppedMoving?.Invoke();
+	}
+
+	// How far the clip [min, max] must move back to stay over the content [cmin, cmax]: content that
+	// fits is held at its left (or top) edge.
+	static float Restrict(float min, float max, float cmin, float cmax, bool fromMin)
+	{
+		if (cmax - cmin <= max - min)
+		{
+			return fromMin ? min - cmin : max - cmax;
+		}
+		return min < cmin ? min - cmin : max > cmax ? max - cmax : 0f;
+	}
+
 	// Moves the content by the offset, keeping the panel's clip where it is on screen.
 	public virtual void MoveRelative(Vector3 relative)
 	{

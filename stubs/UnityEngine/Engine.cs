@@ -125,6 +125,13 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 		}
 
+		/// A finger's tap at a screen point: it touches down in the next frame and lifts in the one after.
+		public static void Tap(Vector2 position)
+		{
+			Input.s_TapPosition = position;
+			Input.s_TapFrame = Time.s_Frames + 1;
+		}
+
 		/// The active objects of the running scene, roots first, in creation order.
 		public static IEnumerable<GameObject> SceneObjects()
 		{
@@ -457,8 +464,9 @@ namespace UnityEngine
 		}
 
 		/// Gives each null serialized component or GameObject field a new child holding it, as the
-		/// scene or prefab file would have wired it. Serializable class fields are never null, as the
-		/// engine's serializer makes them, and their fields are wired in turn.
+		/// scene or prefab file would have wired it. Serialized arrays and lists are never null (empty),
+		/// and serializable class and struct fields are filled as the engine's serializer makes them,
+		/// their fields wired in turn.
 		internal static void Wire(Component c, List<Type> chain)
 		{
 			WireFields(c, c, chain);
@@ -474,37 +482,54 @@ namespace UnityEngine
 				{
 					continue;
 				}
+				bool own = ReferenceEquals(target, owner);
 				if (value == null && type == typeof(GameObject))
 				{
-					field.SetValue(target, Child(owner, field.Name).gameObject);
+					field.SetValue(target, Child(owner, field.Name, own).gameObject);
 				}
 				else if (value == null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition
 					&& type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component))
 				{
-					Transform child = Child(owner, field.Name);
-					Component part = type == typeof(Transform) ? child : child.gameObject.AddComponent(type);
+					Transform child = Child(owner, field.Name, own);
+					Component part = type == typeof(Transform) ? child : child.gameObject.GetComponent(type) ?? child.gameObject.AddComponent(type);
 					field.SetValue(target, part);
 					chain.Add(type);
 					WireFields(part, part, chain);
 					chain.RemoveAt(chain.Count - 1);
 				}
-				else if (type.IsClass && type.IsSerializable && type != typeof(string) && !type.IsArray && !typeof(IList).IsAssignableFrom(type)
+				else if (value == null && type.IsArray)
+				{
+					field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+				}
+				else if (value == null && typeof(IList).IsAssignableFrom(type) && type.IsGenericType && !type.ContainsGenericParameters)
+				{
+					field.SetValue(target, Activator.CreateInstance(type));
+				}
+				else if (type.IsSerializable && type != typeof(string) && !type.IsPrimitive && !type.IsEnum && !type.IsArray && !typeof(IList).IsAssignableFrom(type)
 					&& !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
 				{
 					if (value == null)
 					{
 						value = type.GetConstructor(Members, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
-						field.SetValue(target, value);
 					}
 					chain.Add(type);
 					WireFields(value, owner, chain);
 					chain.RemoveAt(chain.Count - 1);
+					// A struct is wired in its boxed copy, then set back.
+					field.SetValue(target, value);
 				}
 			}
 		}
 
-		static Transform Child(Component owner, string name)
+		/// The owner's child of that name: the one a prefab file made (when a field of the owner's own
+		/// names it), else a new one.
+		static Transform Child(Component owner, string name, bool reuse)
 		{
+			Transform found = reuse ? owner.transform.Find(name) : null;
+			if (found != null)
+			{
+				return found;
+			}
 			GameObject go = new GameObject(name, owner.gameObject.m_IsAsset);
 			go.transform.SetParent(owner.transform, false);
 			return go.transform;

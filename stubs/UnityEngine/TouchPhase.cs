@@ -4,5 +4,6 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began = 0,
+        Ended = 3,
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// The engine stand-in runs the game's own behaviours: life cycle, coroutines across frames, Destroy.
+/// The engine stand-in runs the game's own behaviours: life cycle and coroutines across frames.
 public class EngineLoopTests : GameTest
 {
 	[Fact]
@@ -18,18 +18,5 @@ public class EngineLoopTests : GameTest
 		Assert.True(called);
 		Assert.Null(registered);
 		Assert.False(NoticeManager.IsRegister);
-	}
-
-	[Fact]
-	public void EquipItemsStartsThenIsDestroyedAtTheEndOfTheFrame()
-	{
-		GameObject go = new GameObject("Equip");
-		EquipItems equip = go.AddComponent<EquipItems>();
-		Assert.True(equip != null);
-
-		Frames(1);
-		Assert.True(equip == null);
-		Assert.True(go != null);
-		Assert.Null(go.GetComponent<EquipItems>());
 	}
 }

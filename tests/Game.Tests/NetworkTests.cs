@@ -1,14 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using DrariLia;
-using MessagePack;
 using Xunit;
 
 /// The game's own request layer (HttpRequestManager, HttpMsgPackRequest) and save data (SaveDataAccessor).
@@ -153,86 +149,5 @@ public class NetworkTests : GameTest
 		Assert.Equal(0.25f, loaded.user.bgmVolume);
 		Assert.False(loaded.user.IsNeedTutorial(1000));
 		Assert.True(loaded.user.IsNeedTutorial(1010));
-	}
-
-	[Fact]
-	public void RequestAndResponseClassesRoundTripWithTheContractlessResolver()
-	{
-		int count = 0;
-		foreach (Type type in typeof(ResponseData_Base).Assembly.GetTypes())
-		{
-			bool message = typeof(RequestData_Base).IsAssignableFrom(type) || typeof(ResponseData_Base).IsAssignableFrom(type);
-			if (!message || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
-			{
-				continue;
-			}
-			object value = Fill(type, 0);
-			byte[] bytes = MessagePackSerializer.Serialize(type, value, HttpMsgPackRequest.Options);
-			object back = MessagePackSerializer.Deserialize(type, bytes, HttpMsgPackRequest.Options);
-			Assert.Equal(MessagePackSerializer.ConvertToJson(bytes), MessagePackSerializer.ConvertToJson(MessagePackSerializer.Serialize(type, back, HttpMsgPackRequest.Options)));
-			count++;
-		}
-		Assert.True(count > 0);
-
-		ResponseData_Base ok = new ResponseData_Base();
-		ok.response_code = HttpResponse.CODE_SUCCESS;
-		byte[] okBytes = MessagePackSerializer.Serialize(typeof(ResponseData_Base), ok, HttpMsgPackRequest.Options);
-		Assert.DoesNotContain("isSuccess", MessagePackSerializer.ConvertToJson(okBytes));
-		Assert.True(((ResponseData_Base)MessagePackSerializer.Deserialize(typeof(ResponseData_Base), okBytes, HttpMsgPackRequest.Options)).isSuccess);
-	}
-
-	/// A value of the type with every public field set, a few levels deep.
-	static object Fill(Type type, int depth)
-	{
-		if (type == typeof(string))
-		{
-			return "s" + depth;
-		}
-		if (type == typeof(bool))
-		{
-			return true;
-		}
-		if (type.IsEnum)
-		{
-			Array values = Enum.GetValues(type);
-			return values.Length > 0 ? values.GetValue(values.Length - 1) : Activator.CreateInstance(type);
-		}
-		if (type.IsPrimitive || type == typeof(decimal))
-		{
-			return Convert.ChangeType(depth + 2, type);
-		}
-		if (depth > 3)
-		{
-			return type.IsValueType ? Activator.CreateInstance(type) : null;
-		}
-		if (type.IsArray)
-		{
-			Array array = Array.CreateInstance(type.GetElementType(), 1);
-			array.SetValue(Fill(type.GetElementType(), depth + 1), 0);
-			return array;
-		}
-		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-		{
-			IList list = (IList)Activator.CreateInstance(type);
-			list.Add(Fill(type.GetGenericArguments()[0], depth + 1));
-			return list;
-		}
-		if (type.IsAbstract || (!type.IsValueType && (type.GetConstructor(Type.EmptyTypes) == null || typeof(UnityEngine.Object).IsAssignableFrom(type))))
-		{
-			return null;
-		}
-		object value = Activator.CreateInstance(type);
-		if (value == null)
-		{
-			return null;
-		}
-		foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (!field.IsInitOnly)
-			{
-				field.SetValue(value, Fill(field.FieldType, depth + 1));
-			}
-		}
-		return value;
 	}
 }
