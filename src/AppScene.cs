@@ -161,6 +161,9 @@ public abstract class AppScene : SceneBase
 	protected virtual void Start()
 	{
 		LockInput();
+		// ヘッダーとフッターはどのシーンでも出す. タイトル・バトル・演出のシーンはこの後で隠す.
+		FrontMenu.SwitchDisplayHeader(true, true);
+		FrontMenu.SwitchDisplayFooter(true, true);
 		if (m_DirectStart)
 		{
 			OnDirectStart();

@@ -56,7 +56,7 @@ public static class AppUtil
 	private const int TEXT_NUM_OVER_PARTS = 26604;
 	private const int TEXT_NUM_OVER_EXTEND = 26605;
 	private const int TEXT_NUM_OVER_ARRANGE = 26606;
-	private const int TEXT_ITEM_CATEGORY = 27000;
+	private const int TEXT_ITEM_CATEGORY = 24000;
 
 	/// <summary>
 	/// このクライアントのプラットフォーム（Android 版: 商品IDも Android のもの）.

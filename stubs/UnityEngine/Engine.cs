@@ -469,10 +469,10 @@ namespace UnityEngine
 		/// their fields wired in turn.
 		internal static void Wire(Component c, List<Type> chain)
 		{
-			WireFields(c, c, chain);
+			WireFields(c, c.transform, chain);
 		}
 
-		static void WireFields(object target, Component owner, List<Type> chain)
+		static void WireFields(object target, Transform owner, List<Type> chain)
 		{
 			foreach (FieldInfo field in SerializedFields(target.GetType()))
 			{
@@ -482,19 +482,18 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				bool own = ReferenceEquals(target, owner);
 				if (value == null && type == typeof(GameObject))
 				{
-					field.SetValue(target, Child(owner, field.Name, own).gameObject);
+					field.SetValue(target, Child(owner, field.Name).gameObject);
 				}
 				else if (value == null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition
 					&& type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component))
 				{
-					Transform child = Child(owner, field.Name, own);
+					Transform child = Child(owner, field.Name);
 					Component part = type == typeof(Transform) ? child : child.gameObject.GetComponent(type) ?? child.gameObject.AddComponent(type);
 					field.SetValue(target, part);
 					chain.Add(type);
-					WireFields(part, part, chain);
+					WireFields(part, part.transform, chain);
 					chain.RemoveAt(chain.Count - 1);
 				}
 				else if (value == null && type.IsArray)
@@ -512,26 +511,31 @@ namespace UnityEngine
 					{
 						value = type.GetConstructor(Members, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 					}
+					// Its objects go under a child named after the field, kept only when it holds any.
+					Transform group = Child(owner, field.Name);
 					chain.Add(type);
-					WireFields(value, owner, chain);
+					WireFields(value, group, chain);
 					chain.RemoveAt(chain.Count - 1);
+					if (group.m_Children.Count == 0 && group.gameObject.m_Components.Count == 1)
+					{
+						DestroyNow(group.gameObject);
+					}
 					// A struct is wired in its boxed copy, then set back.
 					field.SetValue(target, value);
 				}
 			}
 		}
 
-		/// The owner's child of that name: the one a prefab file made (when a field of the owner's own
-		/// names it), else a new one.
-		static Transform Child(Component owner, string name, bool reuse)
+		/// The owner's child of that name: the one a prefab file made, else a new one.
+		static Transform Child(Transform owner, string name)
 		{
-			Transform found = reuse ? owner.transform.Find(name) : null;
+			Transform found = owner.Find(name);
 			if (found != null)
 			{
 				return found;
 			}
 			GameObject go = new GameObject(name, owner.gameObject.m_IsAsset);
-			go.transform.SetParent(owner.transform, false);
+			go.transform.SetParent(owner, false);
 			return go.transform;
 		}
 
