@@ -41,6 +41,12 @@ public abstract class PlayerGameTest : ServerGameTest
 	{
 		RunUntil(() => Application.loadedLevelName == name && SceneBase.Instance != null && SceneBase.Instance.name == name, "scene " + name);
 		Frames(30);
+		AssertNoException();
+	}
+
+	/// Fails when the game has logged an exception.
+	protected void AssertNoException()
+	{
 		Assert.True(m_Exceptions.Count == 0, string.Join("\n", m_Exceptions));
 	}
 
