@@ -4,8 +4,8 @@ using DrariLia;
 using LantaTec;
 
 /// <summary>
-/// アプリメニューのトップ: ユーザー名の変更、サポート (お問い合わせ用のID)、引き継ぎコードの発行、オプション (音量・プッシュ通知).
-/// ボタンはフィールド名の子オブジェクト (ButtonUserName / ButtonSupport / ButtonTransfer / ButtonOption)、
+/// アプリメニューのトップ: ユーザー名の変更、サポート (お問い合わせ用のID)、引き継ぎコードの発行、オプション (音量・プッシュ通知)、フレンド.
+/// ボタンはフィールド名の子オブジェクト (ButtonUserName / ButtonSupport / ButtonTransfer / ButtonOption / ButtonFriend)、
 /// 新しいユーザー名は InputUserName に入れる.
 /// </summary>
 public class AppMenuTopController : AppWindowBase, IWindowController
@@ -33,6 +33,8 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	private UIButton ButtonTransfer = null;
 	[SerializeField, DisplayName("オプションボタン")]
 	private UIButton ButtonOption = null;
+	[SerializeField, DisplayName("フレンドボタン")]
+	private UIButton ButtonFriend = null;
 
 	private bool m_Busy = false;									// 通信中は押せない
 	private TransferCodePublishController m_CtrlPublish = null;
@@ -47,6 +49,7 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 		AddClick(ButtonSupport, OnClickSupport);
 		AddClick(ButtonTransfer, OnClickTransfer);
 		AddClick(ButtonOption, OnClickOption);
+		AddClick(ButtonFriend, OnClickFriend);
 	}
 
 	private static void AddClick(UIButton button, EventDelegate.Callback callback)
@@ -284,6 +287,18 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	}
 
 	#endregion
+
+	/// <summary>
+	/// フレンド: フレンドのシーンへ.
+	/// </summary>
+	public void OnClickFriend()
+	{
+		AppMenuScene scene = SceneBase.Instance as AppMenuScene;
+		if (CanClick(scene))
+		{
+			scene.ChangeScene(SceneName.Friend);
+		}
+	}
 
 	/// <summary>
 	/// 共通プレハブ (Prefabs/Common) のウィンドウをシーンのリンクから作る (閉じたまま).
