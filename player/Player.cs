@@ -5,8 +5,10 @@
 //   send PATH METHOD    sends the message METHOD to the object at PATH, as a button wired to it would
 //   input PATH TEXT     sets a UIInput's value and fires its events
 //   tap X Y             a finger's tap at a screen point, as Input reports it over the next two frames
-//   drag PATH DX DY     drags the scroll view at PATH (or above it) by DX, DY, as a finger does
-//   screen              prints the active objects with their labels' text and sprite names
+//   drag PATH DX DY     drags the scroll view at PATH (or above it) by DX, DY, as a finger does; on a
+//                       slider, moves its thumb DX along its bar
+//   screen              prints the active objects with their labels' text, sprite names, buttons,
+//                       inputs, toggles and sliders
 //   frames N            runs N frames, at 30 a second as the game runs
 //   quit
 // PATH is an object's path from its root (Title/Top/StartButton), the end of one, or a name.
@@ -124,6 +126,12 @@ public static class Player
 				return 0;
 			case "drag":
 				string[] move = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				UIProgressBar bar = target != null ? target.GetComponent<UIProgressBar>() : null;
+				if (bar != null)
+				{
+					bar.value += float.Parse(move[2], CultureInfo.InvariantCulture) / (bar.foregroundWidget != null ? bar.foregroundWidget.width : 100);
+					return 0;
+				}
 				UIScrollView view = target != null ? target.GetComponentInParent<UIScrollView>() : null;
 				if (view == null)
 				{
@@ -220,6 +228,10 @@ public static class Player
 			else if (c is UIToggle toggle)
 			{
 				text.Append(toggle.value ? " [toggle on]" : " [toggle off]");
+			}
+			else if (c is UISlider slider)
+			{
+				text.Append(" [slider ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
 			}
 		}
 		text.Append('\n');

@@ -141,6 +141,14 @@ public abstract class AppScene : SceneBase
 		m_DirectStart = !AppSystem.IsExist;
 		FirstAwake();
 		base.Awake();
+		// シーンのカメラは NGUI の UICamera を持つ (シーンファイルで付けるもの).
+		foreach (Camera camera in new Camera[] { m_BGCamera, m_UICamera, m_FrontCamera })
+		{
+			if (camera != null && camera.GetComponent<UICamera>() == null)
+			{
+				camera.gameObject.AddComponent<UICamera>();
+			}
+		}
 
 		m_ActiveSceneName = Application.loadedLevelName;
 		m_SceneParam = s_NextSceneParam.GetValueOrDefault();

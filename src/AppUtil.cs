@@ -152,6 +152,7 @@ public static class AppUtil
 
 	/// <summary>
 	/// ウィンドウの後ろに敷く半透明の背景を作る（隠した状態. ウィンドウを開くと出る）.
+	/// 同じ親の背景は一つで、重なったポップアップで共有する (WindowBase が深さを付け替え、最後に閉じたものが隠す).
 	/// </summary>
 	/// <param name="color">背景の色.</param>
 	/// <param name="parent">親（null ならシーンの UI パネル）.</param>
@@ -160,6 +161,13 @@ public static class AppUtil
 		if (parent == null && SceneBase.Instance != null)
 		{
 			parent = SceneBase.Instance.UIPanel();
+		}
+
+		Transform shared = (parent != null) ? parent.transform.Find(PrefabName.BackGround) : null;
+		if (shared != null)
+		{
+			shared.GetComponentInChildren<UISprite>(true).color = color;
+			return shared.gameObject;
 		}
 
 		GameObject bg = new GameObject(PrefabName.BackGround, typeof(UIPanel));

@@ -68,7 +68,7 @@ public class ServerState
 	}
 
 	/// <summary>
-	/// A new account with its starting characters, tanks, platoons, items and a welcome present.
+	/// A new account with its starting characters, tanks, platoons, items and welcome presents.
 	/// </summary>
 	public ServerAccount CreateAccount(string name, string passPhrase, string deviceId, string platform)
 	{
@@ -78,8 +78,9 @@ public class ServerState
 		account.AuthToken = NewToken();
 		account.DeviceId = deviceId ?? string.Empty;
 		account.Platform = platform ?? string.Empty;
-		AddPresent(account, "運営", "ようこそ", "はじめての方へのプレゼントです。",
-			ServerCatalogue.Item(ServerCatalogue.ITEM_FREE_STONE, 10), ServerCatalogue.Item(ServerCatalogue.ITEM_GAME_MONEY, 1000));
+		// プレゼント1通に添付は1つ (クライアントは最初の添付だけを出して数える)
+		AddPresent(account, "運営", "ようこそ", "はじめての方へのプレゼントです。", ServerCatalogue.Item(ServerCatalogue.ITEM_FREE_STONE, 10));
+		AddPresent(account, "運営", "ようこそ", "はじめての方へのプレゼントです。", ServerCatalogue.Item(ServerCatalogue.ITEM_GAME_MONEY, 1000));
 		return account;
 	}
 
@@ -163,9 +164,9 @@ public class ServerState
 	}
 
 	/// <summary>
-	/// Puts a present (mail with attachments) in the account's present box.
+	/// Puts a present (mail with its one attachment) in the account's present box.
 	/// </summary>
-	public PresentBoxData AddPresent(ServerAccount account, string sender, string subject, string body, params ItemData[] items)
+	public PresentBoxData AddPresent(ServerAccount account, string sender, string subject, string body, ItemData item)
 	{
 		PresentBoxData mail = new PresentBoxData();
 		mail.mail_id = m_NextMailId++;
@@ -178,23 +179,19 @@ public class ServerState
 		mail.sent_date = UnixTime(Now);
 		mail.valid_to = UnixTime(Now.AddDays(mail.valid_days));
 		mail.receive_limit_text = Now.AddDays(mail.valid_days).ToString("yyyy/MM/dd");
-		mail.attachment = new PresentAttachmentData[items.Length];
-		for (int i = 0; i < items.Length; i++)
-		{
-			PresentAttachmentData attachment = new PresentAttachmentData();
-			attachment.item_id = items[i].item_id;
-			attachment.category = items[i].category;
-			attachment.rarity = items[i].rarity;
-			attachment.name = items[i].name;
-			attachment.short_name = items[i].short_name;
-			attachment.num = items[i].num;
-			attachment.resource = items[i].resource;
-			attachment.resource_type = items[i].resource_type;
-			attachment.mail_id = mail.mail_id;
-			attachment.data_type = items[i].category;
-			attachment.data_id = items[i].item_id;
-			mail.attachment[i] = attachment;
-		}
+		PresentAttachmentData attachment = new PresentAttachmentData();
+		attachment.item_id = item.item_id;
+		attachment.category = item.category;
+		attachment.rarity = item.rarity;
+		attachment.name = item.name;
+		attachment.short_name = item.short_name;
+		attachment.num = item.num;
+		attachment.resource = item.resource;
+		attachment.resource_type = item.resource_type;
+		attachment.mail_id = mail.mail_id;
+		attachment.data_type = item.category;
+		attachment.data_id = item.item_id;
+		mail.attachment = new PresentAttachmentData[] { attachment };
 		account.Presents.Add(mail);
 		return mail;
 	}
