@@ -152,18 +152,10 @@ public class AppDialog : WindowBase
 	{
 		base.Awake();
 
-		AddClick(ButtonYes, OnClickYes);
-		AddClick(ButtonNo, OnClickNo);
-		AddClick(ButtonOk, OnClickOk);
-		AddClick(ButtonClose, OnClickClose);
-	}
-
-	private static void AddClick(UIButton button, EventDelegate.Callback callback)
-	{
-		if (button != null)
-		{
-			EventDelegate.Add(button.onClick, new EventDelegate(callback));
-		}
+		UIButtonExtension.AddClick(ButtonYes, OnClickYes);
+		UIButtonExtension.AddClick(ButtonNo, OnClickNo);
+		UIButtonExtension.AddClick(ButtonOk, OnClickOk);
+		UIButtonExtension.AddClick(ButtonClose, OnClickClose);
 	}
 
 	/// <summary>

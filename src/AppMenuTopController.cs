@@ -45,19 +45,11 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	{
 		base.Awake();
 
-		AddClick(ButtonUserName, OnClickUserName);
-		AddClick(ButtonSupport, OnClickSupport);
-		AddClick(ButtonTransfer, OnClickTransfer);
-		AddClick(ButtonOption, OnClickOption);
-		AddClick(ButtonFriend, OnClickFriend);
-	}
-
-	private static void AddClick(UIButton button, EventDelegate.Callback callback)
-	{
-		if (button != null)
-		{
-			EventDelegate.Add(button.onClick, new EventDelegate(callback));
-		}
+		UIButtonExtension.AddClick(ButtonUserName, OnClickUserName);
+		UIButtonExtension.AddClick(ButtonSupport, OnClickSupport);
+		UIButtonExtension.AddClick(ButtonTransfer, OnClickTransfer);
+		UIButtonExtension.AddClick(ButtonOption, OnClickOption);
+		UIButtonExtension.AddClick(ButtonFriend, OnClickFriend);
 	}
 
 	public void Enable()

@@ -53,17 +53,9 @@ public class TitleTopController : AppWindowBase, IWindowController
 	{
 		base.Awake();
 
-		AddClick(ButtonStart, OnClickStart);
-		AddClick(ButtonTransferPublish, OnClickTransferPublish);
-		AddClick(ButtonTransferInput, OnClickTransferInput);
-	}
-
-	private static void AddClick(UIButton button, EventDelegate.Callback callback)
-	{
-		if (button != null)
-		{
-			EventDelegate.Add(button.onClick, new EventDelegate(callback));
-		}
+		UIButtonExtension.AddClick(ButtonStart, OnClickStart);
+		UIButtonExtension.AddClick(ButtonTransferPublish, OnClickTransferPublish);
+		UIButtonExtension.AddClick(ButtonTransferInput, OnClickTransferInput);
 	}
 
 	public void Enable()

@@ -25,4 +25,15 @@ public static class UIButtonExtension
 		// 子の処理で自身の状態が変わっていても最後に揃える.
 		self.isEnabled = enable;
 	}
+
+	/// <summary>
+	/// 押した時の処理を加える (ボタンが無ければ何もしない).
+	/// </summary>
+	public static void AddClick(UIButton button, EventDelegate.Callback callback)
+	{
+		if (button != null)
+		{
+			EventDelegate.Add(button.onClick, new EventDelegate(callback));
+		}
+	}
 }
