@@ -2,7 +2,8 @@
 // objects of the running scene, calls the scripts' life-cycle messages, steps coroutines, runs one
 // frame at a time (Step), destroys at the end of the frame and loads scenes by name from a registry
 // that the host fills (RegisterScene). Scene and prefab files are not written: in their place the
-// null serialized component and GameObject fields of a scene root or prefab get new children (Wire).
+// null serialized component and GameObject fields of a scene root or prefab get new children (Wire);
+// a scene that needs more has its scene file as a prefab of its root (Prefabs/<scene>/<scene>).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,6 +50,14 @@ namespace UnityEngine
 			if (!s_Scenes.TryGetValue(name, out type))
 			{
 				Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not registered");
+				return;
+			}
+			// A scene that needs more than its wired fields has its scene file as a prefab of its
+			// root (Prefabs/<scene>/<scene>).
+			GameObject file = Resources.Load("Prefabs/" + name + "/" + name, typeof(GameObject)) as GameObject;
+			if (file != null && file.GetComponent(type) != null)
+			{
+				Object.Instantiate(file).name = name;
 				return;
 			}
 			CreateWired(type, name, false);
@@ -616,7 +625,8 @@ namespace UnityEngine
 
 		static object CopyValue(object value, Dictionary<object, object> map)
 		{
-			if (value == null || value is string || value.GetType().IsValueType)
+			// A [Serializable] struct is copied as a class is below, its references pointed at the copies.
+			if (value == null || value is string || value.GetType().IsValueType && (value.GetType().IsPrimitive || value.GetType().IsEnum || !value.GetType().IsSerializable))
 			{
 				return value;
 			}
