@@ -60,17 +60,19 @@ public static class ServerCatalogue
 		public int button_id;
 		public string text;
 		public int item_id;				// the currency paid
-		public int price;
-		public int play_count;
+		public int price;				// the price of one play
+		public int play_count;			// the plays one press makes (at most)
 	}
 
+	/// <summary>A gacha of a page: the entries with one gacha_group_id make one page, in order (one draw, ten draws).</summary>
 	public class GachaPage
 	{
 		public int gacha_group_id;
 		public int gacha_id;
 		public string name;
 		public EGachaCategory category;
-		public GachaButton[] buttons;
+		public GachaButton[] buttons;	// the first the account can pay for is offered, else the last
+		public int draws = 1;			// prizes of one play
 	}
 
 	// currencies and items
@@ -137,17 +139,28 @@ public static class ServerCatalogue
 	{
 		new GachaPage { gacha_group_id = 1, gacha_id = 101, name = "キャラクターガチャ", category = EGachaCategory.eChara, buttons = new GachaButton[]
 		{
-			new GachaButton { button_id = 1, text = "1回引く", item_id = ITEM_FREE_STONE, price = 5, play_count = 1 },
-			new GachaButton { button_id = 2, text = "10回引く", item_id = ITEM_FREE_STONE, price = 50, play_count = 10 },
 			new GachaButton { button_id = 3, text = "ガチャ券で引く", item_id = ITEM_GACHA_TICKET, price = 1, play_count = 1 },
+			new GachaButton { button_id = 1, text = "1回引く", item_id = ITEM_FREE_STONE, price = 5, play_count = 1 },
+		} },
+		new GachaPage { gacha_group_id = 1, gacha_id = 102, name = "キャラクターガチャ", category = EGachaCategory.eChara, draws = 10, buttons = new GachaButton[]
+		{
+			new GachaButton { button_id = 2, text = "10回引く", item_id = ITEM_FREE_STONE, price = 50, play_count = 1 },
 		} },
 		new GachaPage { gacha_group_id = 2, gacha_id = 201, name = "戦車ガチャ", category = EGachaCategory.ePanzer, buttons = new GachaButton[]
 		{
 			new GachaButton { button_id = 1, text = "1回引く", item_id = ITEM_FREE_STONE, price = 5, play_count = 1 },
 		} },
+		new GachaPage { gacha_group_id = 2, gacha_id = 202, name = "戦車ガチャ", category = EGachaCategory.ePanzer, draws = 10, buttons = new GachaButton[]
+		{
+			new GachaButton { button_id = 2, text = "10回引く", item_id = ITEM_FREE_STONE, price = 50, play_count = 1 },
+		} },
 		new GachaPage { gacha_group_id = 3, gacha_id = 301, name = "フレンドガチャ", category = EGachaCategory.eFriend, buttons = new GachaButton[]
 		{
 			new GachaButton { button_id = 1, text = "200ptで引く", item_id = ITEM_FRIEND_POINT, price = 200, play_count = 1 },
+		} },
+		new GachaPage { gacha_group_id = 3, gacha_id = 302, name = "フレンドガチャ", category = EGachaCategory.eFriend, draws = 10, buttons = new GachaButton[]
+		{
+			new GachaButton { button_id = 2, text = "2000ptで10回引く", item_id = ITEM_FRIEND_POINT, price = 2000, play_count = 1 },
 		} },
 	};
 

@@ -58,8 +58,9 @@ public static class ShopRoutes
 	}
 
 	/// <summary>
-	/// ガチャのページ: each button with what the account has of its currency; the available one is
-	/// the first it can pay for (else the first).
+	/// ガチャのページ: a page of each gacha_group_id, its gachas in order (gacha[0] one draw,
+	/// gacha[1] ten draws). Each button tells what the account has of its currency; the available
+	/// one is the first it can pay for, else the last.
 	/// </summary>
 	private static ResponseData_Base GachaInit(ServerCall call, RequestData_GachaInit request)
 	{
@@ -78,12 +79,12 @@ public static class ShopRoutes
 				button.button_id = source.button_id;
 				button.button_text = source.text;
 				button.special_text = string.Empty;
-				button.confirm_text = source.price + "個使って" + source.play_count + "回引きますか？";
 				button.item = ServerCatalogue.Item(source.item_id, source.price);
+				button.confirm_text = button.item.name + "を" + source.price + "個使って" + page.draws + "回引きますか？";
 				button.num = source.price;
-				button.possession_count = account.Count(source.item_id);
-				button.play_count = source.play_count;
-				button.play_count_min = source.play_count;
+				button.possession_count = Owned(account, source.item_id);
+				button.play_count = PlayCount(account, source);
+				button.play_count_min = 1;
 				button.play_count_max = source.play_count;
 				gacha.button[i] = button;
 				if (gacha.available_button == null && button.possession_count >= button.num)
@@ -93,18 +94,24 @@ public static class ShopRoutes
 			}
 			if (gacha.available_button == null)
 			{
-				gacha.available_button = gacha.button[0];
+				gacha.available_button = gacha.button[gacha.button.Length - 1];
 			}
 
-			GachaData data = new GachaData();
-			data.gacha_group_id = page.gacha_group_id;
-			data.gacha_group_name = page.name;
-			data.category = page.category;
-			data.start_date = 0;
-			data.end_date = 0;
-			data.poster = new string[] { "gacha_poster_" + page.gacha_group_id };
-			data.gacha = new GachaData.Gacha[] { gacha };
-			pages.Add(data);
+			GachaData data = pages.Count > 0 ? pages[pages.Count - 1] : null;
+			if (data == null || data.gacha_group_id != page.gacha_group_id)
+			{
+				data = new GachaData();
+				data.gacha_group_id = page.gacha_group_id;
+				data.gacha_group_name = page.name;
+				data.category = page.category;
+				data.start_date = 0;
+				data.end_date = 0;
+				data.poster = new string[] { "gacha_poster_" + page.gacha_group_id };
+				data.gacha = new GachaData.Gacha[0];
+				pages.Add(data);
+			}
+			Array.Resize(ref data.gacha, data.gacha.Length + 1);
+			data.gacha[data.gacha.Length - 1] = gacha;
 		}
 
 		ResponseData_GachaInit response = new ResponseData_GachaInit();
@@ -118,6 +125,31 @@ public static class ShopRoutes
 		response.tank_manage.parts_num = 0;
 		response.tank_manage.parts_num_max = account.PartsMax;
 		return response;
+	}
+
+	/// <summary>
+	/// What the account has of a currency (stones: free and paid together, as the client counts them).
+	/// </summary>
+	private static int Owned(ServerAccount account, int itemId)
+	{
+		if (itemId == ServerCatalogue.ITEM_FREE_STONE || itemId == ServerCatalogue.ITEM_CHARGE_STONE)
+		{
+			return account.Stones;
+		}
+		return account.Count(itemId);
+	}
+
+	/// <summary>
+	/// The plays of one press, as the client counts them: with stones, as many as the account can
+	/// pay for up to the button's plays; with another currency, the button's plays.
+	/// </summary>
+	private static int PlayCount(ServerAccount account, ServerCatalogue.GachaButton button)
+	{
+		if (button.item_id == ServerCatalogue.ITEM_FREE_STONE || button.item_id == ServerCatalogue.ITEM_CHARGE_STONE)
+		{
+			return Math.Min(account.Stones / button.price, button.play_count);
+		}
+		return button.play_count;
 	}
 
 	/// <summary>
@@ -167,8 +199,9 @@ public static class ShopRoutes
 	}
 
 	/// <summary>
-	/// ガチャ: the button's price in its currency, then play_count draws from the catalogue
-	/// (characters, or tanks on the tank page) with the state's random.
+	/// ガチャ: play_count plays of the gacha (the count the client works out from what the account
+	/// has; any other is refused), each paying the button's price in its currency and drawing the
+	/// gacha's prizes from the catalogue (characters, or tanks on the tank page) with the state's random.
 	/// </summary>
 	private static ResponseData_Base GachaPlay(ServerCall call, RequestData_GachaPlay request)
 	{
@@ -183,21 +216,22 @@ public static class ShopRoutes
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_GACHA_BUTTON_NOTFOUND);
 		}
-		if (request.play_count != button.play_count)
+		if (request.play_count != PlayCount(account, button))
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_GACHA_PLAYCOUNT_INVALID);
 		}
+		int count = request.play_count * page.draws;
 		bool tanks = page.category == EGachaCategory.ePanzer;
-		if (tanks ? account.Tanks.Count + button.play_count > account.TankMax : account.Cards.Count + button.play_count > account.CardMax)
+		if (tanks ? account.Tanks.Count + count > account.TankMax : account.Cards.Count + count > account.CardMax)
 		{
 			return ServerCall.Fail(tanks ? HttpResponseDefine.CODE_FAILED_TANK_INVENTORY_FULL : HttpResponseDefine.CODE_FAILED_CARD_INVENTORY_FULL);
 		}
-		if (!Pay(account, button.item_id, button.price))
+		if (request.play_count < 1 || !Pay(account, button.item_id, button.price * request.play_count))
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_GACHA_PAYITEM_SHORTAGE);
 		}
 		Random random = call.State.Random;
-		LantaTec.GachaResultData[] prizes = new LantaTec.GachaResultData[button.play_count];
+		LantaTec.GachaResultData[] prizes = new LantaTec.GachaResultData[count];
 		for (int i = 0; i < prizes.Length; i++)
 		{
 			prizes[i] = new LantaTec.GachaResultData();
