@@ -307,13 +307,15 @@ public static class ShopRoutes
 		response.tank_extend_vmoney_value = EXTEND_PRICE;
 		response.tank_parts_extend_vmoney_value = EXTEND_PRICE;
 		response.tank_repair_extend_vmoney_value = EXTEND_PRICE;
-		response.card_extend_max = CARD_EXTEND_MAX;
-		response.tank_extend_max = TANK_EXTEND_MAX;
-		response.tank_parts_extend_max = TANK_EXTEND_MAX;
-		response.tank_repair_extend_max = REPAIR_SLOT_MAX - (account.RepairSlotMax - account.RepairExtendCount);
-		response.card_extend_num = account.CardExtendCount;
-		response.tank_extend_num = account.TankExtendCount;
-		response.tank_parts_extend_num = account.PartsExtendCount;
+		// the client reads *_extend_max as the most slots the extensions lead to, *_extend_num as
+		// the slots one extension adds
+		response.card_extend_max = account.CardMax + CARD_EXTEND_SLOTS * (CARD_EXTEND_MAX - account.CardExtendCount);
+		response.tank_extend_max = account.TankMax + TANK_EXTEND_SLOTS * (TANK_EXTEND_MAX - account.TankExtendCount);
+		response.tank_parts_extend_max = account.PartsMax + TANK_EXTEND_SLOTS * (TANK_EXTEND_MAX - account.PartsExtendCount);
+		response.tank_repair_extend_max = REPAIR_SLOT_MAX;
+		response.card_extend_num = CARD_EXTEND_SLOTS;
+		response.tank_extend_num = TANK_EXTEND_SLOTS;
+		response.tank_parts_extend_num = TANK_EXTEND_SLOTS;
 		response.voice = new SceneVoiceData();
 		return response;
 	}
@@ -356,7 +358,7 @@ public static class ShopRoutes
 		ServerAccount account = call.Account;
 		if (account.TankExtendCount >= TANK_EXTEND_MAX)
 		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_INVENTORY_FULL);
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_INVENTORY_EXTEND_LIMIT);
 		}
 		if (!account.PayStones(EXTEND_PRICE))
 		{
