@@ -2,8 +2,9 @@
 // through), which is not rebuilt. It answers unpaid: the store connects and knows the products the
 // game names, but every purchase ends without payment (as a player cancelling the store's payment
 // sheet) and nothing is owned or left to restore. Only a test's own call may set it otherwise
-// (Store.AnswerPaid = true), and then a purchase is paid with a receipt that stays unconsumed
-// until the game consumes it.
+// (Store.AnswerPaid = true), and then a purchase is paid with a signed receipt that stays
+// unconsumed until the game consumes it. The game's server checks a receipt with the store that
+// issued it (Store.Verify): a store in another process has issued none.
 using System;
 using System.Collections.Generic;
 
@@ -40,6 +41,7 @@ namespace Billing
 	{
 		static readonly List<string> s_Products = new List<string>();
 		static readonly List<Receipt> s_Unconsumed = new List<Receipt>();
+		static readonly List<Receipt> s_Issued = new List<Receipt>();
 		static bool s_Connected = false;
 		static int s_OrderCount = 0;
 
@@ -97,9 +99,25 @@ namespace Billing
 			receipt.productId = productId;
 			receipt.orderId = "order-" + s_OrderCount;
 			receipt.receipt = "{\"productId\":\"" + productId + "\",\"orderId\":\"" + receipt.orderId + "\"}";
-			receipt.signature = string.Empty;
+			receipt.signature = Guid.NewGuid().ToString("N");
 			s_Unconsumed.Add(receipt);
+			lock (s_Issued)
+			{
+				s_Issued.Add(receipt);
+			}
 			return PurchaseResult.Purchased;
+		}
+
+		/// <summary>
+		/// The store's answer to a server checking a receipt: the paid purchase this store issued
+		/// with that receipt and signature, or null.
+		/// </summary>
+		public static Receipt Verify(string receipt, string signature)
+		{
+			lock (s_Issued)
+			{
+				return s_Issued.Find(delegate(Receipt r) { return r.receipt == receipt && r.signature == signature; });
+			}
 		}
 
 		/// <summary>

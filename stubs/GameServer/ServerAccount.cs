@@ -73,7 +73,7 @@ public class ServerAccount
 	public int GameMoney = 3000;
 	public int FriendPoint = 0;
 	public int FreeStone = 30;
-	public int ChargeStone = 0;			// paid stones: nothing here grants them
+	public int ChargeStone = 0;			// paid stones: only a verified purchase grants them
 
 	public int CardMax = 50;
 	public int TankMax = 20;

@@ -27,6 +27,10 @@ public class ServerState
 	public readonly Dictionary<string, TransferCode> TransferCodes = new Dictionary<string, TransferCode>();
 	public readonly Dictionary<int, ServerBattle> Battles = new Dictionary<int, ServerBattle>();
 	public readonly List<ServerRoom> Rooms = new List<ServerRoom>();
+	/// <summary>
+	/// Order ids of the store purchases already verified (each adds its stones once).
+	/// </summary>
+	public readonly HashSet<string> VerifiedOrders = new HashSet<string>();
 
 	/// <summary>
 	/// title/CheckMaintenance answers play_enable false with this message while set.

@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's server: the platoon selection (common/), gacha and shop
-// routes. Stones spent here are the free ones the account was given: nothing here sells paid
-// stones (a purchase stays unpaid: payment/VerifyReceipt fails, there is no store to verify with).
+// routes. Paid stones come only from a purchase whose receipt the billing stand-in that issued it
+// verifies (payment/VerifyReceipt); that store answers unpaid unless a test's own call says otherwise.
 using System;
 using System.Collections.Generic;
 using LantaTec;
@@ -394,7 +394,8 @@ public static class ShopRoutes
 	}
 
 	/// <summary>
-	/// ストーン購入: there is no store to verify a receipt with, so none is accepted (no paid stones).
+	/// ストーン購入: the receipt is checked with the billing stand-in that issued it (a paid
+	/// purchase of this product and order), once; the product's stones are added as paid stones.
 	/// </summary>
 	private static ResponseData_Base BuyStone(ServerCall call, RequestData_BuyStone request)
 	{
@@ -402,10 +403,27 @@ public static class ShopRoutes
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_RECEIPT_STRING_EMPTY);
 		}
-		if (Array.Find(ServerCatalogue.Products, p => p.product_id == request.productId) == null)
+		if (string.IsNullOrEmpty(request.signature))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_SIGNATURE_STRING_EMPTY);
+		}
+		int index = Array.FindIndex(ServerCatalogue.Products, p => p.product_id == request.productId);
+		if (index < 0)
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_SHOP_PRODUCT_NOTFOUND);
 		}
-		return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_RECEIPT_ID_INVALID);
+		Billing.Receipt issued = Billing.Store.Verify(request.receipt, request.signature);
+		if (issued == null || issued.productId != request.productId || issued.orderId != request.orderId)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_RECEIPT_ID_INVALID);
+		}
+		if (!call.State.VerifiedOrders.Add(issued.orderId))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_PAYMENT_RECEIPT_STATUS_ALREADY_DONE);
+		}
+		call.Account.ChargeStone += ServerCatalogue.Products[index].stones;
+		ResponseData_BuyStone response = new ResponseData_BuyStone();
+		response.item_list = new ShopStoneItem[] { new ShopStoneItem { shop_goods_id = index + 1 } };
+		return response;
 	}
 }
