@@ -179,6 +179,7 @@ public static class BattleRoutes
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_BATTLE_ALREADY_RECEIVED_REWARD);
 		}
 		battle.Results.Add(account.UserId, request.result);
+		battle.Defeats[account.UserId] = request.defeat_list ?? new BattleResultDefeatPanzerData[0];
 
 		foreach (BattleEntryUserData entry in battle.Init.entry_users)
 		{

@@ -146,12 +146,12 @@ public static class MypageRoutes
 	}
 
 	/// <summary>
-	/// The front menu's flags: limited quests (none here), a stage not yet cleared, the mode menu
+	/// The front menu's flags: limited quests held, a stage not yet cleared, the mode menu
 	/// and PvP.
 	/// </summary>
 	private static void FillMenuFlags(ServerAccount account, out bool limitedQuest, out bool questNew, out bool menuNew, out bool competition)
 	{
-		limitedQuest = false;
+		limitedQuest = QuestRoutes.LimitedOpen();
 		questNew = account.ClearedStages.Count < ServerCatalogue.Stages.Length;
 		menuNew = false;
 		competition = true;

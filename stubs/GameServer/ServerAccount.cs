@@ -13,6 +13,7 @@ public class ServerAccount
 		public int card_id;				// 所持ID
 		public int item_id;				// CharaMaster
 		public int level = 1;
+		public int exp = 0;				// 経験値 (レベル n の開始は ExpFrom(n))
 		public int skill_exp = 0;
 		public int awaken_step = 0;
 		public bool protect;
@@ -96,6 +97,8 @@ public class ServerAccount
 	public readonly List<PresentBoxData> Presents = new List<PresentBoxData>();
 	public readonly List<int> Tutorials = new List<int>();
 	public readonly HashSet<int> ClearedStages = new HashSet<int>();
+	public readonly Dictionary<int, int> StagePlays = new Dictionary<int, int>();	// stage id -> plays
+	public readonly HashSet<int> ClearedMissions = new HashSet<int>();			// stage ids whose mission is cleared
 	public readonly List<Garage> Garages = new List<Garage>();
 	public readonly HashSet<uint> Friends = new HashSet<uint>();
 	public readonly List<uint> FriendRequests = new List<uint>();		// users who asked to be friends

@@ -45,6 +45,22 @@ public class ServerBattle
 	public int ContinueCount = 0;
 
 	/// <summary>
+	/// The companion who lent a tank (0: none) and the friend points taking it gave.
+	/// </summary>
+	public uint Companion = 0;
+	public int FriendPoint = 0;
+
+	/// <summary>
+	/// user -> the enemy tanks that user's result reports as destroyed.
+	/// </summary>
+	public readonly Dictionary<uint, BattleResultDefeatPanzerData[]> Defeats = new Dictionary<uint, BattleResultDefeatPanzerData[]>();
+
+	/// <summary>
+	/// user -> the result screen's data, made (and its rewards granted) on the first result/Init.
+	/// </summary>
+	public readonly Dictionary<uint, ResponseData_ResultInit> ResultData = new Dictionary<uint, ResponseData_ResultInit>();
+
+	/// <summary>
 	/// Every player has sent a result.
 	/// </summary>
 	public bool Finished

@@ -44,9 +44,15 @@ public static class ServerCatalogue
 		public string resource_place;
 		public int exp;
 		public int game_money;
+		public int chara_exp;			// 勝利でクルーが得る経験値
 		public int[] enemy_tanks;		// TankMaster item ids
 		public int[] enemy_crews;		// CharaMaster item ids, the first is each enemy tank's captain
 		public int ai_type;				// Battle.StrategyType
+		public int stamina_use;			// 出撃に使うスタミナ
+		public int cost_limit;			// 小隊のコスト上限 (0: 制限なし)
+		public int[] forbidden_chara;	// 搭乗できないキャラ (CharaMaster item ids), null: 制限なし
+		public int[] limit_tank;		// 出撃できる戦車 (TankMaster item ids), null: 制限なし
+		public bool permanent = true;	// 常設 (false: 期間限定クエストのステージ)
 	}
 
 	public class Product
@@ -120,10 +126,18 @@ public static class ServerCatalogue
 
 	public static readonly Stage[] Stages =
 	{
-		new Stage { stage_id = 1, name = "練習試合", rule_type = 1, turn_limit = 15, resource_map = "stage_0001_map", resource_place = "stage_0001_place",
-			exp = 30, game_money = 300, enemy_tanks = new int[] { 501002, 501002 }, enemy_crews = new int[] { 401004, 401005 }, ai_type = 1 },
+		new Stage { stage_id = 1, name = "練習試合", rule_type = 1, turn_limit = 30, resource_map = "stage_0001_map", resource_place = "stage_0001_place",
+			exp = 30, game_money = 300, enemy_tanks = new int[] { 501002 }, enemy_crews = new int[] { 401004 }, ai_type = 1,
+			stamina_use = 5, chara_exp = 100 },
 		new Stage { stage_id = 2, name = "市街地戦", rule_type = 2, turn_limit = 20, resource_map = "stage_0002_map", resource_place = "stage_0002_place",
-			exp = 60, game_money = 600, enemy_tanks = new int[] { 501004, 501001, 501003 }, enemy_crews = new int[] { 401006, 401002, 401003 }, ai_type = 3 },
+			exp = 60, game_money = 600, enemy_tanks = new int[] { 501004, 501001, 501003 }, enemy_crews = new int[] { 401006, 401002, 401003 }, ai_type = 3,
+			stamina_use = 10, chara_exp = 150 },
+		new Stage { stage_id = 3, name = "軽戦車限定戦", rule_type = 2, turn_limit = 15, resource_map = "stage_0002_map", resource_place = "stage_0002_place",
+			exp = 80, game_money = 800, enemy_tanks = new int[] { 501002, 501002 }, enemy_crews = new int[] { 401004, 401005 }, ai_type = 1,
+			stamina_use = 8, cost_limit = 2, forbidden_chara = new int[] { 401001 }, limit_tank = new int[] { 501002 }, chara_exp = 120 },
+		new Stage { stage_id = 4, name = "雪原の遭遇戦", rule_type = 1, turn_limit = 15, resource_map = "stage_0001_map", resource_place = "stage_0001_place",
+			exp = 120, game_money = 1000, enemy_tanks = new int[] { 501004 }, enemy_crews = new int[] { 401003 }, ai_type = 1,
+			stamina_use = 12, chara_exp = 200, permanent = false },
 	};
 
 	public static readonly Product[] Products =
