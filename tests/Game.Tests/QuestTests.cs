@@ -1,0 +1,266 @@
+using DrariLia;
+using UnityEngine;
+using Xunit;
+
+/// Quest by taps from My page: areas and stages, the stage check, stamina, restrictions, limited
+/// quests with a companion, and the result of a won battle.
+public class QuestTests : PlayerGameTest
+{
+	[Fact]
+	public void TwoStagesOfOneAreaEachStartTheirOwnBattle()
+	{
+		ServerAccount account = SavedUser();
+		ToQuest("1_Quest", SceneName.Quest);
+		TapRow("第1章 はじめての試合");
+		RunUntil(() => Label("市街地戦") != null, "the second stage");
+		TapRow("練習試合");
+		Assert.Equal("5", Text("QuestStageCheck/m_ActionPointLabel"));
+
+		// Nobody else plays yet: no companion to take.
+		Tap("click ButtonFriend");
+		RunUntil(() => Player.Find("ButtonOk") != null, "the no-companion dialog");
+		Tap("click ButtonOk");
+		Frames(30);
+		Sortie(account, 1, 25);
+
+		// The app is started again before the battle begins.
+		Engine.Reset();
+		Engine.LoadScene(SceneName.Title);
+		ToQuest("1_Quest", SceneName.Quest);
+		TapRow("第1章 はじめての試合");
+		TapRow("市街地戦");
+		Assert.Equal("10", Text("QuestStageCheck/m_ActionPointLabel"));
+		Sortie(account, 2, 15);
+		lock (Server.State)
+		{
+			Assert.Equal(1, account.StagePlays[1]);
+			Assert.Equal(1, account.StagePlays[2]);
+			Assert.Empty(account.ClearedStages);
+		}
+		AssertNoException();
+	}
+
+	[Fact]
+	public void AStageRefusedForStaminaIsPlayedAfterStonesRecoverIt()
+	{
+		ServerAccount account = SavedUser();
+		lock (Server.State)
+		{
+			account.Stamina = 3;
+			account.StaminaTime = Server.State.Now;
+		}
+		ToQuest("1_Quest", SceneName.Quest);
+		TapRow("第1章 はじめての試合");
+		TapRow("練習試合");
+
+		Tap("click m_AttackButton");
+		RunUntil(() => Player.Find("ButtonYes") != null, "the offer to recover stamina with stones");
+		lock (Server.State)
+		{
+			Assert.Empty(Server.State.Battles);
+		}
+		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("ButtonOk") != null, "the recovered dialog");
+		Tap("click ButtonOk");
+		Assert.Equal("30", Text("ap/m_LabelValue"));
+		Assert.Equal("25", Text("realMoney/m_LabelValue"));
+		Frames(30);
+		Sortie(account, 1, 25);
+		lock (Server.State)
+		{
+			Assert.Equal(25, account.Stones);
+		}
+		AssertNoException();
+	}
+
+	[Fact]
+	public void ARestrictedStageShowsItsRestrictionAndRefusesTheSortie()
+	{
+		SavedUser();
+		ToQuest("1_Quest", SceneName.Quest);
+		TapRow("第2章 制限試合");
+		TapRow("軽戦車限定戦");
+		Assert.Equal("コスト2以下", Text("QuestStageCheck/m_CostLimitLabel"));
+
+		Tap("click m_RestrictObj");
+		RunUntil(() => Player.Find("QuestAttackRestrict/m_LabelChara") != null, "the restriction");
+		Assert.Equal("3/2", Text("QuestAttackRestrict/m_LabelCost"));
+		Assert.Equal("桜井 葵", Text("QuestAttackRestrict/m_LabelChara"));
+		Assert.Equal("IV号D", Text("QuestAttackRestrict/m_LabelPanzer"));
+		Tap("click QuestAttackRestrict/ButtonClose");
+		Frames(30);
+
+		// The platoon breaks the restriction: the sortie is refused before the server is asked.
+		Tap("click m_AttackButton");
+		RunUntil(() => Player.Find("ButtonOk") != null, "the refusal");
+		Tap("click ButtonOk");
+		Frames(30);
+		Assert.Equal(SceneName.Quest, Application.loadedLevelName);
+		lock (Server.State)
+		{
+			Assert.Empty(Server.State.Battles);
+		}
+		AssertNoException();
+	}
+
+	[Fact]
+	public void TheHeadersLimitedQuestButtonOpensALimitedQuestOpenNow()
+	{
+		ServerAccount account = SavedUser();
+		ToQuest("m_LimitedQuestButton", SceneName.Quest_Limited);
+		RunUntil(() => Label("期間限定 雪原の遭遇戦") != null, "the limited quest");
+		// Open to the end of this month: the time left shows on the area.
+		Assert.StartsWith("残り", Text("m_LimitTimer/m_LimitLabel"));
+		TapRow("期間限定 雪原の遭遇戦");
+		TapRow("雪原の遭遇戦");
+		Assert.Equal("12", Text("QuestStageCheck/m_ActionPointLabel"));
+		Sortie(account, 4, 18);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void AWonBattlesResultShowsWhatTheServerGranted()
+	{
+		ServerAccount other;
+		lock (Server.State)
+		{
+			other = Server.State.CreateAccount("Companion", "phrase2", string.Empty, "android");
+		}
+		ServerAccount account = SavedUser();
+		ToQuest("1_Quest", SceneName.Quest);
+		TapRow("第1章 はじめての試合");
+		TapRow("練習試合");
+
+		// A companion who is not a friend yet lends a tank for the friend points the list offers.
+		Tap("click ButtonFriend");
+		RunUntil(() => Label("Companion") != null, "the companion list");
+		Assert.Equal("5pt", Text("m_uiPointLabel"));
+		TapRow("Companion");
+		RunUntil(() => Player.Find("m_FriendExist") != null, "the chosen companion");
+		Frames(30);
+		Sortie(account, 1, 25);
+		RunUntil(() => Player.Find("startButton") != null, "the start menu");
+		Assert.Contains(BattleManager.Instance.GetPanzers(Battle.Group.Left), p => p.userID == other.UserId);
+
+		// Start, then ready each turn until the enemy is beaten; no continue.
+		Frames(30);
+		Tap("click startButton");
+		for (int turn = 0; turn < 30 && Player.Find("BattleContinue/ButtonNo") == null; turn++)
+		{
+			RunUntil(() => BattleManager.isOperationPhase || Player.Find("BattleContinue/ButtonNo") != null, "a turn", 5000);
+			Tap("click m_ReadyButton");
+			Frames(5);
+		}
+		Frames(10);
+		Tap("click BattleContinue/ButtonNo");
+		RunUntil(() => Player.Find("BattleContinueCancel/ButtonYes") != null, "the end of the battle");
+		Frames(10);
+		Tap("click BattleContinueCancel/ButtonYes");
+		ReachScene(SceneName.Result);
+
+		// The companion, offered as a friend, and the friend points.
+		RunUntil(() => Player.Find("ResultWinFriend/ButtonNext") != null, "the companion");
+		Assert.Equal("Companion", Text("ResultWinFriend/m_FriendNameLavel"));
+		Assert.Equal("5", Text("ResultWinFriend/m_FriendPointValLavel"));
+		Tap("click ResultWinFriend/ButtonNext");
+
+		// The mission (no tank lost) and its reward.
+		RunUntil(() => Player.Find("ResultClearReward/ButtonNext") != null, "the mission reward");
+		Assert.Equal("戦車の魂", Text("ResultClearReward/m_ItemNameLabel"));
+		Assert.Equal("1", Text("ResultClearReward/m_ItemNumLabel"));
+		Tap("click ResultClearReward/ButtonNext");
+
+		// Experience, money and the enemy tank's drop; a tap opens the drops.
+		RunUntil(() => Player.Find("ResultTrainingReward/m_UserExpLabel") != null, "the rewards");
+		Assert.Equal("30", Text("ResultTrainingReward/m_UserExpLabel"));
+		Assert.Equal("300", Text("ResultTrainingReward/m_MoneyLabel"));
+		Assert.Equal("ボンド", Text("ResultListItemDrop(Clone)/m_ItemNameLabel"));
+		Tap("tap 160 240");
+		Frames(2);
+		Tap("click m_NextButtonObj");
+
+		// The crew's experience and the level-up of the leading team's crew.
+		RunUntil(() => Player.Find("ResultPlatoonInfo/m_LeftButtonObj") != null, "the platoon");
+		Assert.Equal("100", Text("ResultPlatoonInfo/m_CharaExpLabel"));
+		Assert.Equal("2", Text("01_ResultTeamInfo/m_ExistObj/m_LevelUp/m_CharaIcon/m_GroupLevel/m_LabelValue"));
+		lock (Server.State)
+		{
+			Assert.Equal(30, account.Exp);
+			Assert.Equal(3300, account.GameMoney);
+			Assert.Equal(11, account.Count(ServerCatalogue.ITEM_BOND));
+			Assert.Equal(31, account.FreeStone);
+			Assert.Equal(QuestRoutes.COMPANION_POINT_OTHER, account.FriendPoint);
+			Assert.Contains(1, account.ClearedMissions);
+			Assert.All(account.SelectedPlatoon.teams, t => Assert.All(t.card_ids, id => Assert.Equal(2, account.FindCard(id).level)));
+		}
+
+		// Continue goes back to the quest.
+		Tap("click ResultPlatoonInfo/m_LeftButtonObj");
+		ReachScene(SceneName.Quest);
+		AssertNoException();
+	}
+
+	//----------------------------------------------------------------
+	/// From Title to the quest scene by a front menu button.
+	void ToQuest(string button, string scene)
+	{
+		StartFromTitle();
+		ReachScene(SceneName.Mypage);
+		RunUntil(() => Player.Find("MypageTop") != null, "my page");
+		Frames(30);
+		Tap("click " + button);
+		ReachScene(scene);
+	}
+
+	/// Taps the list row that shows this text, as a player picks an area, a stage or a companion.
+	void TapRow(string text)
+	{
+		RunUntil(() => Label(text) != null, text);
+		Frames(30);
+		Transform row = Label(text).transform;
+		while (row.GetComponent<UIButton>() == null)
+		{
+			row = row.parent;
+		}
+		Tap("click " + PathOf(row));
+		Frames(30);
+	}
+
+	/// Sorties from the stage check: the battle scene opens on the server's room for the stage,
+	/// which took the stage's stamina.
+	ServerBattle Sortie(ServerAccount account, int stageId, int staminaLeft)
+	{
+		Tap("click m_AttackButton");
+		ReachScene(SceneName.Battle);
+		lock (Server.State)
+		{
+			ServerBattle battle = Server.State.Battles[LantaTec.RuntimeData.CurrentBattleId];
+			Assert.Equal(stageId, battle.Stage.stage_id);
+			Assert.Equal(staminaLeft, account.Stamina);
+			return battle;
+		}
+	}
+
+	static UILabel Label(string text)
+	{
+		foreach (GameObject go in Engine.SceneObjects())
+		{
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null && go.activeInHierarchy && label.text == text)
+			{
+				return label;
+			}
+		}
+		return null;
+	}
+
+	static string Text(string path)
+	{
+		return Player.Find(path).GetComponent<UILabel>().text;
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}
