@@ -398,11 +398,9 @@ public class FormationCharaCompositionListItem : CmnUnloadListItem<FormationChar
 	/// <param name="y">比較するアイテム.</param>
 	public static int Compare(Data x, Data y)
 	{
-		// If either entry has no character data the result is -1 whatever the order, so x and y
-		// swapped do not give the opposite sign; sorting a list holding such entries has no
-		// consistent order.
+		// An entry with no character data (the remove entry) sorts before every character.
 		if(x.data == null  ||  y.data == null ){
-			return -1;
+			return (x.data == null ? -1 : 0) + (y.data == null ? 1 : 0);
 		}
 
 		int n1 = 0;

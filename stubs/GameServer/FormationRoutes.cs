@@ -1,7 +1,7 @@
 // Part of the stand-in for the game's server: the formation routes (platoons, selling, protection,
-// repairs in the garages, the frame shop, skill growth, awakening and the album). The account has
-// no tank parts here, so the parts routes find none. Also the account's characters, tanks and
-// platoons as the client reads them (used by the quest, PvP and result routes too).
+// tank parts, repairs in the garages, the frame shop, skill growth, awakening and the album). Also
+// the account's characters, tanks, parts and platoons as the client reads them (used by the quest,
+// PvP and result routes too).
 using System;
 using System.Collections.Generic;
 using LantaTec;
@@ -21,7 +21,10 @@ public static class FormationRoutes
 	/// <summary>売却額と戦車フレームの価格 (レア度あたり).</summary>
 	public const int CHARA_SELL_PRICE = 100;
 	public const int TANK_SELL_PRICE = 500;
+	public const int PARTS_SELL_PRICE = 200;
 	public const int FRAME_PRICE = 1000;
+	/// <summary>スキル強化: 素材1枚あたりの費用 (レア度あたり).</summary>
+	public const int SKILL_POWERUP_COST = 50;
 
 	/// <summary>
 	/// The protect requests have no constructor without arguments: the server reads them into this.
@@ -40,9 +43,9 @@ public static class FormationRoutes
 		server.Add<RequestData_FormationUpdate>(HttpRequestDefine.FORMATION_UPDATE, true, Update);
 		server.Add<RequestData_FormationSellChara>(HttpRequestDefine.FORMATION_SELL_CHARA, true, SellChara);
 		server.Add<RequestData_FormationSellPanzer>(HttpRequestDefine.FORMATION_SELL_PANZER, true, SellPanzer);
-		server.Add<RequestData_FormationSellParts>(HttpRequestDefine.FORMATION_SELL_PARTS, true, (call, request) => ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND));
+		server.Add<RequestData_FormationSellParts>(HttpRequestDefine.FORMATION_SELL_PARTS, true, SellParts);
 		server.Add<RequestData_FormationEquipParts>(HttpRequestDefine.FORMATION_EQUIP_PARTS, true, EquipParts);
-		server.Add<RequestData_FormationRemoveParts>(HttpRequestDefine.FORMATION_REMOVE_PARTS, true, (call, request) => ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_ALREADY_REMOVED));
+		server.Add<RequestData_FormationRemoveParts>(HttpRequestDefine.FORMATION_REMOVE_PARTS, true, RemoveParts);
 		server.Add<RequestData_FormationRemovePartsAll>(HttpRequestDefine.FORMATION_REMOVE_PARTS_ALL, true, RemovePartsAll);
 		server.Add<RequestData_FormationBuyGarage>(HttpRequestDefine.FORMATION_BUY_GARAGE, true, BuyGarage);
 		server.Add<RequestData_FormationRepairStart>(HttpRequestDefine.FORMATION_REPAIR_START, true, RepairStart);
@@ -56,7 +59,7 @@ public static class FormationRoutes
 		server.Add<RequestData_FormationAwake>(HttpRequestDefine.FORMATION_AWAKE, true, Awake);
 		server.Add<ProtectRequest>(HttpRequestDefine.FORMATION_PROTECT_CHARA, true, ProtectChara);
 		server.Add<ProtectRequest>(HttpRequestDefine.FORMATION_PROTECT_PANZER, true, ProtectPanzer);
-		server.Add<ProtectRequest>(HttpRequestDefine.FORMATION_PROTECT_PARTS, true, (call, request) => ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND));
+		server.Add<ProtectRequest>(HttpRequestDefine.FORMATION_PROTECT_PARTS, true, ProtectParts);
 		server.Add<RequestData_FormationGetAlbumCharaList>(HttpRequestDefine.FORMATION_GET_ALBUM_CHARA_LIST, true, GetAlbumCharaList);
 		server.Add<RequestData_FormationGetAlbumChara>(HttpRequestDefine.FORMATION_GET_ALBUM_CHARA, true, GetAlbumChara);
 	}
@@ -69,7 +72,7 @@ public static class FormationRoutes
 		response.setting = account.Setting;
 		response.platoonList = Platoons(account);
 		response.panzerList = Panzers(account, call.State.Now);
-		response.partsList = new PanzerPartsData[0];
+		response.partsList = account.Parts.ConvertAll(p => Part(p)).ToArray();
 		response.charaList = Charas(account);
 		response.garageList = Garages(call.State, account);
 		response.albumList = Album(account);
@@ -77,7 +80,11 @@ public static class FormationRoutes
 		response.tank_num_max = account.TankMax;
 		response.parts_num_max = account.PartsMax;
 		response.voice = new SceneVoiceData();
-		response.sort_index = Array.ConvertAll(ServerCatalogue.Charas, c => new AlbumSortParam { school_id = 0, short_name = c.short_name });
+		response.sort_index = new AlbumSortParam[ServerCatalogue.SchoolNames.Length];
+		for (int i = 0; i < response.sort_index.Length; i++)
+		{
+			response.sort_index[i] = new AlbumSortParam { school_id = i, short_name = ServerCatalogue.SchoolNames[i] };
+		}
 		return response;
 	}
 
@@ -214,6 +221,7 @@ public static class FormationRoutes
 			price += TANK_SELL_PRICE * ServerCatalogue.FindTank(tank.item_id).rarity;
 		}
 		account.Tanks.RemoveAll(t => Array.IndexOf(request.tankIDArray, t.tank_id) >= 0);
+		account.Parts.ForEach(p => p.tank_id = Array.IndexOf(request.tankIDArray, p.tank_id) >= 0 ? 0 : p.tank_id);
 		account.GameMoney += price;
 		ResponseData_FormationSellPanzer response = new ResponseData_FormationSellPanzer();
 		response.tankIDArray = request.tankIDArray;
@@ -223,17 +231,74 @@ public static class FormationRoutes
 	}
 
 	/// <summary>
-	/// パーツ装着: the account has no parts, so only an empty list goes through.
+	/// パーツ売却: parts on no tank and not protected.
+	/// </summary>
+	private static ResponseData_Base SellParts(ServerCall call, RequestData_FormationSellParts request)
+	{
+		ServerAccount account = call.Account;
+		if (request.partsIDArray == null || request.partsIDArray.Length == 0)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_ID_EMPTY);
+		}
+		int price = 0;
+		foreach (int partsId in request.partsIDArray)
+		{
+			ServerAccount.Part part = account.FindPart(partsId);
+			int error = (part == null) ? HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND
+				: part.protect ? HttpResponseDefine.CODE_FAILED_TANK_PARTS_PROTECTED
+				: part.tank_id != 0 ? HttpResponseDefine.CODE_FAILED_TANK_SELL_FORMEDTANKPARTS : 0;
+			if (error != 0)
+			{
+				return ServerCall.Fail(error);
+			}
+			price += PARTS_SELL_PRICE * ServerCatalogue.FindPartsModel(part.item_id).rarity;
+		}
+		account.Parts.RemoveAll(p => Array.IndexOf(request.partsIDArray, p.parts_id) >= 0);
+		account.GameMoney += price;
+		ResponseData_FormationSellParts response = new ResponseData_FormationSellParts();
+		response.partsIDArray = request.partsIDArray;
+		response.sell_price = price;
+		response.game_money = account.GameMoney;
+		return response;
+	}
+
+	/// <summary>
+	/// パーツ装着: parts of the tank's model take the place of its parts of their kinds; the part
+	/// taken off goes free, or onto the tank the new part came from (the two tanks swap).
 	/// </summary>
 	private static ResponseData_Base EquipParts(ServerCall call, RequestData_FormationEquipParts request)
 	{
-		if (call.Account.FindTank(request.tank_id) == null)
+		ServerAccount account = call.Account;
+		ServerAccount.Tank tank = account.FindTank(request.tank_id);
+		if (tank == null)
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_DATA_NOTFOUND);
 		}
-		if (request.partsIDArray != null && Array.Exists(request.partsIDArray, id => id != 0))
+		foreach (int partsId in request.partsIDArray ?? new int[0])
 		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND);
+			ServerAccount.Part part = account.FindPart(partsId);
+			if (part == null)
+			{
+				return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND);
+			}
+			if (ServerCatalogue.FindPartsModel(part.item_id).item_id != tank.item_id)
+			{
+				return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_DIFFERENT_MODEL);
+			}
+			if (part.tank_id == tank.tank_id)
+			{
+				return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_ALREADY_EQUIPED);
+			}
+		}
+		foreach (int partsId in request.partsIDArray ?? new int[0])
+		{
+			ServerAccount.Part part = account.FindPart(partsId);
+			ServerAccount.Part before = account.Parts.Find(p => p.tank_id == tank.tank_id && p.item_id == part.item_id);
+			if (before != null)
+			{
+				before.tank_id = part.tank_id;
+			}
+			part.tank_id = tank.tank_id;
 		}
 		ResponseData_FormationEquipParts response = new ResponseData_FormationEquipParts();
 		response.tank_id = request.tank_id;
@@ -241,12 +306,47 @@ public static class FormationRoutes
 		return response;
 	}
 
-	private static ResponseData_Base RemovePartsAll(ServerCall call, RequestData_FormationRemovePartsAll request)
+	/// <summary>
+	/// パーツ脱着: the tank's parts go free; a tank in a platoon keeps them.
+	/// </summary>
+	private static ResponseData_Base RemoveParts(ServerCall call, RequestData_FormationRemoveParts request)
 	{
-		if (call.Account.FindTank(request.tank_id) == null)
+		ServerAccount account = call.Account;
+		if (account.FindTank(request.tank_id) == null)
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_DATA_NOTFOUND);
 		}
+		if (InPlatoon(account, 0, request.tank_id))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_EQUIP_FORMEDTANK);
+		}
+		foreach (int partsId in request.partsIDArray ?? new int[0])
+		{
+			ServerAccount.Part part = account.FindPart(partsId);
+			if (part == null || part.tank_id != request.tank_id)
+			{
+				return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_ALREADY_REMOVED);
+			}
+		}
+		account.Parts.ForEach(p => p.tank_id = Array.IndexOf(request.partsIDArray ?? new int[0], p.parts_id) >= 0 ? 0 : p.tank_id);
+		ResponseData_FormationRemoveParts response = new ResponseData_FormationRemoveParts();
+		response.tank_id = request.tank_id;
+		response.partsIDArray = request.partsIDArray ?? new int[0];
+		return response;
+	}
+
+	private static ResponseData_Base RemovePartsAll(ServerCall call, RequestData_FormationRemovePartsAll request)
+	{
+		ServerAccount account = call.Account;
+		if (account.FindTank(request.tank_id) == null)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_DATA_NOTFOUND);
+		}
+		if (InPlatoon(account, 0, request.tank_id))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_EQUIP_FORMEDTANK);
+		}
+		account.Parts.ForEach(p => p.tank_id = (p.tank_id == request.tank_id) ? 0 : p.tank_id);
 		ResponseData_FormationRemovePartsAll response = new ResponseData_FormationRemovePartsAll();
 		response.tank_id = request.tank_id;
 		return response;
@@ -403,13 +503,17 @@ public static class FormationRoutes
 		}
 		ServerCatalogue.TankMaster master = ServerCatalogue.Tanks[request.tank_shop_id - 1];
 		int price = FRAME_PRICE * master.rarity;
-		if (account.GameMoney < price)
+		ServerAccount.Part[] parts = Array.ConvertAll(ServerCatalogue.PartsCategories, category =>
+			account.Parts.Find(p => p.tank_id == 0 && p.item_id == ServerCatalogue.PartsItemId(master.item_id, category)));
+		if (account.GameMoney < price || Array.IndexOf(parts, null) >= 0)
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_BUY_NOT_FULFILLED_CONDITION);
 		}
 		account.GameMoney -= price;
+		ServerAccount.Tank tank = account.AddTank(master.item_id, false);
+		Array.ForEach(parts, p => p.tank_id = tank.tank_id);
 		ResponseData_FormationBuyFrame response = new ResponseData_FormationBuyFrame();
-		response.panzer = Panzer(account, account.AddTank(master.item_id), call.State.Now);
+		response.panzer = Panzer(account, tank, call.State.Now);
 		response.panzer.new_registered = true;
 		return response;
 	}
@@ -446,6 +550,11 @@ public static class FormationRoutes
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_CARD_PU_SKILL_LEVEL_MAX);
 		}
+		int cost = SkillPowerUpCost(source) * request.dstCardIDArray.Length;
+		if (account.GameMoney < cost)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_CARD_PU_GMONEY_SHORTAGE);
+		}
 		foreach (int cardId in request.dstCardIDArray)
 		{
 			ServerAccount.Card card = account.FindCard(cardId);
@@ -458,6 +567,7 @@ public static class FormationRoutes
 			}
 		}
 		account.Cards.RemoveAll(c => Array.IndexOf(request.dstCardIDArray, c.card_id) >= 0);
+		account.GameMoney -= cost;
 		source.skill_exp = Math.Min(source.skill_exp + SKILL_EXP_PER_CARD * request.dstCardIDArray.Length, SKILL_LEVEL_EXP * (SKILL_LEVEL_MAX - 1));
 
 		ResponseData_FormationSkillUp response = new ResponseData_FormationSkillUp();
@@ -540,6 +650,19 @@ public static class FormationRoutes
 		tank.protect = request.protect;
 		ResponseData_FormationProtectPanzer response = new ResponseData_FormationProtectPanzer();
 		response.tank_id = tank.tank_id;
+		return response;
+	}
+
+	private static ResponseData_Base ProtectParts(ServerCall call, ProtectRequest request)
+	{
+		ServerAccount.Part part = call.Account.FindPart(request.parts_id);
+		if (part == null)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND);
+		}
+		part.protect = request.protect;
+		ResponseData_FormationProtectParts response = new ResponseData_FormationProtectParts();
+		response.parts_id = part.parts_id;
 		return response;
 	}
 
@@ -634,7 +757,13 @@ public static class FormationRoutes
 		data.team_skill_exp_from = skill.exp_from;
 		data.team_skill_exp_to = skill.exp_to;
 		data.provide_skill_exp = SKILL_EXP_PER_CARD;
-		data.skill_powerup_cost = 0;
+		data.skill_powerup_cost = SkillPowerUpCost(card);
+		data.team_skill = new SkillData { skill_id = master.item_id, name = master.skill, description = string.Empty, level = skill.level, max_level = SKILL_LEVEL_MAX };
+		data.attack = master.attack;
+		data.evade = master.evade;
+		data.hit = master.hit;
+		data.defense = master.defense;
+		data.load_speed = master.load_speed;
 		data.awaken_step = card.awaken_step;
 		data.awaken_step_max = AWAKEN_STEP_MAX;
 		data.awaken_level_max = CHARA_LEVEL_MAX + 10 * AWAKEN_STEP_MAX;
@@ -664,12 +793,67 @@ public static class FormationRoutes
 		data.load_speed = master.load_speed;
 		data.protect = tank.protect;
 		data.sell_price = TANK_SELL_PRICE * master.rarity;
+		ServerAccount.Part[] parts = Array.ConvertAll(ServerCatalogue.PartsCategories, category =>
+			account.Parts.Find(p => p.tank_id == tank.tank_id && p.item_id == ServerCatalogue.PartsItemId(tank.item_id, category)));
+		data.parts_id_weapon = (parts[0] == null) ? 0 : parts[0].parts_id;
+		data.parts_id_armor = (parts[1] == null) ? 0 : parts[1].parts_id;
+		data.parts_id_drive = (parts[2] == null) ? 0 : parts[2].parts_id;
 		ServerAccount.Garage garage = account.Garages.Find(g => g.tank_id == tank.tank_id);
 		data.in_warehouse = garage != null;
 		data.repair_time = (garage == null) ? 0 : Math.Max(0, (int)(garage.complete - now).TotalSeconds);
 		data.repair_expected_time = (master.hp - tank.hp_current) * REPAIR_SEC_PER_HP;
 		data.affiliationPlatoon = InPlatoon(account, 0, tank.tank_id);
 		return data;
+	}
+
+	/// <summary>
+	/// A part as the client reads it: the stats of its model's kind (weapon: attack, hit, loading and
+	/// range; armor: defense; drive: evade, movement and turning).
+	/// </summary>
+	public static PanzerPartsData Part(ServerAccount.Part part)
+	{
+		ServerCatalogue.TankMaster master = ServerCatalogue.FindPartsModel(part.item_id);
+		ItemCategory category = (ItemCategory)(part.item_id / 1000);
+		PanzerPartsData data = new PanzerPartsData(part.parts_id);
+		data.item_id = part.item_id;
+		data.category = (int)category;
+		data.rarity = master.rarity;
+		data.name = master.name + ServerCatalogue.PartsNames[Array.IndexOf(ServerCatalogue.PartsCategories, category)];
+		data.short_name = master.short_name + ServerCatalogue.PartsNames[Array.IndexOf(ServerCatalogue.PartsCategories, category)];
+		data.num = 1;
+		data.resource = master.resource;
+		data.resource_type = string.Empty;
+		data.model_id = master.item_id;
+		data.model_resource = master.resource;
+		data.classification = master.classification;
+		data.attack_range = string.Empty;
+		switch (category)
+		{
+			case ItemCategory.ePartsWeapon:
+				data.attack = master.attack;
+				data.hit = master.hit;
+				data.load_speed = master.load_speed;
+				data.attack_range_id = master.item_id;
+				data.attack_range = master.attack_range;
+				break;
+			case ItemCategory.ePartsArmor:
+				data.defense = master.defense;
+				break;
+			case ItemCategory.ePartsDrive:
+				data.evade = master.evade;
+				data.moving_force = master.moving_force;
+				data.turn_speed = master.turn_speed;
+				break;
+		}
+		data.sell_price = PARTS_SELL_PRICE * master.rarity;
+		data.protect = part.protect;
+		data.equip_tank_id = part.tank_id;
+		return data;
+	}
+
+	private static int SkillPowerUpCost(ServerAccount.Card card)
+	{
+		return SKILL_POWERUP_COST * ServerCatalogue.FindChara(card.item_id).rarity;
 	}
 
 	private static void FillFrame(PanzerFrameData data, ServerCatalogue.TankMaster master)
@@ -727,7 +911,8 @@ public static class FormationRoutes
 		data.level = 1;
 		data.voice_resource = string.Empty;
 		data.registered = registered;
-		data.school_name = string.Empty;
+		data.school_id = master.school_id;
+		data.school_name = ServerCatalogue.SchoolNames[master.school_id];
 		data.blood_type = string.Empty;
 		data.home_city = string.Empty;
 		data.favorite_tank = string.Empty;

@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's server: one user's account and what it owns (parameters,
-// currencies, items, characters, tanks, platoons of teams, presents, tutorial state, options,
-// repair garages, friends and friend requests).
+// currencies, items, characters, tanks and their parts, platoons of teams, presents, tutorial state,
+// options, repair garages, friends and friend requests).
 using System;
 using System.Collections.Generic;
 using LantaTec;
@@ -24,6 +24,15 @@ public class ServerAccount
 		public int tank_id;				// 所持ID
 		public int item_id;				// TankMaster
 		public int hp_current;
+		public bool protect;
+	}
+
+	/// <summary>所持パーツ (tank_id: 付けている戦車, 0 なら外れている).</summary>
+	public class Part
+	{
+		public int parts_id;			// 所持ID
+		public int item_id;				// ServerCatalogue.PartsItemId
+		public int tank_id;
 		public bool protect;
 	}
 
@@ -91,6 +100,7 @@ public class ServerAccount
 	public readonly Dictionary<int, int> Items = new Dictionary<int, int>();		// item id -> count
 	public readonly List<Card> Cards = new List<Card>();
 	public readonly List<Tank> Tanks = new List<Tank>();
+	public readonly List<Part> Parts = new List<Part>();
 	public readonly List<Platoon> Platoons = new List<Platoon>();
 	public readonly FormationServerSetting Setting = new FormationServerSetting();
 	public readonly List<PresentBoxData> Presents = new List<PresentBoxData>();
@@ -246,14 +256,35 @@ public class ServerAccount
 		return card;
 	}
 
-	public Tank AddTank(int itemId)
+	/// <summary>
+	/// A tank of a model, with its parts (weapon, armor, drive) on it unless withParts is false.
+	/// </summary>
+	public Tank AddTank(int itemId, bool withParts = true)
 	{
 		Tank tank = new Tank();
 		tank.tank_id = (Tanks.Count == 0) ? 1 : Tanks[Tanks.Count - 1].tank_id + 1;
 		tank.item_id = itemId;
 		tank.hp_current = ServerCatalogue.FindTank(itemId).hp;
 		Tanks.Add(tank);
+		foreach (ItemCategory category in withParts ? ServerCatalogue.PartsCategories : new ItemCategory[0])
+		{
+			AddPart(ServerCatalogue.PartsItemId(itemId, category)).tank_id = tank.tank_id;
+		}
 		return tank;
+	}
+
+	public Part AddPart(int itemId)
+	{
+		Part part = new Part();
+		part.parts_id = (Parts.Count == 0) ? 1 : Parts[Parts.Count - 1].parts_id + 1;
+		part.item_id = itemId;
+		Parts.Add(part);
+		return part;
+	}
+
+	public Part FindPart(int partsId)
+	{
+		return Parts.Find(p => p.parts_id == partsId);
 	}
 
 	public Card FindCard(int cardId)

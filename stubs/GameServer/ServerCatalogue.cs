@@ -1,5 +1,6 @@
 // Part of the stand-in for the game's server: its small master data (the server's own, not the
-// game's): currencies and items, tanks, characters, stages, shop products and gacha pages.
+// game's): currencies and items, tanks and their parts, characters and schools, stages, shop products
+// and gacha pages.
 using System;
 using LantaTec;
 
@@ -32,6 +33,13 @@ public static class ServerCatalogue
 		public string resource;
 		public int rarity;
 		public int voice_group_id;
+		public int school_id;			// SchoolNames
+		public int attack;
+		public int evade;
+		public int hit;
+		public int defense;
+		public int load_speed;
+		public string skill;			// チームスキルの名前
 	}
 
 	public class Stage
@@ -85,6 +93,11 @@ public static class ServerCatalogue
 	public const uint NPC_USER_ID = 0;
 	/// <summary>クルーの席の名前 (ESeatType の順).</summary>
 	public static readonly string[] SeatNames = { "", "車長", "操縦手", "砲手", "装填手", "通信手" };
+	/// <summary>学校の名前 (CharaMaster.school_id の順. 0 は全校).</summary>
+	public static readonly string[] SchoolNames = { "全校", "桜ヶ丘女子", "白峰学園", "北陵高校" };
+	/// <summary>戦車パーツの種類. パーツの item_id は 種類 * 1000 + 車種 (TankMaster) の item_id の下3桁で、能力は車種の値を分けて持つ.</summary>
+	public static readonly ItemCategory[] PartsCategories = { ItemCategory.ePartsWeapon, ItemCategory.ePartsArmor, ItemCategory.ePartsDrive };
+	public static readonly string[] PartsNames = { "の主砲", "の装甲", "の駆動系" };
 
 	public static readonly ItemData[] Items =
 	{
@@ -110,12 +123,18 @@ public static class ServerCatalogue
 
 	public static readonly CharaMaster[] Charas =
 	{
-		new CharaMaster { item_id = 401001, name = "桜井 葵", short_name = "葵", resource = "chara_401001", rarity = 3, voice_group_id = 1 },
-		new CharaMaster { item_id = 401002, name = "北条 茜", short_name = "茜", resource = "chara_401002", rarity = 2, voice_group_id = 2 },
-		new CharaMaster { item_id = 401003, name = "水野 栞", short_name = "栞", resource = "chara_401003", rarity = 2, voice_group_id = 3 },
-		new CharaMaster { item_id = 401004, name = "早川 凛", short_name = "凛", resource = "chara_401004", rarity = 1, voice_group_id = 4 },
-		new CharaMaster { item_id = 401005, name = "白石 楓", short_name = "楓", resource = "chara_401005", rarity = 1, voice_group_id = 5 },
-		new CharaMaster { item_id = 401006, name = "黒川 澪", short_name = "澪", resource = "chara_401006", rarity = 4, voice_group_id = 6 },
+		new CharaMaster { item_id = 401001, name = "桜井 葵", short_name = "葵", resource = "chara_401001", rarity = 3, voice_group_id = 1,
+			school_id = 1, attack = 60, evade = 40, hit = 55, defense = 45, load_speed = 50, skill = "連携射撃" },
+		new CharaMaster { item_id = 401002, name = "北条 茜", short_name = "茜", resource = "chara_401002", rarity = 2, voice_group_id = 2,
+			school_id = 1, attack = 45, evade = 55, hit = 40, defense = 50, load_speed = 45, skill = "機動防御" },
+		new CharaMaster { item_id = 401003, name = "水野 栞", short_name = "栞", resource = "chara_401003", rarity = 2, voice_group_id = 3,
+			school_id = 2, attack = 50, evade = 45, hit = 60, defense = 40, load_speed = 55, skill = "精密照準" },
+		new CharaMaster { item_id = 401004, name = "早川 凛", short_name = "凛", resource = "chara_401004", rarity = 1, voice_group_id = 4,
+			school_id = 2, attack = 40, evade = 50, hit = 45, defense = 55, load_speed = 60, skill = "速射装填" },
+		new CharaMaster { item_id = 401005, name = "白石 楓", short_name = "楓", resource = "chara_401005", rarity = 1, voice_group_id = 5,
+			school_id = 3, attack = 35, evade = 60, hit = 50, defense = 45, load_speed = 40, skill = "索敵支援" },
+		new CharaMaster { item_id = 401006, name = "黒川 澪", short_name = "澪", resource = "chara_401006", rarity = 4, voice_group_id = 6,
+			school_id = 3, attack = 70, evade = 35, hit = 65, defense = 60, load_speed = 45, skill = "一斉砲撃" },
 	};
 
 	public static readonly Stage[] Stages =
@@ -160,6 +179,22 @@ public static class ServerCatalogue
 	public static CharaMaster FindChara(int itemId)
 	{
 		return Array.Find(Charas, c => c.item_id == itemId);
+	}
+
+	/// <summary>
+	/// The item id of a tank model's part of a category.
+	/// </summary>
+	public static int PartsItemId(int tankItemId, ItemCategory category)
+	{
+		return (int)category * 1000 + tankItemId % 1000;
+	}
+
+	/// <summary>
+	/// The tank model a part's item id belongs to; null if unknown.
+	/// </summary>
+	public static TankMaster FindPartsModel(int partsItemId)
+	{
+		return Array.IndexOf(PartsCategories, (ItemCategory)(partsItemId / 1000)) < 0 ? null : FindTank((int)ItemCategory.ePanzerBody * 1000 + partsItemId % 1000);
 	}
 
 	public static Stage FindStage(int stageId)

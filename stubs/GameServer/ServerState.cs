@@ -18,6 +18,9 @@ public class ServerState
 		public bool used;
 	}
 
+	/// <summary>小隊の数 (編成画面が作るページの数).</summary>
+	public const int PLATOON_MAX = 5;
+
 	private readonly Random m_Random;
 	private uint m_NextUserId = 100001;
 	private int m_NextBattleId = 1;
@@ -107,15 +110,19 @@ public class ServerState
 		account.Items[ServerCatalogue.ITEM_GACHA_TICKET] = 1;
 		account.Items[ServerCatalogue.ITEM_BOND] = 10;
 
-		// 小隊1: 戦隊1 (IV号、クルー3人、リーダー・フラッグ) と戦隊2 (38(t)、クルー2人). 小隊2は空
+		// 小隊1: 戦隊1 (IV号、クルー3人、リーダー・フラッグ) と戦隊2 (38(t)、クルー2人)
 		ServerAccount.Platoon platoon = new ServerAccount.Platoon();
 		platoon.platoon_no = 1;
 		platoon.teams.Add(new ServerAccount.Team { team_no = 1, tank_id = 1, card_ids = new int[] { 1, 2, 3 }, is_leader = true, is_flag = true });
 		platoon.teams.Add(new ServerAccount.Team { team_no = 2, tank_id = 2, card_ids = new int[] { 4, 5 } });
 		account.Platoons.Add(platoon);
-		ServerAccount.Platoon spare = new ServerAccount.Platoon();
-		spare.platoon_no = 2;
-		account.Platoons.Add(spare);
+		// 小隊2〜5は空 (編成画面は5小隊をページにする)
+		for (int no = 2; no <= PLATOON_MAX; no++)
+		{
+			ServerAccount.Platoon spare = new ServerAccount.Platoon();
+			spare.platoon_no = no;
+			account.Platoons.Add(spare);
+		}
 		account.Setting.select_platoon_no = 1;
 		account.Setting.friend_platoon_no = 1;
 		return account;
