@@ -616,8 +616,20 @@ namespace UnityEngine
 
 		static object CopyValue(object value, Dictionary<object, object> map)
 		{
-			if (value == null || value is string || value.GetType().IsValueType)
+			if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().IsValueType && !value.GetType().IsSerializable)
 			{
+				return value;
+			}
+			if (value.GetType().IsValueType)
+			{
+				// A serializable struct (a boxed copy here) gets its references pointed at the copies too.
+				foreach (FieldInfo f in value.GetType().GetFields(Members))
+				{
+					if (!f.IsNotSerialized)
+					{
+						f.SetValue(value, CopyValue(f.GetValue(value), map));
+					}
+				}
 				return value;
 			}
 			object done;
