@@ -668,9 +668,9 @@ public class PanzerPartsCatalogListItem : ListItemGeneric<PanzerPartsCatalogList
 	/// </summary>
 	public static int	Compare(Data x, Data y)
 	{
-		// If either side has no part data the result is always -1, even when x and y are swapped.
+		// An entry with no part data (the remove row) sorts before every part.
 		if(x.data == null || y.data == null) {
-			return(-1);
+			return((x.data == null ? -1 : 0) + (y.data == null ? 1 : 0));
 		}
 
 		int	vx	=	0;
