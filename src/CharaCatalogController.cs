@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using DrariLia;
 using LantaTec;
 
@@ -7,13 +6,8 @@ using LantaTec;
 /// 生徒一覧. 表示モードで押した生徒の行き先が変わる.
 /// 一覧: 生徒詳細 / スキル強化: 素材選択 / 覚醒: 素材選択 / 売却: 選んだ生徒をまとめて売る.
 /// </summary>
-public class CharaCatalogController : AppWindowBase, IWindowController
+public class CharaCatalogController : FormationCatalogControllerBase<CharaData>, IWindowController
 {
-	/// <summary>
-	/// 一度に売却できる数.
-	/// </summary>
-	public const int SELL_MAX = 10;
-
 	/// <summary>
 	/// 並び順の選択肢.
 	/// </summary>
@@ -29,40 +23,8 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 		ESortTypeParam.eAwakeLvDown, ESortTypeParam.eSchoolUp,
 	};
 
-	[SerializeField, DisplayName("ListItemAdapter")]
-	private ListItemAdapter m_Adapter;
-
-	[SerializeField, DisplayName("所持数")]
-	private UILabel m_LabelNum;
-
-	[SerializeField, DisplayName("ソートボタンラベル")]
-	private UILabel m_LabelSortButton;
-
 	[SerializeField, DisplayName("売却切替ボタン(GameObject)")]
 	private GameObject m_ObjModeButton;
-
-	[SerializeField, DisplayName("モード切替ボタンラベル")]
-	private UILabel m_LabelModeButton;
-
-	[SerializeField, DisplayName("売却メニュー(GameObject)")]
-	private GameObject m_ObjSellMenu;
-
-	[SerializeField, DisplayName("売却数")]
-	private UILabel m_LabelSellNum;
-
-	[SerializeField, DisplayName("売却額")]
-	private UILabel m_LabelSellPrice;
-
-	[SerializeField, DisplayName("売却ボタン")]
-	private UIButton m_ButtonSell;
-
-	[SerializeField, DisplayName("Nothing(GameObject)")]
-	private GameObject m_ObjNothing;
-
-	private UILabel m_LabelNothing;
-
-	private FormationScene.FormationServerData m_ServerData;
-	private FormationScene.FormationCtrlParam m_CtrlParam;
 
 	/// <summary>
 	/// 開いた時のモード (一覧・スキル強化・覚醒).
@@ -70,33 +32,23 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 	private CharaCatalogListItem.EDispMode m_OpenMode = CharaCatalogListItem.EDispMode.eCatalog;
 	private CharaCatalogListItem.EDispMode m_DispMode = CharaCatalogListItem.EDispMode.eCatalog;
 
-	/// <summary>
-	/// 売却に選んだ生徒 (選んだ順).
-	/// </summary>
-	private List<CharaData> m_SellList = new List<CharaData>();
-
-	private CmnSortController m_CtrlSort;
-	private AppDialog m_DialogConfirm;
-	private AppDialog m_DialogResult;
-
-	public override void Awake()
+	protected override ESortTypeParam[] SortTypes { get { return SORT_TYPES; } }
+	protected override int SortType
 	{
-		base.Awake();
+		get { return RuntimeData.CharaCatalogSortTypeParam; }
+		set { RuntimeData.CharaCatalogSortTypeParam = value; }
+	}
+	protected override string TextCategory { get { return "Chara"; } }
+	protected override int TextBase { get { return 70010; } }
 
-		if (m_ObjNothing != null)
-		{
-			m_LabelNothing = m_ObjNothing.GetComponentInChildren<UILabel>();
-		}
+	protected override void SortList()
+	{
+		m_Adapter.Sort<CharaCatalogListItem.Data>(CharaCatalogListItem.Compare);
 	}
 
-	public void Enable()
+	protected override int SellPrice(CharaData data)
 	{
-		gameObject.SetActive(true);
-	}
-
-	public void Disable()
-	{
-		gameObject.SetActive(false);
+		return data.sell_price;
 	}
 
 	/// <summary>
@@ -129,9 +81,9 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 		// 売却は一覧からだけ.
 		m_ObjModeButton.SafeActive(mode == CharaCatalogListItem.EDispMode.eCatalog);
 
-		ChangeMode(mode);
+		ChangeSellMode(false);
 
-		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(RuntimeData.CharaCatalogSortTypeParam));
+		ShowSortType();
 
 		int tutorial = TutorialType.CHARACTER_LIST;
 		string tutorialName = TutorialName.CHARACTER_LIST;
@@ -152,72 +104,25 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 	}
 
 	/// <summary>
-	/// 表示モードを変えてリストを作り直す. 売却の選択は消える.
+	/// 売却と開いた時のモードを切り替える.
 	/// </summary>
-	private void ChangeMode(CharaCatalogListItem.EDispMode mode)
+	protected override void ChangeSellMode(bool sell)
 	{
-		m_DispMode = mode;
-		m_SellList.Clear();
-
-		bool sell = (mode == CharaCatalogListItem.EDispMode.eSell);
-		m_ObjSellMenu.SafeActive(sell);
-		m_LabelModeButton.SafeText(TextData.GetText("Chara", sell ? 70011 : 70010));
-
-		CreateList();
-		UpdateSellMenu();
-	}
-
-	/// <summary>
-	/// 小隊に編成中の生徒に印をつける.
-	/// </summary>
-	private void SetAffiliationPlatoon()
-	{
-		foreach (CharaData chara in m_ServerData.m_DictChara.Values)
-		{
-			chara.IsAffiliationPlatoon = false;
-		}
-		foreach (PlatoonData platoon in m_ServerData.m_DictPlatoon.Values)
-		{
-			foreach (TeamData team in platoon.teamArray)
-			{
-				if (team == null || team.charaArray == null)
-				{
-					continue;
-				}
-				foreach (TeamCharaData seat in team.charaArray)
-				{
-					if (seat != null && seat.data != null && m_ServerData.m_DictChara.ContainsKey(seat.data.card_id))
-					{
-						m_ServerData.m_DictChara[seat.data.card_id].IsAffiliationPlatoon = true;
-					}
-				}
-			}
-		}
+		m_DispMode = sell ? CharaCatalogListItem.EDispMode.eSell : m_OpenMode;
+		ResetSell(sell);
 	}
 
 	/// <summary>
 	/// リストを作る.
 	/// </summary>
-	private void CreateList()
+	protected override void CreateList()
 	{
-		SetAffiliationPlatoon();
+		SetCharaAffiliationPlatoon();
 
-		int count = m_ServerData.CharaCount;
-		m_LabelNum.SafeText(count + "/" + m_ServerData.LimitChara);
-
-		if (m_Adapter == null)
+		if (!ClearList(m_ServerData.CharaCount, m_ServerData.LimitChara))
 		{
 			return;
 		}
-		m_Adapter.Clear();
-
-		if (count == 0)
-		{
-			m_ObjNothing.SafeActive(true);
-			m_LabelNothing.SafeText(TextData.GetText("Chara", 70020));
-			return;
-		}
-		m_ObjNothing.SafeActive(false);
 
 		CharaData[] charas = m_ServerData.GetCharaArray();
 		CharaCatalogListItem.Data[] array = new CharaCatalogListItem.Data[charas.Length];
@@ -292,118 +197,15 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 			return 0;
 		}
 
-		int number = 0;
-		if (selected)
-		{
-			if (m_SellList.Count < SELL_MAX && !m_SellList.Contains(data))
-			{
-				m_SellList.Add(data);
-				number = m_SellList.Count;
-			}
-		}
-		else if (m_SellList.Remove(data))
-		{
-			number = -1;
-		}
-		UpdateSellMenu();
-		return number;
+		return SelectSell(data, selected);
 	}
-
-	/// <summary>
-	/// 売却数と売却額の表示.
-	/// </summary>
-	private void UpdateSellMenu()
-	{
-		m_LabelSellNum.SafeText(m_SellList.Count + "/" + SELL_MAX);
-		m_LabelSellPrice.SafeText(GetSellPrice().ToString());
-		if (m_ButtonSell != null)
-		{
-			m_ButtonSell.SetEnableAll(m_SellList.Count > 0);
-		}
-	}
-
-	/// <summary>
-	/// 選んだ生徒の売却額の合計.
-	/// </summary>
-	private int GetSellPrice()
-	{
-		int price = 0;
-		foreach (CharaData data in m_SellList)
-		{
-			price += data.sell_price;
-		}
-		return price;
-	}
-
-	#region ボタン
-
-	/// <summary>
-	/// 一覧と売却の切り替え.
-	/// </summary>
-	public void OnClickButtonMode()
-	{
-		ChangeMode(m_DispMode == CharaCatalogListItem.EDispMode.eSell ? m_OpenMode : CharaCatalogListItem.EDispMode.eSell);
-	}
-
-	/// <summary>
-	/// 売却: 確認してから送る.
-	/// </summary>
-	public void OnClickButtonSell()
-	{
-		if (m_SellList.Count == 0)
-		{
-			return;
-		}
-		OpenDialog(ref m_DialogConfirm, AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 70030),
-			CMNUtil.StrFormat(TextData.GetText("Chara", 70031), new string[] { m_SellList.Count.ToString(), GetSellPrice().ToString() }),
-			OnClickDialogButtonSell);
-	}
-
-	private void OnClickDialogButtonSell(int result)
-	{
-		if (result == (int)AppDialog.EButton.Yes)
-		{
-			RequestSell();
-		}
-	}
-
-	/// <summary>
-	/// 並び替え.
-	/// </summary>
-	public void OnClickButtonSort()
-	{
-		if (m_CtrlSort == null)
-		{
-			FormationScene scene = SceneBase.Instance as FormationScene;
-			m_CtrlSort = scene.CreateLinkPrefab("CmnSort").GetComponent<CmnSortController>();
-		}
-		m_CtrlSort.SetData(null, CmnSortController.GetSortParamButton(SORT_TYPES, RuntimeData.CharaCatalogSortTypeParam), OnClickButtonSortDecide);
-		m_CtrlSort.BackGround = AppUtil.CreateBackGround(new Color(0, 0, 0, 0.5f), m_CtrlSort.transform.parent.gameObject);
-		m_CtrlSort.Open();
-	}
-
-	private void OnClickButtonSortDecide(int refine_type, int sort_type)
-	{
-		if (sort_type < 0 || sort_type == RuntimeData.CharaCatalogSortTypeParam)
-		{
-			return;
-		}
-		RuntimeData.CharaCatalogSortTypeParam = sort_type;
-		if (m_Adapter != null)
-		{
-			m_Adapter.Sort<CharaCatalogListItem.Data>(CharaCatalogListItem.Compare);
-		}
-		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(sort_type));
-	}
-
-	#endregion
 
 	#region 通信
 
 	/// <summary>
 	/// 通信: 生徒売却.
 	/// </summary>
-	private void RequestSell()
+	protected override void RequestSell()
 	{
 		FormationScene scene = SceneBase.Instance as FormationScene;
 		scene.LockInput();
@@ -440,32 +242,8 @@ public class CharaCatalogController : AppWindowBase, IWindowController
 			m_ServerData.m_DictChara.Remove(card_id);
 		}
 
-		UserInfoController user = FrontMenu.GetUserParamController();
-		if (user != null)
-		{
-			user.SetMoney(data.game_money);
-		}
-
-		ChangeMode(CharaCatalogListItem.EDispMode.eSell);
-
-		OpenDialog(ref m_DialogResult, AppDialog.EDialogType.eOk, TextData.GetText("Chara", 70032),
-			CMNUtil.StrFormat(TextData.GetText("Chara", 70033), new string[] { data.sell_price.ToString() }), null);
+		ShowSold(data.game_money, data.sell_price);
 	}
 
 	#endregion
-
-	/// <summary>
-	/// ダイアログを開く (初回に作って使い回す).
-	/// </summary>
-	private static void OpenDialog(ref AppDialog dialog, AppDialog.EDialogType type, string title, string message, System.Action<int> func)
-	{
-		if (dialog == null)
-		{
-			Camera camera = SceneBase.Instance.UICamera();
-			dialog = AppDialog.CreateDialog(AppDialog.EDialogSize.eM, type, "DialogCharaSell", camera != null ? camera.transform.Find("Panel") : null);
-		}
-		dialog.SetData(title, message, null);
-		dialog.ButtonFunction = func;
-		dialog.Open();
-	}
 }

@@ -7,7 +7,7 @@ using LantaTec;
 /// 育成素材の選択: スキル強化なら素材にする生徒を複数、覚醒なら同じキャラの生徒を一人選んで実行し、演出シーンへ移る.
 /// 育成する生徒は制御パラメータの m_CharaData.
 /// </summary>
-public class CharaMaterialSelectController : AppWindowBase, IWindowController
+public class CharaMaterialSelectController : FormationListControllerBase, IWindowController
 {
 	/// <summary>
 	/// スキル強化で一度に使える素材の数.
@@ -26,9 +26,6 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 		ESortTypeParam.eHitDown, ESortTypeParam.eDefenseDown,
 		ESortTypeParam.eLoadSpeedDown, ESortTypeParam.eUniqueIDUp,
 	};
-
-	[SerializeField, DisplayName("ListItemAdapter")]
-	private ListItemAdapter m_Adapter;
 
 	[SerializeField, DisplayName("育成する生徒の画像")]
 	private UITexture m_TexChara;
@@ -51,19 +48,9 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 	[SerializeField, DisplayName("費用")]
 	private UILabel m_LabelCost;
 
-	[SerializeField, DisplayName("ソートボタンラベル")]
-	private UILabel m_LabelSortButton;
-
 	[SerializeField, DisplayName("決定ボタン")]
 	private UIButton m_ButtonDecide;
 
-	[SerializeField, DisplayName("Nothing(GameObject)")]
-	private GameObject m_ObjNothing;
-
-	private UILabel m_LabelNothing;
-
-	private FormationScene.FormationServerData m_ServerData;
-	private FormationScene.FormationCtrlParam m_CtrlParam;
 	private CharaCatalogListItem.EDispMode m_Mode = CharaCatalogListItem.EDispMode.eSkillUp;
 
 	/// <summary>
@@ -81,28 +68,19 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 	/// </summary>
 	private int m_PreviewNo = 0;
 
-	private CmnSortController m_CtrlSort;
 	private AppDialog m_DialogConfirm;
 	private AppDialog m_DialogError;
 
-	public override void Awake()
+	protected override ESortTypeParam[] SortTypes { get { return SORT_TYPES; } }
+	protected override int SortType
 	{
-		base.Awake();
-
-		if (m_ObjNothing != null)
-		{
-			m_LabelNothing = m_ObjNothing.GetComponentInChildren<UILabel>();
-		}
+		get { return RuntimeData.CharaMaterialSortTypeParam; }
+		set { RuntimeData.CharaMaterialSortTypeParam = value; }
 	}
 
-	public void Enable()
+	protected override void SortList()
 	{
-		gameObject.SetActive(true);
-	}
-
-	public void Disable()
-	{
-		gameObject.SetActive(false);
+		m_Adapter.Sort<CharaCatalogListItem.Data>(CharaCatalogListItem.CompareMaterial);
 	}
 
 	/// <summary>
@@ -131,12 +109,12 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 		m_SelectList.Clear();
 		m_PreviewNo++;
 
-		SetAffiliationPlatoon();
+		SetCharaAffiliationPlatoon();
 		SetSourceInfo();
 		CreateList();
 		UpdateInfo();
 
-		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(RuntimeData.CharaMaterialSortTypeParam));
+		ShowSortType();
 	}
 
 	/// <summary>
@@ -173,34 +151,6 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 		else if (m_SrcChara.TeamSkill != null)
 		{
 			m_LabelNow.SafeText(m_SrcChara.TeamSkill.Name + " Lv" + m_SrcChara.team_skill_level + "/" + m_SrcChara.TeamSkill.max_level);
-		}
-	}
-
-	/// <summary>
-	/// 小隊に編成中の生徒に印をつける (素材にできない).
-	/// </summary>
-	private void SetAffiliationPlatoon()
-	{
-		foreach (CharaData chara in m_ServerData.m_DictChara.Values)
-		{
-			chara.IsAffiliationPlatoon = false;
-		}
-		foreach (PlatoonData platoon in m_ServerData.m_DictPlatoon.Values)
-		{
-			foreach (TeamData team in platoon.teamArray)
-			{
-				if (team == null || team.charaArray == null)
-				{
-					continue;
-				}
-				foreach (TeamCharaData seat in team.charaArray)
-				{
-					if (seat != null && seat.data != null && m_ServerData.m_DictChara.ContainsKey(seat.data.card_id))
-					{
-						m_ServerData.m_DictChara[seat.data.card_id].IsAffiliationPlatoon = true;
-					}
-				}
-			}
 		}
 	}
 
@@ -367,7 +317,7 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 
 		if (IsAwake)
 		{
-			OpenDialog(ref m_DialogConfirm, AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 72020),
+			OpenDialog(ref m_DialogConfirm, "DialogCharaMaterial", AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 72020),
 				CMNUtil.StrFormat(TextData.GetText("Chara", 72021), new string[] { m_SrcChara.name, m_SelectList[0].name }), OnClickDialogButtonDecide);
 			return;
 		}
@@ -376,11 +326,11 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 		UserParamData user = FrontMenu.GetUserParam();
 		if (user == null || user.game_money < cost)
 		{
-			OpenDialog(ref m_DialogError, AppDialog.EDialogType.eOk, TextData.GetText("Chara", 71020),
+			OpenDialog(ref m_DialogError, "DialogCharaMaterial", AppDialog.EDialogType.eOk, TextData.GetText("Chara", 71020),
 				CMNUtil.StrFormat(TextData.GetText("Chara", 71022), new string[] { cost.ToString() }), null);
 			return;
 		}
-		OpenDialog(ref m_DialogConfirm, AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 71020),
+		OpenDialog(ref m_DialogConfirm, "DialogCharaMaterial", AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 71020),
 			CMNUtil.StrFormat(TextData.GetText("Chara", 71021), new string[] { m_SelectList.Count.ToString(), cost.ToString() }), OnClickDialogButtonDecide);
 	}
 
@@ -398,35 +348,6 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 		{
 			RequestSkillUp();
 		}
-	}
-
-	/// <summary>
-	/// 並び替え.
-	/// </summary>
-	public void OnClickButtonSort()
-	{
-		if (m_CtrlSort == null)
-		{
-			FormationScene scene = SceneBase.Instance as FormationScene;
-			m_CtrlSort = scene.CreateLinkPrefab("CmnSort").GetComponent<CmnSortController>();
-		}
-		m_CtrlSort.SetData(null, CmnSortController.GetSortParamButton(SORT_TYPES, RuntimeData.CharaMaterialSortTypeParam), OnClickButtonSortDecide);
-		m_CtrlSort.BackGround = AppUtil.CreateBackGround(new Color(0, 0, 0, 0.5f), m_CtrlSort.transform.parent.gameObject);
-		m_CtrlSort.Open();
-	}
-
-	private void OnClickButtonSortDecide(int refine_type, int sort_type)
-	{
-		if (sort_type < 0 || sort_type == RuntimeData.CharaMaterialSortTypeParam)
-		{
-			return;
-		}
-		RuntimeData.CharaMaterialSortTypeParam = sort_type;
-		if (m_Adapter != null)
-		{
-			m_Adapter.Sort<CharaCatalogListItem.Data>(CharaCatalogListItem.CompareMaterial);
-		}
-		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(sort_type));
 	}
 
 	#endregion
@@ -602,19 +523,4 @@ public class CharaMaterialSelectController : AppWindowBase, IWindowController
 	}
 
 	#endregion
-
-	/// <summary>
-	/// ダイアログを開く (初回に作って使い回す).
-	/// </summary>
-	private static void OpenDialog(ref AppDialog dialog, AppDialog.EDialogType type, string title, string message, System.Action<int> func)
-	{
-		if (dialog == null)
-		{
-			Camera camera = SceneBase.Instance.UICamera();
-			dialog = AppDialog.CreateDialog(AppDialog.EDialogSize.eM, type, "DialogCharaMaterial", camera != null ? camera.transform.Find("Panel") : null);
-		}
-		dialog.SetData(title, message, null);
-		dialog.ButtonFunction = func;
-		dialog.Open();
-	}
 }

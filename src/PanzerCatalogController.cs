@@ -1,18 +1,12 @@
 using UnityEngine;
-using System.Collections.Generic;
 using DrariLia;
 using LantaTec;
 
 /// <summary>
 /// 戦車一覧: 一覧から戦車詳細を開き、売却モードでは選んだ戦車をまとめて売る.
 /// </summary>
-public class PanzerCatalogController : AppWindowBase, IWindowController
+public class PanzerCatalogController : FormationCatalogControllerBase<PanzerData>, IWindowController
 {
-	/// <summary>
-	/// 一度に売却できる数.
-	/// </summary>
-	public const int SELL_MAX = 10;
-
 	/// <summary>
 	/// 並び順の選択肢.
 	/// </summary>
@@ -24,66 +18,25 @@ public class PanzerCatalogController : AppWindowBase, IWindowController
 		ESortTypeParam.ePriceDown, ESortTypeParam.ePriceUp,
 	};
 
-	[SerializeField, DisplayName("ListItemAdapter")]
-	private ListItemAdapter m_Adapter;
-
-	[SerializeField, DisplayName("所持数")]
-	private UILabel m_LabelNum;
-
-	[SerializeField, DisplayName("ソートボタンラベル")]
-	private UILabel m_LabelSortButton;
-
-	[SerializeField, DisplayName("モード切替ボタンラベル")]
-	private UILabel m_LabelModeButton;
-
-	[SerializeField, DisplayName("売却メニュー(GameObject)")]
-	private GameObject m_ObjSellMenu;
-
-	[SerializeField, DisplayName("売却数")]
-	private UILabel m_LabelSellNum;
-
-	[SerializeField, DisplayName("売却額")]
-	private UILabel m_LabelSellPrice;
-
-	[SerializeField, DisplayName("売却ボタン")]
-	private UIButton m_ButtonSell;
-
-	[SerializeField, DisplayName("Nothing(GameObject)")]
-	private GameObject m_ObjNothing;
-
-	private UILabel m_LabelNothing;
-
-	private FormationScene.FormationServerData m_ServerData;
-	private FormationScene.FormationCtrlParam m_CtrlParam;
 	private PanzerCatalogListItem.EDispMode m_DispMode = PanzerCatalogListItem.EDispMode.eCatalog;
 
-	/// <summary>
-	/// 売却に選んだ戦車 (選んだ順).
-	/// </summary>
-	private List<PanzerData> m_SellList = new List<PanzerData>();
-
-	private CmnSortController m_CtrlSort;
-	private AppDialog m_DialogConfirm;
-	private AppDialog m_DialogResult;
-
-	public override void Awake()
+	protected override ESortTypeParam[] SortTypes { get { return SORT_TYPES; } }
+	protected override int SortType
 	{
-		base.Awake();
+		get { return RuntimeData.PanzerCatalogSortTypeParam; }
+		set { RuntimeData.PanzerCatalogSortTypeParam = value; }
+	}
+	protected override string TextCategory { get { return "Panzer"; } }
+	protected override int TextBase { get { return 81000; } }
 
-		if (m_ObjNothing != null)
-		{
-			m_LabelNothing = m_ObjNothing.GetComponentInChildren<UILabel>();
-		}
+	protected override void SortList()
+	{
+		m_Adapter.Sort<PanzerCatalogListItem.Data>(PanzerCatalogListItem.Compare);
 	}
 
-	public void Enable()
+	protected override int SellPrice(PanzerData data)
 	{
-		gameObject.SetActive(true);
-	}
-
-	public void Disable()
-	{
-		gameObject.SetActive(false);
+		return data.sell_price;
 	}
 
 	/// <summary>
@@ -98,9 +51,9 @@ public class PanzerCatalogController : AppWindowBase, IWindowController
 		m_ServerData = serverData;
 		m_CtrlParam = ctrlParam;
 
-		ChangeMode(PanzerCatalogListItem.EDispMode.eCatalog);
+		ChangeSellMode(false);
 
-		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(RuntimeData.PanzerCatalogSortTypeParam));
+		ShowSortType();
 
 		if (AppUtil.IsNeedTutorial(TutorialType.PANZER_LIST))
 		{
@@ -108,20 +61,10 @@ public class PanzerCatalogController : AppWindowBase, IWindowController
 		}
 	}
 
-	/// <summary>
-	/// 表示モードを変えてリストを作り直す. 売却の選択は消える.
-	/// </summary>
-	private void ChangeMode(PanzerCatalogListItem.EDispMode mode)
+	protected override void ChangeSellMode(bool sell)
 	{
-		m_DispMode = mode;
-		m_SellList.Clear();
-
-		bool sell = (mode == PanzerCatalogListItem.EDispMode.eSell);
-		m_ObjSellMenu.SafeActive(sell);
-		m_LabelModeButton.SafeText(TextData.GetText("Panzer", sell ? 81001 : 81000));
-
-		CreateList();
-		UpdateSellMenu();
+		m_DispMode = sell ? PanzerCatalogListItem.EDispMode.eSell : PanzerCatalogListItem.EDispMode.eCatalog;
+		ResetSell(sell);
 	}
 
 	/// <summary>
@@ -148,26 +91,14 @@ public class PanzerCatalogController : AppWindowBase, IWindowController
 	/// <summary>
 	/// リストを作る.
 	/// </summary>
-	private void CreateList()
+	protected override void CreateList()
 	{
 		SetAffiliationPlatoon();
 
-		int count = m_ServerData.PanzerCount;
-		m_LabelNum.SafeText(count + "/" + m_ServerData.LimitPanzer);
-
-		if (m_Adapter == null)
+		if (!ClearList(m_ServerData.PanzerCount, m_ServerData.LimitPanzer))
 		{
 			return;
 		}
-		m_Adapter.Clear();
-
-		if (count == 0)
-		{
-			m_ObjNothing.SafeActive(true);
-			m_LabelNothing.SafeText(TextData.GetText("Panzer", 81010));
-			return;
-		}
-		m_ObjNothing.SafeActive(false);
 
 		PanzerData[] panzers = m_ServerData.GetPanzerArray();
 		PanzerCatalogListItem.Data[] array = new PanzerCatalogListItem.Data[panzers.Length];
@@ -202,118 +133,15 @@ public class PanzerCatalogController : AppWindowBase, IWindowController
 			return 0;
 		}
 
-		int number = 0;
-		if (selected)
-		{
-			if (m_SellList.Count < SELL_MAX && !m_SellList.Contains(data))
-			{
-				m_SellList.Add(data);
-				number = m_SellList.Count;
-			}
-		}
-		else if (m_SellList.Remove(data))
-		{
-			number = -1;
-		}
-		UpdateSellMenu();
-		return number;
+		return SelectSell(data, selected);
 	}
-
-	/// <summary>
-	/// 売却数と売却額の表示.
-	/// </summary>
-	private void UpdateSellMenu()
-	{
-		m_LabelSellNum.SafeText(m_SellList.Count + "/" + SELL_MAX);
-		m_LabelSellPrice.SafeText(GetSellPrice().ToString());
-		if (m_ButtonSell != null)
-		{
-			m_ButtonSell.SetEnableAll(m_SellList.Count > 0);
-		}
-	}
-
-	/// <summary>
-	/// 選んだ戦車の売却額の合計.
-	/// </summary>
-	private int GetSellPrice()
-	{
-		int price = 0;
-		foreach (PanzerData data in m_SellList)
-		{
-			price += data.sell_price;
-		}
-		return price;
-	}
-
-	#region ボタン
-
-	/// <summary>
-	/// 一覧と売却の切り替え.
-	/// </summary>
-	public void OnClickButtonMode()
-	{
-		ChangeMode(m_DispMode == PanzerCatalogListItem.EDispMode.eSell ? PanzerCatalogListItem.EDispMode.eCatalog : PanzerCatalogListItem.EDispMode.eSell);
-	}
-
-	/// <summary>
-	/// 売却: 確認してから送る.
-	/// </summary>
-	public void OnClickButtonSell()
-	{
-		if (m_SellList.Count == 0)
-		{
-			return;
-		}
-		OpenDialog(ref m_DialogConfirm, AppDialog.EDialogType.eYesNo, TextData.GetText("Panzer", 81020),
-			CMNUtil.StrFormat(TextData.GetText("Panzer", 81021), new string[] { m_SellList.Count.ToString(), GetSellPrice().ToString() }),
-			OnClickDialogButtonSell);
-	}
-
-	private void OnClickDialogButtonSell(int result)
-	{
-		if (result == (int)AppDialog.EButton.Yes)
-		{
-			RequestSell();
-		}
-	}
-
-	/// <summary>
-	/// 並び替え.
-	/// </summary>
-	public void OnClickButtonSort()
-	{
-		if (m_CtrlSort == null)
-		{
-			FormationScene scene = SceneBase.Instance as FormationScene;
-			m_CtrlSort = scene.CreateLinkPrefab("CmnSort").GetComponent<CmnSortController>();
-		}
-		m_CtrlSort.SetData(null, CmnSortController.GetSortParamButton(SORT_TYPES, RuntimeData.PanzerCatalogSortTypeParam), OnClickButtonSortDecide);
-		m_CtrlSort.BackGround = AppUtil.CreateBackGround(new Color(0, 0, 0, 0.5f), m_CtrlSort.transform.parent.gameObject);
-		m_CtrlSort.Open();
-	}
-
-	private void OnClickButtonSortDecide(int refine_type, int sort_type)
-	{
-		if (sort_type < 0 || sort_type == RuntimeData.PanzerCatalogSortTypeParam)
-		{
-			return;
-		}
-		RuntimeData.PanzerCatalogSortTypeParam = sort_type;
-		if (m_Adapter != null)
-		{
-			m_Adapter.Sort<PanzerCatalogListItem.Data>(PanzerCatalogListItem.Compare);
-		}
-		m_LabelSortButton.SafeText(CmnSortController.GetSortTypeName(sort_type));
-	}
-
-	#endregion
 
 	#region 通信
 
 	/// <summary>
 	/// 通信: 戦車売却.
 	/// </summary>
-	private void RequestSell()
+	protected override void RequestSell()
 	{
 		FormationScene scene = SceneBase.Instance as FormationScene;
 		scene.LockInput();
@@ -363,32 +191,8 @@ public class PanzerCatalogController : AppWindowBase, IWindowController
 			m_ServerData.m_DictPanzer.Remove(tank_id);
 		}
 
-		UserInfoController user = FrontMenu.GetUserParamController();
-		if (user != null)
-		{
-			user.SetMoney(data.game_money);
-		}
-
-		ChangeMode(PanzerCatalogListItem.EDispMode.eSell);
-
-		OpenDialog(ref m_DialogResult, AppDialog.EDialogType.eOk, TextData.GetText("Panzer", 81022),
-			CMNUtil.StrFormat(TextData.GetText("Panzer", 81023), new string[] { data.sell_price.ToString() }), null);
+		ShowSold(data.game_money, data.sell_price);
 	}
 
 	#endregion
-
-	/// <summary>
-	/// ダイアログを開く (初回に作って使い回す).
-	/// </summary>
-	private static void OpenDialog(ref AppDialog dialog, AppDialog.EDialogType type, string title, string message, System.Action<int> func)
-	{
-		if (dialog == null)
-		{
-			Camera camera = SceneBase.Instance.UICamera();
-			dialog = AppDialog.CreateDialog(AppDialog.EDialogSize.eM, type, "DialogPanzerSell", camera != null ? camera.transform.Find("Panel") : null);
-		}
-		dialog.SetData(title, message, null);
-		dialog.ButtonFunction = func;
-		dialog.Open();
-	}
 }
