@@ -892,9 +892,9 @@ public class PvpMenuScene : AppScene
         if (m_CtrlRankingReward != null)
         {
             m_CtrlRankingReward.Open();
-            // Both reward windows read the user's points from the event data, so RequestEventInit
+            // Both reward windows read the user's standing from the event data, so RequestEventInit
             // must have succeeded before they open.
-            m_CtrlRankingReward.SetData(m_ServerData.m_RewardRankings, m_ServerData.m_PvSUserData.point);
+            m_CtrlRankingReward.SetData(m_ServerData.m_RewardRankings, m_ServerData.m_PvSUserData.ranking_position);
         }
 
         return m_CtrlRankingReward;

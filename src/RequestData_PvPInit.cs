@@ -167,9 +167,9 @@ public class BattleRoomData{
 	// オーナープロフィール情報
 	public UserProfileData		owner_profile;
 	// 結果
-	public int	result;		// 結果 0=勝利 1=敗北 2=引き分け
+	public int	result;		// 結果 1=勝利 0=敗北 2=引き分け
 	/// <summary>
-	/// Only filled for history entries; result holds 0 for a win, 1 for a loss, 2 for a draw.
+	/// Only filled for history entries; result holds 1 for a win, 0 for a loss, 2 for a draw.
 	/// </summary>
 	public int	play_date_timestamp;// バトル日時タイムスタンプ
 	// 登録済みフレンドかどうか

@@ -3,7 +3,7 @@ using System;
 namespace LantaTec
 {
 	/// <summary>
-	/// 対戦履歴1件. result は 0=勝利 1=敗北 2=引き分け.
+	/// 対戦履歴1件. result は Battle.ResultType (1=勝利 0=敗北 2=引き分け 3=リタイア).
 	/// </summary>
 	[Serializable]
 	public class BattleHistoryData

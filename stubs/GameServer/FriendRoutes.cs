@@ -1,12 +1,16 @@
 // Part of the stand-in for the game's server: the friend routes. Friends are other accounts of the
 // state: a request waits in the target's FriendRequests until accepted (both become friends) or
-// denied. result/SendRequest is the same request sent from the result screen.
+// denied. result/SendRequest is the same request sent from the result screen. New friends and
+// requests stay unread (New) until their list is asked for.
 using System;
 using System.Collections.Generic;
 using LantaTec;
 
 public static class FriendRoutes
 {
+	/// <summary>申請の有効期限 (日).</summary>
+	public const int REQUEST_VALID_DAYS = 7;
+
 	public static void Register(GameServer server)
 	{
 		server.Add<RequestData_FriendInit>(HttpRequestDefine.FRIEND_INIT, true, Init);
@@ -26,8 +30,8 @@ public static class FriendRoutes
 		ResponseData_FriendInit response = new ResponseData_FriendInit();
 		response.friend_num = call.Account.Friends.Count;
 		response.friend_max = ServerAccount.FRIEND_MAX;
-		response.friend_new = false;
-		response.friend_request_new = call.Account.FriendRequests.Count > 0;
+		response.friend_new = call.Account.Friends.Overlaps(call.Account.FriendUnread);
+		response.friend_request_new = call.Account.FriendRequests.Exists(call.Account.FriendUnread.Contains);
 		response.friend_code = call.Account.FriendCode;
 		return response;
 	}
@@ -36,6 +40,7 @@ public static class FriendRoutes
 	{
 		ResponseData_FriendList response = new ResponseData_FriendList();
 		response.friends = Friends(call.State, call.Account);
+		call.Account.FriendUnread.ExceptWith(call.Account.Friends);
 		return response;
 	}
 
@@ -43,11 +48,12 @@ public static class FriendRoutes
 	{
 		ResponseData_FriendGetRequest response = new ResponseData_FriendGetRequest();
 		response.friend_requests = Requests(call.State, call.Account);
+		call.Account.FriendUnread.ExceptWith(call.Account.FriendRequests);
 		return response;
 	}
 
 	/// <summary>
-	/// フレンドコード検索 (自分は見つからない).
+	/// フレンドコード検索: 見つからない (自分のコードも) 時は結果なしの成功.
 	/// </summary>
 	private static ResponseData_Base Search(ServerCall call, RequestData_FriendSearch request)
 	{
@@ -60,12 +66,13 @@ public static class FriendRoutes
 				found = account;
 			}
 		}
+		ResponseData_FriendSearch response = new ResponseData_FriendSearch();
 		if (found == null)
 		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_FRIEND_REQUEST_TARGET_INVALID);
+			return response;
 		}
-		ResponseData_FriendSearch response = new ResponseData_FriendSearch();
 		response.friend_info = Profile<FriendProfileInfoData>(found);
+		response.friend_info.last_access_sec = Seconds(call.State, found.LastAccess);
 		response.friend_info.is_friend = call.Account.Friends.Contains(found.UserId);
 		response.friend_info.is_request = found.FriendRequests.Contains(call.Account.UserId);
 		return response;
@@ -89,6 +96,8 @@ public static class FriendRoutes
 			return ServerCall.Fail(error);
 		}
 		target.FriendRequests.Add(account.UserId);
+		target.FriendRequestTime[account.UserId] = call.State.Now;
+		target.FriendUnread.Add(account.UserId);
 
 		// the requests this user has sent and that are still waiting
 		List<FriendRequestData> sent = new List<FriendRequestData>();
@@ -124,6 +133,10 @@ public static class FriendRoutes
 		requester.FriendRequests.Remove(account.UserId);
 		account.Friends.Add(requester.UserId);
 		requester.Friends.Add(account.UserId);
+		account.FriendSince[requester.UserId] = call.State.Now;
+		requester.FriendSince[account.UserId] = call.State.Now;
+		account.FriendUnread.Add(requester.UserId);
+		requester.FriendUnread.Add(account.UserId);
 		ResponseData_FriendAcceptRequest response = new ResponseData_FriendAcceptRequest();
 		response.friend_requests = Requests(call.State, account);
 		return response;
@@ -146,10 +159,12 @@ public static class FriendRoutes
 		{
 			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_FRIEND_NOT_EXISTS);
 		}
+		call.Account.FriendSince.Remove((uint)request.remove_user_id);
 		ServerAccount other;
 		if (call.State.Accounts.TryGetValue((uint)request.remove_user_id, out other))
 		{
 			other.Friends.Remove(call.Account.UserId);
+			other.FriendSince.Remove(call.Account.UserId);
 		}
 		ResponseData_FriendRemove response = new ResponseData_FriendRemove();
 		response.friends = Friends(call.State, call.Account);
@@ -165,7 +180,12 @@ public static class FriendRoutes
 			ServerAccount friend;
 			if (state.Accounts.TryGetValue(userId, out friend))
 			{
-				friends.Add(Profile<FriendProfileData>(friend));
+				FriendProfileData data = Profile<FriendProfileData>(friend);
+				DateTime since;
+				data.friend_sec = account.FriendSince.TryGetValue(userId, out since) ? Seconds(state, since) : 0;
+				data.last_access_sec = Seconds(state, friend.LastAccess);
+				data.is_read = !account.FriendUnread.Contains(userId);
+				friends.Add(data);
 			}
 		}
 		return friends.ToArray();
@@ -180,11 +200,24 @@ public static class FriendRoutes
 			if (state.Accounts.TryGetValue(userId, out requester))
 			{
 				FriendProfileRequestData data = Profile<FriendProfileRequestData>(requester);
-				data.request_time = string.Empty;
+				DateTime asked;
+				account.FriendRequestTime.TryGetValue(userId, out asked);
+				data.request_time = asked.ToString("yyyy/MM/dd HH:mm");
+				data.valid_to_sec = Math.Max(0, REQUEST_VALID_DAYS * 24 * 60 * 60 - Seconds(state, asked));
+				data.last_access_sec = Seconds(state, requester.LastAccess);
+				data.is_read = !account.FriendUnread.Contains(userId);
 				requests.Add(data);
 			}
 		}
 		return requests.ToArray();
+	}
+
+	/// <summary>
+	/// Seconds from then to now.
+	/// </summary>
+	private static int Seconds(ServerState state, DateTime then)
+	{
+		return (int)Math.Max(0, (state.Now - then).TotalSeconds);
 	}
 
 	/// <summary>

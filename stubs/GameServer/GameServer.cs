@@ -234,6 +234,10 @@ public class GameServer
 			{
 				response = route.handler(call, requestData);
 			}
+			if (call.Account != null)
+			{
+				call.Account.LastAccess = m_State.Now;
+			}
 			if (response.response_code == -1)
 			{
 				response.response_code = HttpResponse.CODE_SUCCESS;

@@ -90,6 +90,7 @@ public static class MypageRoutes
 		response.bannerData = new BannerData[] { gacha, quest };
 
 		response.tutorial_state = account.Tutorials.ToArray();
+		response.pvsResultData = call.State.PvsEvent.Settle(call.State, account);
 		return response;
 	}
 

@@ -1,7 +1,8 @@
 // Part of the stand-in for the game's server: the PvP routes. A room (ServerRoom, kept in the
 // state's list) waits for a second player; when one enters, its battle is opened for both under
 // the room's battle id and starts once both are ready. pvd/ opens at once a battle against the
-// stage's NPC platoon. No coin event (pvs/) is ever held: it answers closed, with no rankings.
+// stage's NPC platoon. pvs/ is the official match event (ServerPvsEvent): a battle, paid in AP,
+// against the platoon of the user nearest in points, moved by the AI; its rankings and rewards.
 using System;
 using System.Collections.Generic;
 using LantaTec;
@@ -10,6 +11,9 @@ public static class PvpRoutes
 {
 	/// <summary>ポーリング間隔 (秒).</summary>
 	public const float REQUEST_INTERVAL_SEC = 1.0f;
+	/// <summary>部屋を探す時の「両方」のルールと「すべて」の募集.</summary>
+	public const int RULE_BOTH = 3;
+	public const int RECRUIT_ALL = 0;
 
 	public static void Register(GameServer server)
 	{
@@ -25,7 +29,7 @@ public static class PvpRoutes
 		server.Add<RequestData_PvPGetHistory>(HttpRequestDefine.PVP_GET_HISTORY, true, GetHistory);
 		server.Add<RequestData_PvPEventInit>(HttpRequestDefine.PVP_EVENT_INIT, true, EventInit);
 		server.Add<RequestData_PvPEventGetRankingList>(HttpRequestDefine.PVP_EVENT_GET_RANKING, true, EventGetRankingList);
-		server.Add<RequestData_PvPEventCreateRoom>(HttpRequestDefine.PVP_EVENT_CREATE_ROOM, true, (call, request) => ServerCall.Fail(HttpResponseDefine.CODE_FAILED_EVENT_PVS_EVENT_STAGE_CLOSED));
+		server.Add<RequestData_PvPEventCreateRoom>(HttpRequestDefine.PVP_EVENT_CREATE_ROOM, true, EventCreateRoom);
 		server.Add<RequestData_PvDCreateRoom>(HttpRequestDefine.PVD_CREATE_ROOM, true, PvdCreateRoom);
 	}
 
@@ -59,9 +63,7 @@ public static class PvpRoutes
 		response.tank_num_max = account.TankMax;
 		response.parts_num_max = account.PartsMax;
 		response.topographical_icon = string.Empty;
-		response.eventData = new PvSEventData();
-		response.eventData.topographical_icon = string.Empty;
-		response.eventData.schedule = new PvSEventScheduleData[0];
+		response.eventData = call.State.PvsEvent.EventData(call.State.Now);
 		response.stamina_vmoney_value = QuestRoutes.STAMINA_PRICE;
 		response.request_interval_sec = REQUEST_INTERVAL_SEC;
 		response.voice = new SceneVoiceData();
@@ -187,12 +189,15 @@ public static class PvpRoutes
 	}
 
 	/// <summary>
-	/// The rooms waiting for a player, without a password, of the recruit and rule types.
+	/// The rooms waiting for a player, without a password, of the recruit type (0: any) and the rule
+	/// type (3: either).
 	/// </summary>
 	private static ResponseData_Base GetRoomList(ServerCall call, RequestData_PvPGetRoomList request)
 	{
 		ResponseData_PvPGetRoomList response = new ResponseData_PvPGetRoomList();
-		response.room_list = OpenRooms(call, r => r.Password.Length == 0 && r.RecruitType == request.recruit_type && r.RuleType == request.rule_type);
+		response.room_list = OpenRooms(call, r => r.Password.Length == 0
+			&& (request.recruit_type == RECRUIT_ALL || r.RecruitType == request.recruit_type)
+			&& (request.rule_type == RULE_BOTH || r.RuleType == request.rule_type));
 		return response;
 	}
 
@@ -228,8 +233,8 @@ public static class PvpRoutes
 			data.rival_user_id = (int)rivalId;
 			data.rival_profile = FriendRoutes.Profile<UserProfileData>(rival);
 			data.is_friend = call.Account.Friends.Contains(rivalId);
-			// 0=勝利 1=敗北 2=引き分け
-			data.result = (result == (int)Battle.ResultType.Win) ? 0 : (result == (int)Battle.ResultType.Draw) ? 2 : 1;
+			// Battle.ResultType: 1=勝利 0=敗北 2=引き分け 3=リタイア (PvpMenuUserListItem の勝敗の印)
+			data.result = result;
 			data.play_date_timestamp = ServerState.UnixTime(battle.Created);
 			history.Add(data);
 		}
@@ -239,26 +244,100 @@ public static class PvpRoutes
 		return response;
 	}
 
+	/// <summary>
+	/// 公式戦: whether it is held now, the user's standing, the rewards (grades from the lowest) and
+	/// the stages with their costs.
+	/// </summary>
 	private static ResponseData_Base EventInit(ServerCall call, RequestData_PvPEventInit request)
 	{
+		ServerPvsEvent pvs = call.State.PvsEvent;
 		ResponseData_PvPEventInit response = new ResponseData_PvPEventInit();
-		response.event_enable = false;
+		response.event_enable = pvs.IsOpen(call.State.Now);
 		response.under_calculation = false;
-		response.userData = FriendRoutes.Profile<PvSUserData>(call.Account);
-		response.userData.rank_name = string.Empty;
-		response.rewardRankings = new PvSRewardData[0];
-		response.rewardGrades = new PvSRewardData[0];
-		response.costs = new int[0];
-		response.stage_no = new int[0];
+		response.userData = pvs.User(call.State, call.Account);
+		response.rewardRankings = ServerPvsEvent.RankingRewardData();
+		response.rewardGrades = ServerPvsEvent.GradeRewards();
+		response.costs = Array.ConvertAll(ServerPvsEvent.Stages, s => s.cost);
+		response.stage_no = Array.ConvertAll(ServerPvsEvent.Stages, s => s.stage_no);
 		return response;
 	}
 
+	/// <summary>
+	/// The top of the ranking, and the places around the user's (none while the user has no place).
+	/// </summary>
 	private static ResponseData_Base EventGetRankingList(ServerCall call, RequestData_PvPEventGetRankingList request)
 	{
+		List<PvSUserData> ranking = call.State.PvsEvent.Ranking(call.State);
+		int mine = ranking.FindIndex(u => u.user_id == (int)call.Account.UserId);
+		int from = Math.Max(0, mine - ServerPvsEvent.RANKING_AROUND);
 		ResponseData_PvPEventGetRankingList response = new ResponseData_PvPEventGetRankingList();
 		response.under_calculation = false;
-		response.tatalRankingList = new PvSUserData[0];
-		response.localRankingList = new PvSUserData[0];
+		response.tatalRankingList = ranking.GetRange(0, Math.Min(ranking.Count, ServerPvsEvent.RANKING_TOP)).ToArray();
+		response.localRankingList = (mine < 0) ? new PvSUserData[0]
+			: ranking.GetRange(from, Math.Min(ranking.Count, mine + ServerPvsEvent.RANKING_AROUND + 1) - from).ToArray();
+		return response;
+	}
+
+	/// <summary>
+	/// 公式戦の対戦: while the event is held, the stage's AP is paid and a battle is opened against
+	/// the platoon of the other user nearest in points (the earlier user on a tie), moved by the AI.
+	/// </summary>
+	private static ResponseData_Base EventCreateRoom(ServerCall call, RequestData_PvPEventCreateRoom request)
+	{
+		ServerPvsEvent pvs = call.State.PvsEvent;
+		ServerAccount account = call.Account;
+		ServerPvsEvent.Stage stage = ServerPvsEvent.FindStage(request.event_stage_no);
+		if (!pvs.IsOpen(call.State.Now))
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_EVENT_PVS_EVENT_CLOSED);
+		}
+		if (stage == null)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_EVENT_PVS_EVENT_STAGE_CLOSED);
+		}
+		PvSUserData me = pvs.User(call.State, account);
+		ServerAccount opponent = null;
+		int distance = int.MaxValue;
+		foreach (ServerAccount other in call.State.Accounts.Values)
+		{
+			int otherDistance = Math.Abs(pvs.User(call.State, other).point - me.point);
+			if (other != account && (otherDistance < distance || (otherDistance == distance && other.UserId < opponent.UserId)))
+			{
+				opponent = other;
+				distance = otherDistance;
+			}
+		}
+		if (opponent == null)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_EVENT_PVS_ENEMY_PROFILE_NOTFOUND);
+		}
+		account.UpdateStamina(call.State.Now);
+		if (account.Stamina < stage.cost)
+		{
+			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_QUEST_STAMINA_SHORTAGE);
+		}
+		if (account.Stamina >= ServerAccount.STAMINA_MAX)
+		{
+			account.StaminaTime = call.State.Now;
+		}
+		account.Stamina -= stage.cost;
+
+		ServerCatalogue.Stage battleStage = ServerCatalogue.FindStage(stage.stage_id);
+		ServerBattle battle = call.State.CreateBattle(battleStage, false, account);
+		BattleEntryUserData rival = BattleRoutes.PlayerEntry(opponent, 2);
+		foreach (BattlePanzerData panzer in rival.platoon_data)
+		{
+			panzer.ai_type = battleStage.ai_type;
+		}
+		battle.Init.room_type = (int)Battle.RoomType.PvP_Shadow;
+		battle.Init.entry_users[1] = rival;
+		battle.Init.drop_items = new BattleDropItemData[0];
+		battle.Init.continue_enable = false;
+		pvs.Battles.Add(battle.BattleId, stage);
+
+		ResponseData_PvPEventCreateRoom response = new ResponseData_PvPEventCreateRoom();
+		response.battle_id = battle.BattleId;
+		response.entry_users = new PvSUserData[] { me, pvs.User(call.State, opponent) };
 		return response;
 	}
 

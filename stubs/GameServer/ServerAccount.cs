@@ -99,6 +99,10 @@ public class ServerAccount
 	public readonly List<Garage> Garages = new List<Garage>();
 	public readonly HashSet<uint> Friends = new HashSet<uint>();
 	public readonly List<uint> FriendRequests = new List<uint>();		// users who asked to be friends
+	public readonly Dictionary<uint, DateTime> FriendSince = new Dictionary<uint, DateTime>();			// friend -> when they became friends
+	public readonly Dictionary<uint, DateTime> FriendRequestTime = new Dictionary<uint, DateTime>();	// requester -> when they asked
+	public readonly HashSet<uint> FriendUnread = new HashSet<uint>();		// new friends and requests not yet seen in their list
+	public DateTime LastAccess;			// the latest request of this user
 
 	//----------------------------------------------------------------
 	/// <summary>

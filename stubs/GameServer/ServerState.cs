@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's server: its in-memory state. Accounts keyed by user id (made
-// by login/Startup), transfer codes, battle rooms, PvP rooms waiting for players, and the
-// maintenance switch. Nothing is written to disk: a restart forgets everything.
+// by login/Startup), transfer codes, battle rooms, PvP rooms waiting for players, the official match
+// event, and the maintenance switch. Nothing is written to disk: a restart forgets everything.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -27,6 +27,7 @@ public class ServerState
 	public readonly Dictionary<string, TransferCode> TransferCodes = new Dictionary<string, TransferCode>();
 	public readonly Dictionary<int, ServerBattle> Battles = new Dictionary<int, ServerBattle>();
 	public readonly List<ServerRoom> Rooms = new List<ServerRoom>();
+	public readonly ServerPvsEvent PvsEvent = new ServerPvsEvent();
 
 	/// <summary>
 	/// title/CheckMaintenance answers play_enable false with this message while set.
@@ -94,6 +95,7 @@ public class ServerState
 		account.Name = name;
 		account.FriendCode = (account.UserId * 7919u % 1000000000u).ToString("D9");
 		account.StaminaTime = Now;
+		account.LastAccess = Now;
 
 		foreach (ServerCatalogue.CharaMaster chara in ServerCatalogue.Charas)
 		{
