@@ -482,7 +482,7 @@ public abstract class AppScene : SceneBase
 			}
 		}
 		UnLockInput();
-		OpenMenu(menuId, ctrlParam, historyEnable, false);
+		OpenMenu(menuId, ctrlParam, historyEnable, closeEnable);
 	}
 
 	/// <summary>

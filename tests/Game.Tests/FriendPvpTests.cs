@@ -197,6 +197,33 @@ public class FriendPvpTests : PlayerGameTest
 	}
 
 	[Fact]
+	public void AHostWhoStopsWaitingClosesTheRoom()
+	{
+		LoggedInToday(SavedUser());
+		ServerAccount b = NewUser("Rival");
+		OnDevice(null);
+		OpenPvp();
+		Tap("click ButtonNational");
+		See("ButtonRight");
+		Tap("click ButtonRight");
+		Answer("PvpMenuWindowSelectCondition/ButtonOk");
+		See("PvpMenuVs/m_uiButtonStop");
+		Tap("click PvpMenuVs/m_uiButtonStop");
+		See("ButtonNational");
+		Assert.True(Player.Find("PvpMenuVs") == null, "the VS screen left open");
+		RunUntil(() => { lock (Server.State) { return Server.State.Rooms.Count == 0; } }, "the room closed");
+
+		OnDevice(b);
+		OpenPvp();
+		Tap("click ButtonNational");
+		See("ButtonLeft");
+		Tap("click ButtonLeft");
+		See("PvpMenuSelectRival/m_objNonData");
+		Assert.True(Player.Find(RivalRow) == null, "a closed room listed");
+		AssertNoException();
+	}
+
+	[Fact]
 	public void TheHistoryShowsWhoWon()
 	{
 		ServerAccount a = LoggedInToday(SavedUser());
@@ -256,6 +283,35 @@ public class FriendPvpTests : PlayerGameTest
 		See("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_objNormal");
 		Assert.Equal("1位", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiRankingNumLabel"));
 		Assert.Equal("ガチャ券", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiItem2Name"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void WithTooLittleAmmunitionTheEventOffersARecoveryForStones()
+	{
+		ServerAccount a = LoggedInToday(SavedUser());
+		NewUser("Rival");
+		lock (Server.State)
+		{
+			a.Stamina = 3;
+			a.StaminaTime = Server.State.Now;
+		}
+		OnDevice(null);
+		OpenEvent();
+		Tap("click m_JoinButton");
+		See("m_objStone1Parent");
+		Tap("click m_objStone1Parent");
+		See("ButtonYes");
+		Assert.Equal("Quest:40430", Label("DialogWindowYesNo/LabelTitle"));
+		Tap("click ButtonYes");
+		See("DialogWindowYesNo/ButtonOk");
+		lock (Server.State)
+		{
+			Assert.Equal(ServerAccount.STAMINA_MAX, a.Stamina);
+			Assert.Equal(30 - QuestRoutes.STAMINA_PRICE, a.FreeStone);
+			Assert.Empty(Server.State.PvsEvent.Battles);
+		}
+		Assert.Equal(SceneName.PvpMenu, Application.loadedLevelName);
 		AssertNoException();
 	}
 
@@ -469,7 +525,8 @@ public class FriendPvpTests : PlayerGameTest
 
 		public OtherDevice(string folder, int port)
 		{
-			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "player.dll"));
+			string dotnet = Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet";
+			ProcessStartInfo start = new ProcessStartInfo(dotnet, Path.Combine(AppContext.BaseDirectory, "player.dll"));
 			start.RedirectStandardInput = true;
 			start.RedirectStandardOutput = true;
 			start.RedirectStandardError = true;
@@ -514,7 +571,7 @@ public class FriendPvpTests : PlayerGameTest
 			if (then != null)
 			{
 				wait(() => Sees(then), "other device: " + then);
-				Look(500, wait);
+				Look(300, wait);
 			}
 		}
 
