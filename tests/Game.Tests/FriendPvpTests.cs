@@ -305,6 +305,7 @@ public class FriendPvpTests : PlayerGameTest
 		Assert.Equal("Quest:40430", Label("DialogWindowYesNo/LabelTitle"));
 		Tap("click ButtonYes");
 		See("DialogWindowYesNo/ButtonOk");
+		Assert.Equal("30", Label("m_CtrlUserInfo/ap/m_LabelValue"));
 		lock (Server.State)
 		{
 			Assert.Equal(ServerAccount.STAMINA_MAX, a.Stamina);
@@ -548,7 +549,7 @@ public class FriendPvpTests : PlayerGameTest
 		/// Whether the device's screen shows the text (asks for the screen, and answers from the last one).
 		public bool Sees(string text)
 		{
-			if ((DateTime.Now - m_Asked).TotalMilliseconds < 300)
+			if ((DateTime.Now - m_Asked).TotalMilliseconds < 150)
 			{
 				return false;
 			}
@@ -571,7 +572,7 @@ public class FriendPvpTests : PlayerGameTest
 			if (then != null)
 			{
 				wait(() => Sees(then), "other device: " + then);
-				Look(300, wait);
+				Look(200, wait);
 			}
 		}
 
