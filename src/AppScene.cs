@@ -490,7 +490,7 @@ public abstract class AppScene : SceneBase
 			}
 		}
 		UnLockInput();
-		OpenMenu(menuId, ctrlParam, historyEnable, false);
+		OpenMenu(menuId, ctrlParam, historyEnable, closeEnable);
 	}
 
 	/// <summary>

@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's server: its in-memory state. Accounts keyed by user id (made
-// by login/Startup), transfer codes, battle rooms, PvP rooms waiting for players, and the
-// maintenance switch. Nothing is written to disk: a restart forgets everything.
+// by login/Startup), transfer codes, battle rooms, PvP rooms waiting for players, the official match
+// event, and the maintenance switch. Nothing is written to disk: a restart forgets everything.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -34,6 +34,7 @@ public class ServerState
 	/// Order ids of the store purchases already verified (each adds its stones once).
 	/// </summary>
 	public readonly HashSet<string> VerifiedOrders = new HashSet<string>();
+	public readonly ServerPvsEvent PvsEvent = new ServerPvsEvent();
 
 	/// <summary>
 	/// title/CheckMaintenance answers play_enable false with this message while set.
@@ -102,6 +103,7 @@ public class ServerState
 		account.Name = name;
 		account.FriendCode = (account.UserId * 7919u % 1000000000u).ToString("D9");
 		account.StaminaTime = Now;
+		account.LastAccess = Now;
 
 		foreach (ServerCatalogue.CharaMaster chara in ServerCatalogue.Charas)
 		{
