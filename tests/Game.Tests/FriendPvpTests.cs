@@ -410,8 +410,7 @@ public class FriendPvpTests : PlayerGameTest
 			Tap("click ButtonTransferInput");
 			See("m_Input");
 			Tap("input m_Input " + TransferCode(user));
-			// The title's code window has no OK button yet (the title is not of this issue).
-			Tap("send CmnTransferCodeInputWindow OnClickOK");
+			Tap("click CmnTransferCodeInputWindow/ButtonOK");
 			Answer("ButtonOk");
 		}
 		ReachScene(SceneName.Mypage);
@@ -590,8 +589,7 @@ public class FriendPvpTests : PlayerGameTest
 			Look(1000, wait);
 			Tap("click ButtonTransferInput", "m_Input", wait);
 			Do("input m_Input " + code);
-			// The title's code window has no OK button yet (the title is not of this issue).
-			Tap("send CmnTransferCodeInputWindow OnClickOK", "ButtonOk", wait);
+			Tap("click CmnTransferCodeInputWindow/ButtonOK", "ButtonOk", wait);
 			Tap("click ButtonOk", "MypageTop", wait);
 		}
 

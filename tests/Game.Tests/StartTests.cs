@@ -64,7 +64,7 @@ public class StartTests : PlayerGameTest
 		Tap("click ButtonTransferInput");
 		RunUntil(() => Player.Find("m_Input") != null, "code input");
 		Tap("input m_Input " + code);
-		Tap("send CmnTransferCodeInputWindow OnClickOK");
+		Tap("click CmnTransferCodeInputWindow/ButtonOK");
 		RunUntil(() => Player.Find("ButtonOk") != null, "transfer done dialog");
 		Tap("click ButtonOk");
 		ReachScene(SceneName.Startup);
