@@ -5,6 +5,7 @@
 //   send PATH METHOD    sends the message METHOD to the object at PATH, as a button wired to it would
 //   input PATH TEXT     sets a UIInput's value and fires its events
 //   tap X Y             a finger's tap at a screen point, as Input reports it over the next two frames
+//                       (the toolkit presses and releases the collider under it: UICamera.ProcessTouches)
 //   drag PATH DX DY     drags the scroll view at PATH (or above it) by DX, DY, as a finger does
 //   screen              prints the active objects with their labels' text and sprite names
 //   frames N            runs N frames, at 30 a second as the game runs
@@ -63,6 +64,8 @@ public static class Player
 	/// Registers each name of SceneName.cs with the class named after it ("Quest_Limited" runs QuestScene).
 	public static void RegisterScenes()
 	{
+		// Touches reach the objects under them through the toolkit, as its camera does each frame.
+		Engine.InputHandler = UICamera.ProcessTouches;
 		Assembly game = typeof(SceneName).Assembly;
 		foreach (FieldInfo field in typeof(SceneName).GetFields(BindingFlags.Public | BindingFlags.Static))
 		{

@@ -56,9 +56,11 @@ public class UIToggle : UIWidgetContainer
 		Set(startsActive);
 	}
 
+	// A tap reaches the toggle only through its collider, when it has one.
 	void OnClick()
 	{
-		if (enabled)
+		Collider col = GetComponent<Collider>();
+		if (enabled && (col == null || col.enabled))
 		{
 			value = !value;
 		}

@@ -11,13 +11,29 @@ namespace UnityEngine
 		int m_PlayFrame = -1;
 		string m_Playing;
 
-		public AnimationClip clip { get; set; }
+		// The default clip, as the inspector sets it (a prefab's "m_Animation = path"); it has its state.
+		AnimationClip m_Animation;
+
+		public AnimationClip clip
+		{
+			get { return m_Animation; }
+			set { m_Animation = value; }
+		}
 
 		public bool playAutomatically { get; set; } = true;
 
 		public AnimationState this[string name]
 		{
-			get { return m_States.Find(s => s.name == name); }
+			get
+			{
+				AnimationState state = m_States.Find(s => s.name == name);
+				if (state == null && clip != null && clip.name == name)
+				{
+					state = new AnimationState { name = name, clip = clip };
+					m_States.Add(state);
+				}
+				return state;
+			}
 		}
 
 		public IEnumerator GetEnumerator()

@@ -23,6 +23,10 @@ namespace UnityEngine
 		internal static string s_LoadedScene;
 		internal static bool s_Quit;
 
+		/// The host's input handling, run at the start of each frame before the scripts' Update (the
+		/// player sets the toolkit's touch handling here).
+		public static Action InputHandler;
+
 		public static bool IsQuit
 		{
 			get { return s_Quit; }
@@ -59,6 +63,7 @@ namespace UnityEngine
 		{
 			Time.s_Frames++;
 			Time.s_Time += Time.Step * Time.timeScale;
+			InputHandler?.Invoke();
 			List<MonoBehaviour> scripts = Scripts();
 			foreach (MonoBehaviour b in scripts)
 			{
@@ -651,11 +656,14 @@ namespace UnityEngine
 			}
 			if (value.GetType().IsSerializable)
 			{
-				object copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
+				// As the serializer makes it: by its constructor, then the fields it keeps; a field of
+				// a type it does not keep holds what the constructor gave it, not the original's.
+				Type type = value.GetType();
+				object copy = type.GetConstructor(Members, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 				map[value] = copy;
-				foreach (FieldInfo f in value.GetType().GetFields(Members))
+				foreach (FieldInfo f in type.GetFields(Members))
 				{
-					if (!f.IsNotSerialized)
+					if (!f.IsNotSerialized && Kept(f.FieldType))
 					{
 						f.SetValue(copy, CopyValue(f.GetValue(value), map));
 					}
@@ -663,6 +671,13 @@ namespace UnityEngine
 				return copy;
 			}
 			return value;
+		}
+
+		/// A field type that the serializer keeps in a [Serializable] class.
+		static bool Kept(Type type)
+		{
+			return !typeof(Delegate).IsAssignableFrom(type) && (type.IsValueType || type.IsArray || type.IsSerializable || type.IsInterface
+				|| typeof(Object).IsAssignableFrom(type) || typeof(IList).IsAssignableFrom(type));
 		}
 
 		internal static Object CopyAsset(Object original)
