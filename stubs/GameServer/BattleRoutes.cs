@@ -427,7 +427,36 @@ public static class BattleRoutes
 		crew.resource = master.resource;
 		crew.resource_type = "normal";
 		crew.voice_group_id = master.voice_group_id;
+		if (positionNo == 1)
+		{
+			crew.leader_skill = LeaderSkill(master);
+		}
 		return crew;
+	}
+
+	/// <summary>
+	/// 隊長スキル of a captain: every tank of the side attacks harder for two turns; it can be
+	/// used once a turn, one turn after the battle starts.
+	/// </summary>
+	private static SkillData LeaderSkill(ServerCatalogue.CharaMaster master)
+	{
+		SkillParamData param = new SkillParamData();
+		param.target_type = 1;
+		param.range_type = 2;
+		param.param_type = (int)ESkillAttribute.RADIO1;
+		param.param1 = 2000;
+		param.popup_name = "攻撃力アップ";
+		SkillData skill = new SkillData();
+		skill.skill_id = master.item_id;
+		skill.name = master.short_name + "の号令";
+		skill.description = "味方全車の攻撃力を2ターンの間20%上げる";
+		skill.level = 1;
+		skill.max_level = 5;
+		skill.effect_turn = 2;
+		skill.effect_rate = 1000;
+		skill.invoke_interval = 1;
+		skill.param = new SkillParamData[] { param };
+		return skill;
 	}
 
 	/// <summary>
@@ -440,7 +469,7 @@ public static class BattleRoutes
 		values.damage_min = 10;
 		values.hit_rate_min = 300;
 		values.attack_interval_min = 300;
-		values.attack_interval_base_value = 1000;
+		values.attack_interval_base_value = 150;
 		values.critical_hit_rate = 50;
 		values.critical_hit_add_damage_rate = 500;
 		values.damage_random_rate_min = 900;

@@ -19,8 +19,8 @@ public static class ServerCatalogue
 		public int hit;
 		public int evade;
 		public int load_speed;
-		public int moving_force;
-		public int turn_speed;
+		public int moving_force;		// pixels a second on the battle map (a hex is 64 pixels wide)
+		public int turn_speed;			// degrees a second
 		public string attack_range;		// x,y pairs facing right
 	}
 
@@ -99,13 +99,13 @@ public static class ServerCatalogue
 	public static readonly TankMaster[] Tanks =
 	{
 		new TankMaster { item_id = 501001, name = "IV号戦車D型", short_name = "IV号D", resource = "panzer_501001", classification = "medium", rarity = 2,
-			hp = 300, attack = 80, defense = 60, hit = 70, evade = 40, load_speed = 50, moving_force = 4, turn_speed = 3, attack_range = "1,0,2,0,3,0" },
+			hp = 300, attack = 80, defense = 60, hit = 70, evade = 40, load_speed = 50, moving_force = 32, turn_speed = 60, attack_range = "1,0,2,0,3,0" },
 		new TankMaster { item_id = 501002, name = "38(t)戦車B/C型", short_name = "38(t)", resource = "panzer_501002", classification = "light", rarity = 1,
-			hp = 200, attack = 50, defense = 40, hit = 60, evade = 60, load_speed = 70, moving_force = 5, turn_speed = 4, attack_range = "1,0,2,0" },
+			hp = 200, attack = 50, defense = 40, hit = 60, evade = 60, load_speed = 70, moving_force = 40, turn_speed = 90, attack_range = "1,0,2,0" },
 		new TankMaster { item_id = 501003, name = "ティーガーI", short_name = "ティーガー", resource = "panzer_501003", classification = "heavy", rarity = 4,
-			hp = 500, attack = 120, defense = 110, hit = 75, evade = 20, load_speed = 35, moving_force = 3, turn_speed = 2, attack_range = "1,0,2,0,3,0,4,0" },
+			hp = 500, attack = 120, defense = 110, hit = 75, evade = 20, load_speed = 35, moving_force = 24, turn_speed = 45, attack_range = "1,0,2,0,3,0,4,0" },
 		new TankMaster { item_id = 501004, name = "M4シャーマン", short_name = "シャーマン", resource = "panzer_501004", classification = "medium", rarity = 2,
-			hp = 320, attack = 75, defense = 65, hit = 70, evade = 35, load_speed = 55, moving_force = 4, turn_speed = 3, attack_range = "1,0,2,0,3,0" },
+			hp = 320, attack = 75, defense = 65, hit = 70, evade = 35, load_speed = 55, moving_force = 32, turn_speed = 60, attack_range = "1,0,2,0,3,0" },
 	};
 
 	public static readonly CharaMaster[] Charas =
