@@ -174,9 +174,6 @@ public class BattleManager : CMNBehaviour<BattleManager>
 	private int m_ActionPhaseEndFrame;
 	private int m_ProcessedFrame;
 
-	/// <summary> 更新でエラーを起こした戦車 (記録済み) </summary>
-	private HashSet<BattlePanzer> m_ErrorPanzer = new HashSet<BattlePanzer>();
-
 	/// <summary> 走行中の戦車数 </summary>
 	private int m_DriveCount;
 
@@ -586,7 +583,7 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		{
 			Vector2i mapSize = m_MapControl.GetMapSize();
 			Vector2 cameraSize = GetCameraSize();
-			CallUI("minimap", delegate() { m_Minimap.Initialize(mapSize.x, mapSize.y, cameraSize.x, cameraSize.y, m_MapControl.GetScale().x); });
+			m_Minimap.Initialize(mapSize.x, mapSize.y, cameraSize.x, cameraSize.y, m_MapControl.GetScale().x);
 		}
 
 		// 戦車
@@ -781,7 +778,7 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		BattleMinimapIcon icon = null;
 		if (null != m_Minimap)
 		{
-			CallUI("minimap icon", delegate() { icon = m_Minimap.CreateIcon(group); });
+			icon = m_Minimap.CreateIcon(group);
 		}
 		if (null == icon)
 		{
@@ -1017,7 +1014,10 @@ public class BattleManager : CMNBehaviour<BattleManager>
 				BattleData.AddDefeatPanzerData(panzer, panzerData.defeat_frame);
 				m_DefeatedPanzer.Add(panzer);
 				BattleDropItemData drop = BattleData.GetDropItem(panzer);
-				CallUI("header", delegate() { if (null != m_Header) { m_Header.AddDropItemNum(drop); } });
+				if (null != m_Header)
+				{
+					m_Header.AddDropItemNum(drop);
+				}
 				panzer.StartDestroy();
 			}
 			else
@@ -1030,17 +1030,14 @@ public class BattleManager : CMNBehaviour<BattleManager>
 			panzer.defeatNum = panzerData.defeat_count;
 		}
 		BattleData.currentTurn = saved.currentTurn;
-		CallUI("resume", delegate()
+		if (null != m_LeaderSkillMenu && 0 < saved.leaderSkillGaugeCount)
 		{
-			if (null != m_LeaderSkillMenu && 0 < saved.leaderSkillGaugeCount)
-			{
-				m_LeaderSkillMenu.AddSkillGauge(saved.leaderSkillGaugeCount, true);
-			}
-			if (null != m_Header)
-			{
-				m_Header.currentTurn = BattleData.currentTurn;
-			}
-		});
+			m_LeaderSkillMenu.AddSkillGauge(saved.leaderSkillGaugeCount, true);
+		}
+		if (null != m_Header)
+		{
+			m_Header.currentTurn = BattleData.currentTurn;
+		}
 		UpdateHeaderCount();
 
 		BattlePanzer userLeader = GetLeader(GetUserGroup());
@@ -1099,17 +1096,14 @@ public class BattleManager : CMNBehaviour<BattleManager>
 			m_DefeatedPanzer.Remove(panzer);
 			m_LastAttacker.Remove(panzer);
 		}
-		CallUI("order list", delegate()
+		if (null != m_LeftOrderList)
 		{
-			if (null != m_LeftOrderList)
-			{
-				m_LeftOrderList.Repaint();
-			}
-			if (null != m_RightOrderList)
-			{
-				m_RightOrderList.Repaint();
-			}
-		});
+			m_LeftOrderList.Repaint();
+		}
+		if (null != m_RightOrderList)
+		{
+			m_RightOrderList.Repaint();
+		}
 		UpdateHeaderCount();
 
 		m_IsFinished = false;
@@ -1277,7 +1271,10 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		m_IsActionPhaseFinish = true;
 		BattleTime.pause = true;
 
-		CallUI("header", delegate() { if (null != m_Header) { m_Header.currentTurn = turn; } });
+		if (null != m_Header)
+		{
+			m_Header.currentTurn = turn;
+		}
 		UpdateHeaderCount();
 
 		foreach (BattlePanzer panzer in m_PanzerList)
@@ -1291,7 +1288,10 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		// 隊長スキルのゲージ (2ターン目から1ずつ)
 		if (1 < turn)
 		{
-			CallUI("leader skill", delegate() { if (null != m_LeaderSkillMenu) { m_LeaderSkillMenu.AddSkillGauge(1); } });
+			if (null != m_LeaderSkillMenu)
+			{
+				m_LeaderSkillMenu.AddSkillGauge(1);
+			}
 			BattleData.npcSkillGauge = BattleData.npcSkillGauge + 1;
 		}
 
@@ -1362,17 +1362,14 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		{
 			m_CountDown.countDownFinishCallback = null;
 		}
-		CallUI("operation end", delegate()
+		if (null != m_OperationMenu)
 		{
-			if (null != m_OperationMenu)
-			{
-				m_OperationMenu.readyButtonEnabled = false;
-			}
-			if (null != m_LeaderSkillMenu)
-			{
-				m_LeaderSkillMenu.buttonEnabled = false;
-			}
-		});
+			m_OperationMenu.readyButtonEnabled = false;
+		}
+		if (null != m_LeaderSkillMenu)
+		{
+			m_LeaderSkillMenu.buttonEnabled = false;
+		}
 		BattleTime.pause = true;
 
 		BattleCommandData command = CreateUserCommand();
@@ -1494,14 +1491,6 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		}
 		NotifyUIActionPhaseStart();
 
-		foreach (BattlePanzer panzer in m_PanzerList)
-		{
-			if (!panzer.isDead)
-			{
-				panzer.BattleUpdateStart();
-			}
-		}
-
 		// 命令の適用
 		if (null != commands)
 		{
@@ -1543,7 +1532,14 @@ public class BattleManager : CMNBehaviour<BattleManager>
 			yield return StartCoroutine(YieldPlayTutorial(2004));
 		}
 
-		// 行動開始
+		// 行動開始 (スキルのバフはここで効く)
+		foreach (BattlePanzer panzer in m_PanzerList)
+		{
+			if (!panzer.isDead)
+			{
+				panzer.BattleUpdateStart();
+			}
+		}
 		RebuildOccupy();
 		m_ActionPhaseEndFrame = BattleUtil.MilliSecToBattleFrame(GetActionPhaseSec() * 1000);
 		m_ProcessedFrame = 0;
@@ -1634,14 +1630,7 @@ public class BattleManager : CMNBehaviour<BattleManager>
 				continue;
 			}
 			m_AIPanzer = panzer;
-			try
-			{
-				panzer.BattleUpdate();
-			}
-			catch (Exception e)
-			{
-				ReportPanzerError(panzer, e);
-			}
+			panzer.BattleUpdate();
 		}
 		m_AIPanzer = null;
 		foreach (BattlePanzer panzer in m_PanzerList)
@@ -1650,25 +1639,7 @@ public class BattleManager : CMNBehaviour<BattleManager>
 			{
 				continue;
 			}
-			try
-			{
-				panzer.Attack(GetPanzers(GetOpponentGroup(panzer.group)));
-			}
-			catch (Exception e)
-			{
-				ReportPanzerError(panzer, e);
-			}
-		}
-	}
-
-	/// <summary>
-	/// 戦車の更新で起きたエラーを記録する (1台につき1回). 1台の不具合でバトル全体は止めない.
-	/// </summary>
-	private void ReportPanzerError(BattlePanzer panzer, Exception e)
-	{
-		if (m_ErrorPanzer.Add(panzer))
-		{
-			CMNDebug.LogError("BattleManager: " + panzer.name + " update failed: " + e);
+			panzer.Attack(GetPanzers(GetOpponentGroup(panzer.group)));
 		}
 	}
 
@@ -1863,7 +1834,10 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		{
 			m_CountDown.countDownFinishCallback = null;
 		}
-		CallUI("finish", delegate() { if (null != m_OperationMenu) { m_OperationMenu.readyButtonEnabled = false; } });
+		if (null != m_OperationMenu)
+		{
+			m_OperationMenu.readyButtonEnabled = false;
+		}
 
 		BattleScene scene = SceneBase.Instance as BattleScene;
 		if (null != scene)
@@ -2154,58 +2128,46 @@ public class BattleManager : CMNBehaviour<BattleManager>
 	/// </summary>
 	private void SetupUIData(ResponseData_BattleInit data)
 	{
-		CallUI("order list", delegate()
+		if (null != m_LeftOrderList)
 		{
-			if (null != m_LeftOrderList)
-			{
-				m_LeftOrderList.SetData(GetPanzers(Group.Left));
-			}
-			if (null != m_RightOrderList)
-			{
-				m_RightOrderList.SetData(GetPanzers(Group.Right));
-			}
-		});
-		CallUI("chara icon", delegate() { if (null != m_CharaIcon) { m_CharaIcon.Initialize(m_PanzerList); } });
-		CallUI("header", delegate()
+			m_LeftOrderList.SetData(GetPanzers(Group.Left));
+		}
+		if (null != m_RightOrderList)
 		{
-			if (null != m_Header)
-			{
-				m_Header.userName = BattleData.GetUserName(BattleData.GetUserId(Group.Left));
-				m_Header.enemyName = BattleData.GetUserName(BattleData.GetUserId(Group.Right));
-				m_Header.leftPanzerMaxNum = GetPanzers(Group.Left).Count;
-				m_Header.rightPanzerMaxNum = GetPanzers(Group.Right).Count;
-				m_Header.dropItemVisibled = (null != data.drop_items && 0 < data.drop_items.Length);
-				m_Header.currentTurn = 0;
-			}
-		});
+			m_RightOrderList.SetData(GetPanzers(Group.Right));
+		}
+		if (null != m_CharaIcon)
+		{
+			m_CharaIcon.Initialize(m_PanzerList);
+		}
+		if (null != m_Header)
+		{
+			m_Header.userName = BattleData.GetUserName(BattleData.GetUserId(Group.Left));
+			m_Header.enemyName = BattleData.GetUserName(BattleData.GetUserId(Group.Right));
+			m_Header.leftPanzerMaxNum = GetPanzers(Group.Left).Count;
+			m_Header.rightPanzerMaxNum = GetPanzers(Group.Right).Count;
+			m_Header.dropItemVisibled = (null != data.drop_items && 0 < data.drop_items.Length);
+			m_Header.currentTurn = 0;
+		}
 		UpdateHeaderCount();
-		CallUI("leader skill", delegate()
+		if (null != m_LeaderSkillMenu)
 		{
-			if (null != m_LeaderSkillMenu)
-			{
-				BattlePanzer leader = GetLeader(GetUserGroup());
-				BattleCrewData crew = (null != leader) ? leader.leaderChara : null;
-				m_LeaderSkillMenu.SetData((null != crew) ? crew.leader_skill : null);
-				m_LeaderSkillMenu.buttonEnabled = false;
-			}
-		});
-		CallUI("pause menu", delegate()
+			BattlePanzer leader = GetLeader(GetUserGroup());
+			BattleCrewData crew = (null != leader) ? leader.leaderChara : null;
+			m_LeaderSkillMenu.SetData((null != crew) ? crew.leader_skill : null);
+			m_LeaderSkillMenu.buttonEnabled = false;
+		}
+		if (null != m_PauseMenu)
 		{
-			if (null != m_PauseMenu)
-			{
-				m_PauseMenu.SetData(data);
-				m_PauseMenu.Enable();
-			}
-		});
-		CallUI("operation menu", delegate()
+			m_PauseMenu.SetData(data);
+			m_PauseMenu.Enable();
+		}
+		if (null != m_OperationMenu)
 		{
-			if (null != m_OperationMenu)
-			{
-				m_OperationMenu.clickReadyCallback = OnClickReady;
-				m_OperationMenu.readyButtonEnabled = false;
-				m_OperationMenu.Disable();
-			}
-		});
+			m_OperationMenu.clickReadyCallback = OnClickReady;
+			m_OperationMenu.readyButtonEnabled = false;
+			m_OperationMenu.Disable();
+		}
 		if (null != m_CountDown)
 		{
 			m_CountDown.countDownFinishCallback = null;
@@ -2217,25 +2179,22 @@ public class BattleManager : CMNBehaviour<BattleManager>
 	/// </summary>
 	private void NotifyUIOperationPhaseStart()
 	{
-		CallUI("order list", delegate()
+		foreach (BattleAutoOrderController list in new BattleAutoOrderController[] { m_LeftOrderList, m_RightOrderList })
 		{
-			foreach (BattleAutoOrderController list in new BattleAutoOrderController[] { m_LeftOrderList, m_RightOrderList })
+			if (null != list)
 			{
-				if (null != list)
-				{
-					list.OperationPhaseStart();
-				}
+				list.OperationPhaseStart();
 			}
-		});
-		CallUI("leader skill", delegate() { if (null != m_LeaderSkillMenu) { m_LeaderSkillMenu.buttonEnabled = true; } });
-		CallUI("operation menu", delegate()
+		}
+		if (null != m_LeaderSkillMenu)
 		{
-			if (null != m_OperationMenu)
-			{
-				m_OperationMenu.Enable();
-				m_OperationMenu.readyButtonEnabled = true;
-			}
-		});
+			m_LeaderSkillMenu.buttonEnabled = true;
+		}
+		if (null != m_OperationMenu)
+		{
+			m_OperationMenu.Enable();
+			m_OperationMenu.readyButtonEnabled = true;
+		}
 	}
 
 	/// <summary>
@@ -2243,38 +2202,17 @@ public class BattleManager : CMNBehaviour<BattleManager>
 	/// </summary>
 	private void NotifyUIActionPhaseStart()
 	{
-		CallUI("operation menu", delegate()
+		if (null != m_OperationMenu)
 		{
-			if (null != m_OperationMenu)
-			{
-				m_OperationMenu.readyButtonEnabled = false;
-				m_OperationMenu.Disable();
-			}
-		});
-		CallUI("order list", delegate()
-		{
-			foreach (BattleAutoOrderController list in new BattleAutoOrderController[] { m_LeftOrderList, m_RightOrderList })
-			{
-				if (null != list)
-				{
-					list.ActionPhaseStart();
-				}
-			}
-		});
-	}
-
-	/// <summary>
-	/// UIへの通知. UIの組み立てに不備があってもバトルの進行は止めない (エラーは記録する).
-	/// </summary>
-	private static void CallUI(string what, Action action)
-	{
-		try
-		{
-			action();
+			m_OperationMenu.readyButtonEnabled = false;
+			m_OperationMenu.Disable();
 		}
-		catch (Exception e)
+		foreach (BattleAutoOrderController list in new BattleAutoOrderController[] { m_LeftOrderList, m_RightOrderList })
 		{
-			CMNDebug.LogError("BattleManager: " + what + " failed: " + e);
+			if (null != list)
+			{
+				list.ActionPhaseStart();
+			}
 		}
 	}
 
@@ -2317,11 +2255,8 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		}
 		int left = CountAlive(Group.Left);
 		int right = CountAlive(Group.Right);
-		CallUI("header", delegate()
-		{
-			m_Header.leftPanzerNum = left;
-			m_Header.rightPanzerNum = right;
-		});
+		m_Header.leftPanzerNum = left;
+		m_Header.rightPanzerNum = right;
 	}
 
 	private int CountAlive(Group group)
@@ -2458,11 +2393,8 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		{
 			return;
 		}
-		CallUI("map detail", delegate()
-		{
-			m_MapDetail.SetData(hex);
-			OpenWindowPaused(m_MapDetail);
-		});
+		m_MapDetail.SetData(hex);
+		OpenWindowPaused(m_MapDetail);
 	}
 
 	/// <summary>
@@ -2482,11 +2414,8 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		{
 			return;
 		}
-		CallUI("panzer detail", delegate()
-		{
-			m_PanzerDetail.SetData(parentPanzer);
-			OpenWindowPaused(m_PanzerDetail);
-		});
+		m_PanzerDetail.SetData(parentPanzer);
+		OpenWindowPaused(m_PanzerDetail);
 	}
 
 	/// <summary>
@@ -2502,11 +2431,8 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		{
 			return;
 		}
-		CallUI("option menu", delegate()
-		{
-			m_OptionMenu.SetData(OptionMenuDialogController.eOptionType.eBattle);
-			OpenWindowPaused(m_OptionMenu);
-		});
+		m_OptionMenu.SetData(OptionMenuDialogController.eOptionType.eBattle);
+		OpenWindowPaused(m_OptionMenu);
 	}
 
 	/// <summary>
