@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using LitJson;
@@ -116,10 +117,61 @@ public static class SaveDataAccessor
 	}
 
 	// 読み込んでいるセーブデータのJSON（読み込んでいなければ null）
+	// 読み戻せるものだけを書く: LitJson はクラスの public な定数も書くが、読む時には設定できないので除く
 	public static string GetJson(Type type)
 	{
 		object data = GetData(type);
-		return (data == null) ? null : JsonMapper.ToJson(data);
+		if (data == null)
+		{
+			return null;
+		}
+		JsonData json = JsonMapper.ToObject(JsonMapper.ToJson(data));
+		RemoveConstants(json, type);
+		return json.ToJson();
+	}
+
+	// JSON から型（とその中の型）の定数を除く
+	private static void RemoveConstants(JsonData json, Type type)
+	{
+		if (json == null || type == null)
+		{
+			return;
+		}
+		if (json.IsArray)
+		{
+			Type element = type.IsArray ? type.GetElementType() : (type.IsGenericType ? type.GetGenericArguments()[0] : null);
+			foreach (JsonData item in json)
+			{
+				RemoveConstants(item, element);
+			}
+			return;
+		}
+		if (!json.IsObject)
+		{
+			return;
+		}
+		System.Collections.IDictionary members = json;
+		foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
+		{
+			if (field.IsLiteral)
+			{
+				members.Remove(field.Name);
+			}
+		}
+		foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (members.Contains(field.Name))
+			{
+				RemoveConstants(json[field.Name], field.FieldType);
+			}
+		}
+		foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (property.GetIndexParameters().Length == 0 && members.Contains(property.Name))
+			{
+				RemoveConstants(json[property.Name], property.PropertyType);
+			}
+		}
 	}
 
 	//----------------------------------------------------------------
