@@ -6,29 +6,49 @@ using Xunit;
 public class StartTests : PlayerGameTest
 {
 	[Fact]
-	public void NewUserPlaysTheDemoBattleThenRegistersAndKeepsAPassPhrase()
+	public void NewUserPlaysTheDemoBattleRegistersAndPlaysTheTutorialBattleToMypage()
 	{
 		StartFromTitle();
 		ReachScene(SceneName.Battle);
 		Assert.Equal(string.Empty, SaveDataAccessor<SDUserData>.Data.user.passPhrase);
+		// The demo battle plays itself; its three explanations wait for a tap.
+		for (int i = 0; i < 3; i++)
+		{
+			ReadTutorialMessage();
+		}
+		RunUntil(() => Application.loadedLevelName == SceneName.Tutorial, "the registration", 10000);
 
-		RunUntil(() => BattleManager.isOperationPhase, "the first turn's operation phase");
-		// The end of the demo battle, as the battle reports it.
-		((BattleScene)SceneBase.Instance).NotifyBattleFinish(Battle.ResultType.Win);
-		ReachScene(SceneName.Startup);
-		ReachScene(SceneName.Tutorial);
+		ReadTutorialMessage();
 		RunUntil(() => Player.Find("m_uiInputUserName") != null, "name input");
 		Tap("input m_uiInputUserName Tester");
 		Tap("click m_uiPolicy");
-		Tap("send TurorialRegister OnClickButton_Confirm");
-		Frames(10);
-		Tap("send TurorialRegister OnClickButton_Decide_OK");
-		RunUntil(() => ((TutorialScene)SceneBase.Instance).m_SceneParam.m_StartupEnable, "the account");
+		Tap("click ButtonConfirm");
+		Tap("click ButtonOK");
+		ReadTutorialMessage();
+		ReachScene(SceneName.Battle);
 		Assert.Single(Server.State.Accounts);
-
-		SaveDataAccessor<SDUserData>.Data = null;
-		SaveDataAccessor<SDUserData>.Load();
 		Assert.False(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
+
+		// The tutorial battle: each step's explanation, then the button its arrow points at.
+		foreach (string button in new[] { "startButton", "m_OrderButtonObj", "Attack", "m_ReadyButton" })
+		{
+			ReadTutorialMessage();
+			Tap("click " + button);
+		}
+		ReadTutorialMessage();
+		ReadTutorialMessage();
+		RunUntil(() =>
+		{
+			GameObject ready = Player.Find("m_ReadyButton");
+			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
+			{
+				Tap("click m_ReadyButton");
+			}
+			return Application.loadedLevelName == SceneName.Title;
+		}, "the end of the tutorial battle", 20000);
+		StartFromTitle();
+		ReachScene(SceneName.Mypage);
+		AssertNoException();
 	}
 
 	[Fact]
@@ -76,5 +96,13 @@ public class StartTests : PlayerGameTest
 		Assert.Equal(Server.State.Accounts[account.UserId].PassPhrase, user.passPhrase);
 		Assert.NotEqual("phrase", user.passPhrase);
 		System.IO.Directory.Delete(otherDevice, true);
+	}
+
+	/// Reads the tutorial's message to its end and taps to go on.
+	private void ReadTutorialMessage()
+	{
+		RunUntil(() => Player.Find("m_ObjTap") != null, "a tutorial message", 10000);
+		Tap("click m_ClickMaskObj");
+		Frames(2);
 	}
 }

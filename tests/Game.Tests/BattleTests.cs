@@ -1,0 +1,175 @@
+using Battle;
+using DrariLia;
+using LantaTec;
+using UnityEngine;
+using Xunit;
+
+/// Battles as a player plays them: the start and ready buttons, orders, map taps, the pause menu,
+/// the captain skill, continue and resume.
+public class BattleTests : PlayerGameTest
+{
+	[Fact]
+	public void AMoveOrderAndReadyMoveTheTankToTheTappedHex()
+	{
+		EnterQuestBattle();
+		BattlePanzer tank = BattleManager.Instance.GetPanzers(Group.Left)[0];
+		Vector2i target = new Vector2i(tank.currentPos.x + 3, tank.currentPos.y);
+
+		// The manual order makes the tank selectable; a map tap sets its target and route.
+		Tap("click m_OrderButtonObj");
+		RunUntil(() => Player.Find("OrderSelectWindow") != null, "order window");
+		Tap("click Nothing");
+		Frames(10);
+		TapHex(target);
+		RunUntil(() => Player.Find("BattleCourceArrow") != null, "facing arrows");
+		Tap("click Right");
+		Assert.Equal(target, tank.targetPos);
+
+		Tap("click m_ReadyButton");
+		RunUntil(() => BattleData.currentTurn == 2 && BattleManager.isOperationPhase, "the next turn");
+		Assert.Equal(target, tank.currentPos);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void RetireFromThePauseMenuEndsTheBattleOnTheServerAndGoesToMypage()
+	{
+		ServerAccount account = EnterQuestBattle();
+		Tap("click m_MenuButton");
+		RunUntil(() => Player.Find("m_ButtonRetire") != null, "pause window");
+		Tap("click m_ButtonRetire");
+		RunUntil(() => Player.Find("ButtonYes") != null, "retire dialog");
+		Tap("click ButtonYes");
+		ReachScene(SceneName.Mypage);
+		lock (Server.State)
+		{
+			Assert.Equal((int)ResultType.Retire, Server.State.Battles[RuntimeData.CurrentBattleId].Results[account.UserId]);
+		}
+		AssertNoException();
+	}
+
+	[Fact]
+	public void TheCaptainSkillChosenOnAFullGaugeRaisesTheAttackOfEveryTank()
+	{
+		EnterQuestBattle();
+		BattlePanzer tank = BattleManager.Instance.GetPanzers(Group.Left)[1];
+		int attack = tank.parameter.attack;
+		Assert.False(Player.Find("m_ButtonAction").GetComponent<UIButton>().isEnabled);
+
+		// The gauge fills by the turn; the skill is chosen with its toggle and runs with the turn.
+		Tap("click m_ReadyButton");
+		RunUntil(() => BattleData.currentTurn == 2 && BattleManager.isOperationPhase, "the next turn");
+		Tap("click m_ButtonAction");
+		Assert.True(Player.Find("m_ButtonAction").GetComponent<UIToggle>().value);
+		Tap("click m_ReadyButton");
+		RunUntil(() => BattleManager.isActionPhaseFinish == false, "the action phase");
+		Assert.Equal(attack * 120 / 100, tank.parameter.attack);
+		Assert.False(Player.Find("m_ButtonAction").GetComponent<UIToggle>().value);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void ContinueAfterAWinSpendsStonesAndBringsTheEnemyBack()
+	{
+		// A leading tank that wins the first stage for sure, and stones for one go.
+		ServerAccount account = EnterQuestBattle(a =>
+		{
+			a.FreeStone = 10;
+			a.SelectedPlatoon.teams[0].tank_id = a.AddTank(501003).tank_id;
+		});
+		PlayUntil(() => Player.Find("BattleContinue") != null, "the continue dialog after a win");
+		Assert.Equal("10", Player.Find("m_AllowHasVMoneyLabel").GetComponent<UILabel>().text);
+		int turn = BattleData.currentTurn;
+
+		Tap("click ButtonYes");
+		RunUntil(() => BattleData.currentTurn == turn + 1 && BattleManager.isOperationPhase, "the next turn");
+		Assert.Equal("2", Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
+		lock (Server.State)
+		{
+			Assert.Equal(10 - BattleRoutes.CONTINUE_PRICE, Server.State.Accounts[account.UserId].Stones);
+			Assert.Empty(Server.State.Battles[RuntimeData.CurrentBattleId].Results);
+		}
+		AssertNoException();
+	}
+
+	[Fact]
+	public void AfterARestartTheSavedBattleIsOfferedAndGoesOnAtItsTurn()
+	{
+		EnterQuestBattle();
+		Tap("click m_ReadyButton");
+		RunUntil(() => BattleData.currentTurn == 2 && BattleManager.isOperationPhase, "the next turn");
+		BattlePanzer tank = BattleManager.Instance.GetPanzers(Group.Left)[0];
+		Vector2i position = tank.currentPos;
+		int life = tank.parameter.currentLife;
+
+		// The game starts again on this device.
+		SaveDataAccessor<SDUserData>.Data = null;
+		SaveDataAccessor<SDBattleInitData>.Data = null;
+		SaveDataAccessor<SDBattleData>.Data = null;
+		RuntimeData.CurrentBattleId = 0;
+		Engine.Reset();
+		Engine.LoadScene(SceneName.Title);
+		StartFromTitle();
+		RunUntil(() => Player.Find("ButtonYes") != null, "the resume dialog");
+		Assert.Equal("Battle:50900", Player.Find("LabelMessage").GetComponent<UILabel>().text);
+		Tap("click ButtonYes");
+		ReachScene(SceneName.Battle);
+		RunUntil(() => BattleManager.isOperationPhase, "the resumed turn");
+		Assert.Equal(2, BattleData.currentTurn);
+		tank = BattleManager.Instance.GetPanzers(Group.Left)[0];
+		Assert.Equal(position, tank.currentPos);
+		Assert.Equal(life, tank.parameter.currentLife);
+		AssertNoException();
+	}
+
+	//----------------------------------------------------------------
+	/// A saved user's battle on the first stage, entered from My page and started with its start
+	/// button. The server opens the room as quest/CreateRoom does and the game enters it as the
+	/// Quest scene does once the room is made (the Quest scene's prefabs are not here yet).
+	private ServerAccount EnterQuestBattle(System.Action<ServerAccount> prepare = null)
+	{
+		ServerAccount account = SavedUser();
+		lock (Server.State)
+		{
+			prepare?.Invoke(account);
+		}
+		StartFromTitle();
+		ReachScene(SceneName.Mypage);
+		lock (Server.State)
+		{
+			RuntimeData.CurrentBattleId = Server.State.CreateBattle(ServerCatalogue.FindStage(1), false, account).BattleId;
+		}
+		((AppScene)SceneBase.Instance).ChangeScene(SceneName.Battle);
+		ReachScene(SceneName.Battle);
+		RunUntil(() => Player.Find("startButton") != null, "start menu");
+		Tap("click startButton");
+		RunUntil(() => BattleManager.isOperationPhase, "the first turn");
+		return account;
+	}
+
+	/// Readies each turn, leaving the tanks to their orders, until the condition holds.
+	private static void PlayUntil(System.Func<bool> condition, string what)
+	{
+		RunUntil(() =>
+		{
+			GameObject ready = Player.Find("m_ReadyButton");
+			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
+			{
+				Tap("click m_ReadyButton");
+			}
+			return condition();
+		}, what, 20000);
+	}
+
+	/// A finger on the hex, where the map shows it.
+	private void TapHex(Vector2i hex)
+	{
+		MEMapControl map = BattleManager.mapControl;
+		float pixel = UIRoot.GetPixelSizeAdjustment(map.gameObject);
+		Vector2 pos = map.GetHex2Pos(hex);
+		Vector2 screen = new Vector2((pos.x * map.GetScale().x - map.GetPosition().x) / pixel + Screen.width / 2f,
+			(pos.y * map.GetScale().y - map.GetPosition().y) / pixel + Screen.height / 2f);
+		Tap("tap " + screen.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + screen.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Frames(3);
+	}
+}
