@@ -11,12 +11,15 @@ public class StartTests : PlayerGameTest
 		StartFromTitle();
 		ReachScene(SceneName.Battle);
 		Assert.Equal(string.Empty, SaveDataAccessor<SDUserData>.Data.user.passPhrase);
-		// The demo battle plays itself; its three explanations wait for a tap.
-		for (int i = 0; i < 3; i++)
+		// The demo battle plays itself; its explanations (one a turn, while it lasts) wait for a tap.
+		RunUntil(() =>
 		{
-			ReadTutorialMessage();
-		}
-		RunUntil(() => Application.loadedLevelName == SceneName.Tutorial, "the registration", 10000);
+			if (Application.loadedLevelName == SceneName.Battle && Player.Find("m_ObjTap") != null)
+			{
+				Tap("click m_ClickMaskObj");
+			}
+			return Application.loadedLevelName == SceneName.Tutorial;
+		}, "the registration", 10000);
 
 		ReadTutorialMessage();
 		RunUntil(() => Player.Find("m_uiInputUserName") != null, "name input");
