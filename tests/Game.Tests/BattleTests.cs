@@ -77,13 +77,15 @@ public class BattleTests : PlayerGameTest
 			a.FreeStone = 10;
 			a.SelectedPlatoon.teams[0].tank_id = a.AddTank(501003).tank_id;
 		});
+		string enemies = Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text;
 		PlayUntil(() => Player.Find("BattleContinue") != null, "the continue dialog after a win");
 		Assert.Equal("10", Player.Find("m_AllowHasVMoneyLabel").GetComponent<UILabel>().text);
+		Assert.Equal("0", Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
 		int turn = BattleData.currentTurn;
 
 		Tap("click ButtonYes");
 		RunUntil(() => BattleData.currentTurn == turn + 1 && BattleManager.isOperationPhase, "the next turn");
-		Assert.Equal("2", Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
+		Assert.Equal(enemies, Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
 		lock (Server.State)
 		{
 			Assert.Equal(10 - BattleRoutes.CONTINUE_PRICE, Server.State.Accounts[account.UserId].Stones);
@@ -123,9 +125,8 @@ public class BattleTests : PlayerGameTest
 	}
 
 	//----------------------------------------------------------------
-	/// A saved user's battle on the first stage, entered from My page and started with its start
-	/// button. The server opens the room as quest/CreateRoom does and the game enters it as the
-	/// Quest scene does once the room is made (the Quest scene's prefabs are not here yet).
+	/// A saved user's battle on the first stage, entered by taps from My page through Quest and
+	/// started with its start button.
 	private ServerAccount EnterQuestBattle(System.Action<ServerAccount> prepare = null)
 	{
 		ServerAccount account = SavedUser();
@@ -135,11 +136,13 @@ public class BattleTests : PlayerGameTest
 		}
 		StartFromTitle();
 		ReachScene(SceneName.Mypage);
-		lock (Server.State)
-		{
-			RuntimeData.CurrentBattleId = Server.State.CreateBattle(ServerCatalogue.FindStage(1), false, account).BattleId;
-		}
-		((AppScene)SceneBase.Instance).ChangeScene(SceneName.Battle);
+		RunUntil(() => Player.Find("MypageTop") != null, "my page");
+		Frames(30);
+		Tap("click 1_Quest");
+		ReachScene(SceneName.Quest);
+		TapRow("第1章 はじめての試合");
+		TapRow("練習試合");
+		Tap("click m_AttackButton");
 		ReachScene(SceneName.Battle);
 		RunUntil(() => Player.Find("startButton") != null, "start menu");
 		Tap("click startButton");

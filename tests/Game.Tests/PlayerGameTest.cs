@@ -86,4 +86,36 @@ public abstract class PlayerGameTest : ServerGameTest
 		SaveDataAccessor<SDUserData>.Save();
 		SaveDataAccessor<SDUserData>.Data = null;
 	}
+
+	/// Taps the list row that shows this text, as a player picks an area, a stage or a companion.
+	protected static void TapRow(string text)
+	{
+		RunUntil(() => Label(text) != null, text);
+		Frames(30);
+		Transform row = Label(text).transform;
+		while (row.GetComponent<UIButton>() == null)
+		{
+			row = row.parent;
+		}
+		Tap("click " + PathOf(row));
+		Frames(30);
+	}
+
+	protected static UILabel Label(string text)
+	{
+		foreach (GameObject go in Engine.SceneObjects())
+		{
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null && go.activeInHierarchy && label.text == text)
+			{
+				return label;
+			}
+		}
+		return null;
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
 }

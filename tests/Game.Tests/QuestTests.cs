@@ -212,20 +212,6 @@ public class QuestTests : PlayerGameTest
 		ReachScene(scene);
 	}
 
-	/// Taps the list row that shows this text, as a player picks an area, a stage or a companion.
-	void TapRow(string text)
-	{
-		RunUntil(() => Label(text) != null, text);
-		Frames(30);
-		Transform row = Label(text).transform;
-		while (row.GetComponent<UIButton>() == null)
-		{
-			row = row.parent;
-		}
-		Tap("click " + PathOf(row));
-		Frames(30);
-	}
-
 	/// Sorties from the stage check: the battle scene opens on the server's room for the stage,
 	/// which took the stage's stamina.
 	ServerBattle Sortie(ServerAccount account, int stageId, int staminaLeft)
@@ -241,26 +227,8 @@ public class QuestTests : PlayerGameTest
 		}
 	}
 
-	static UILabel Label(string text)
-	{
-		foreach (GameObject go in Engine.SceneObjects())
-		{
-			UILabel label = go.GetComponent<UILabel>();
-			if (label != null && go.activeInHierarchy && label.text == text)
-			{
-				return label;
-			}
-		}
-		return null;
-	}
-
 	static string Text(string path)
 	{
 		return Player.Find(path).GetComponent<UILabel>().text;
-	}
-
-	static string PathOf(Transform t)
-	{
-		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 }
