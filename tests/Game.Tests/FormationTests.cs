@@ -112,21 +112,24 @@ public class FormationTests : PlayerGameTest
 	}
 
 	[Fact]
-	public void ADamagedTankIsRepaired()
+	public void ATankDamagedInABattleIsRepaired()
 	{
-		// A battle is not played here: the 38(t) comes back with the hp a lost battle's result leaves.
-		ServerAccount account = OpenFormation(a => a.FindTank(2).hp_current = 50);
+		ServerAccount account = OpenFormation();
+		ServerAccount.Tank tank = PlayAQuestBattle(account);
+		ServerCatalogue.TankMaster master = ServerCatalogue.FindTank(tank.item_id);
 		Tap("click ButtonRepair");
 		RunUntil(() => Player.Find("0/PanzerRepairFactoryListItem(Clone)") != null, "the garage");
 		Tap("click 0/PanzerRepairFactoryListItem(Clone)/m_ObjButtonSelect");
 		RunUntil(() => Player.Find("0/PanzerRepairSelectPanzerListItem(Clone)") != null, "the damaged tanks");
-		Assert.Equal("50", Text("0/PanzerRepairSelectPanzerListItem(Clone)/m_PanzerIcon/m_EnduranceValueLabel"));
+		Assert.Equal(tank.hp_current.ToString(), Text("0/PanzerRepairSelectPanzerListItem(Clone)/m_PanzerIcon/m_EnduranceValueLabel"));
 		Tap("click 0/PanzerRepairSelectPanzerListItem(Clone)");
 		Tap("click m_ObjRepairButton");
-		RunUntil(() => Text("0/PanzerRepairFactoryListItem(Clone)/m_ObjPanzer/m_LabelPanzerName") == "38(t)", "the tank in the garage");
+		RunUntil(() => Text("0/PanzerRepairFactoryListItem(Clone)/m_ObjPanzer/m_LabelPanzerName") == master.short_name, "the tank in the garage");
+		int stones;
 		lock (Server.State)
 		{
-			Assert.Equal(2, account.Garages.Single(g => g.slot_no == 1).tank_id);
+			Assert.Equal(tank.tank_id, account.Garages.Single(g => g.slot_no == 1).tank_id);
+			stones = account.Stones;
 		}
 
 		// The repair takes time; the quick completion pays stones.
@@ -136,9 +139,9 @@ public class FormationTests : PlayerGameTest
 		RunUntil(() => Player.Find("CompleteRepairDialog") != null, "the repair done");
 		lock (Server.State)
 		{
-			Assert.Equal(200, account.FindTank(2).hp_current);
+			Assert.Equal(master.hp, tank.hp_current);
 			Assert.Empty(account.Garages);
-			Assert.Equal(30 - FormationRoutes.REPAIR_QUICK_PRICE, account.Stones);
+			Assert.Equal(stones - FormationRoutes.REPAIR_QUICK_PRICE, account.Stones);
 		}
 		AssertNoException();
 	}
@@ -306,6 +309,40 @@ public class FormationTests : PlayerGameTest
 		RunUntil(() => Player.Find("MypageTop") != null, "my page");
 		ReloadFormation();
 		return account;
+	}
+
+	/// The first stage played from Formation's footer to its end, readying each turn and declining the
+	/// continue, then back to Formation: the tank the enemy hit.
+	ServerAccount.Tank PlayAQuestBattle(ServerAccount account)
+	{
+		Tap("click 1_Quest");
+		ReachScene(SceneName.Quest);
+		TapRow("第1章 はじめての試合");
+		TapRow("練習試合");
+		Tap("click m_AttackButton");
+		ReachScene(SceneName.Battle);
+		RunUntil(() => Player.Find("startButton") != null, "the start menu");
+		Tap("click startButton");
+		RunUntil(() =>
+		{
+			GameObject ready = Player.Find("m_ReadyButton");
+			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
+			{
+				Tap("click m_ReadyButton");
+			}
+			return Player.Find("BattleContinue/ButtonNo") != null;
+		}, "the end of the battle", 20000);
+		Frames(10);
+		Tap("click BattleContinue/ButtonNo");
+		RunUntil(() => Player.Find("BattleContinueCancel/ButtonYes") != null, "the continue declined");
+		Frames(10);
+		Tap("click BattleContinueCancel/ButtonYes");
+		ReachScene(SceneName.Result);
+		ReloadFormation();
+		lock (Server.State)
+		{
+			return account.Tanks.Single(t => t.hp_current < ServerCatalogue.FindTank(t.item_id).hp);
+		}
 	}
 
 	/// Formation opened again from the footer (its data read again from the server).
