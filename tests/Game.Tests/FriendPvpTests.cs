@@ -252,7 +252,7 @@ public class FriendPvpTests : PlayerGameTest
 	{
 		ServerAccount a = LoggedInToday(SavedUser());
 		NewUser("Rival");
-		PlayEventBattle(a, Battle.ResultType.Win);
+		PlayEventBattle(a);
 
 		OnDevice(null);
 		OpenEvent();
@@ -321,7 +321,7 @@ public class FriendPvpTests : PlayerGameTest
 	{
 		ServerAccount a = LoggedInToday(SavedUser());
 		NewUser("Rival");
-		PlayEventBattle(a, Battle.ResultType.Win);
+		PlayEventBattle(a);
 
 		// The event's results are over: My page shows A's place and grade, then the rewards of the place.
 		lock (Server.State)
@@ -450,10 +450,14 @@ public class FriendPvpTests : PlayerGameTest
 		See("m_JoinButton");
 	}
 
-	/// The user joins the official match by its first stage (5 AP) and plays it against the other
-	/// user's platoon until the battle reports its end.
-	void PlayEventBattle(ServerAccount user, Battle.ResultType result)
+	/// The user, with a heavy tank leading, joins the official match by its first stage (5 AP) and
+	/// wins it against the other user's platoon, readying each turn.
+	void PlayEventBattle(ServerAccount user)
 	{
+		lock (Server.State)
+		{
+			user.SelectedPlatoon.teams[0].tank_id = user.AddTank(501003).tank_id;
+		}
 		OnDevice(null);
 		OpenEvent();
 		Tap("click m_JoinButton");
@@ -473,9 +477,22 @@ public class FriendPvpTests : PlayerGameTest
 			battleId = new List<int>(Server.State.PvsEvent.Battles.Keys)[0];
 		}
 		RunUntil(() => Player.Find("BattleStartMissonInfo") != null && BattleData.battleID == battleId, "the battle's start");
-		// The battle's end, as the battle reports it (its start and turns are taps of the battle's issue).
-		((BattleScene)SceneBase.Instance).NotifyBattleFinish(result);
-		RunUntil(() => { lock (Server.State) { return Server.State.Battles[battleId].Results.ContainsKey(user.UserId); } }, "the result sent");
+		Frames(10);
+		Tap("click startButton");
+		RunUntil(() =>
+		{
+			GameObject ready = Player.Find("m_ReadyButton");
+			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
+			{
+				Tap("click m_ReadyButton");
+			}
+			lock (Server.State) { return Server.State.Battles[battleId].Results.ContainsKey(user.UserId); }
+		}, "the result sent", 30000);
+		lock (Server.State)
+		{
+			Assert.Equal((int)Battle.ResultType.Win, Server.State.Battles[battleId].Results[user.UserId]);
+		}
+		ReachScene(SceneName.Result);
 	}
 
 	/// Runs frames until the object at the path shows, then a few more (as a player looks before tapping).
