@@ -141,6 +141,8 @@ public abstract class AppScene : SceneBase
 		m_DirectStart = !AppSystem.IsExist;
 		FirstAwake();
 		base.Awake();
+		// 前のシーンのポップアップはシーンと一緒に消えたので、数え直す.
+		WindowBase.ResetPopup();
 		// シーンのカメラは NGUI の UICamera を持つ (シーンファイルで付けるもの).
 		foreach (Camera camera in new Camera[] { m_BGCamera, m_UICamera, m_FrontCamera })
 		{

@@ -13,8 +13,6 @@ public abstract class PlayerGameTest : ServerGameTest
 	{
 		Application.logMessageReceived += OnLog;
 		SaveDataAccessor<SDUserData>.Data = null;
-		// The game's statics start afresh, as in a new process.
-		WindowBase.ResetPopup();
 		Player.RegisterScenes();
 		Engine.LoadScene(SceneName.Title);
 	}
