@@ -194,6 +194,13 @@ public class QuestTests : PlayerGameTest
 			Assert.All(account.SelectedPlatoon.teams, t => Assert.All(t.card_ids, id => Assert.Equal(2, account.FindCard(id).level)));
 		}
 
+		// The team's crew, each with the level before and after.
+		Tap("click 01_ResultTeamInfo");
+		RunUntil(() => Player.Find("ResultStudentLvUpInfo/01_ResultCharaInfo/m_LevelUpObj") != null, "the team's crew");
+		Assert.Equal("2", Text("ResultStudentLvUpInfo/01_ResultCharaInfo/m_NowLevelLabel"));
+		Tap("click ResultStudentLvUpInfo/ButtonClose");
+		RunUntil(() => Player.Find("ResultStudentLvUpInfo") == null, "the crew closed");
+
 		// Continue goes back to the quest.
 		Tap("click ResultPlatoonInfo/m_LeftButtonObj");
 		ReachScene(SceneName.Quest);
