@@ -24,16 +24,16 @@ public class ResponseData_ShopInit : ResponseData_Base {
 	public int				tank_parts_extend_vmoney_value= 0;	// 戦車パーツ保管拡張の消費ストーン量
 	public int				tank_repair_extend_vmoney_value= 0;	// ガレージ追加の消費ストーン量
 	/// <summary>
-	/// Each extension count can be checked against its max to decide whether more extensions are
-	/// allowed.
+	/// The shop compares the current capacity with its max to decide whether more extensions are
+	/// allowed; the num is what one extension adds.
 	/// </summary>
-	public int				card_extend_max       = 0;			// キャラクター保管拡張の最大数
-	public int				tank_extend_max       = 0;			// 戦車保管拡張の最大数
-	public int				tank_parts_extend_max = 0;			// 戦車パーツ保管拡張の最大数
-	public int				tank_repair_extend_max= 0;			// ガレージ追加の最大数
-	public int				card_extend_num       = 0;			// キャラクター保管拡張の回数
-	public int				tank_extend_num       = 0;			// 戦車保管拡張の回数
-	public int				tank_parts_extend_num = 0;			// 戦車パーツ保管拡張の回数
+	public int				card_extend_max       = 0;			// キャラクター保管数の拡張の上限
+	public int				tank_extend_max       = 0;			// 戦車保管数の拡張の上限
+	public int				tank_parts_extend_max = 0;			// 戦車パーツ保管数の拡張の上限
+	public int				tank_repair_extend_max= 0;			// ガレージ数の上限
+	public int				card_extend_num       = 0;			// キャラクター保管拡張1回で増える数
+	public int				tank_extend_num       = 0;			// 戦車保管拡張1回で増える数
+	public int				tank_parts_extend_num = 0;			// 戦車パーツ保管拡張1回で増える数
 	public SceneVoiceData	voice			= null;				// ボイスデータ
 } // ResponseData_ShopInit
 
