@@ -78,7 +78,7 @@ public class BattleTests : PlayerGameTest
 			a.SelectedPlatoon.teams[0].tank_id = a.AddTank(501003).tank_id;
 		});
 		string enemies = Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text;
-		PlayUntil(() => Player.Find("BattleContinue") != null, "the continue dialog after a win");
+		ReadyEachTurnUntil(() => Player.Find("BattleContinue") != null, "the continue dialog after a win");
 		Assert.Equal("10", Player.Find("m_AllowHasVMoneyLabel").GetComponent<UILabel>().text);
 		Assert.Equal("0", Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
 		int turn = BattleData.currentTurn;
@@ -148,20 +148,6 @@ public class BattleTests : PlayerGameTest
 		Tap("click startButton");
 		RunUntil(() => BattleManager.isOperationPhase, "the first turn");
 		return account;
-	}
-
-	/// Readies each turn, leaving the tanks to their orders, until the condition holds.
-	private static void PlayUntil(System.Func<bool> condition, string what)
-	{
-		RunUntil(() =>
-		{
-			GameObject ready = Player.Find("m_ReadyButton");
-			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
-			{
-				Tap("click m_ReadyButton");
-			}
-			return condition();
-		}, what, 20000);
 	}
 
 	/// A finger on the hex, where the map shows it.

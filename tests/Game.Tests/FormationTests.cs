@@ -323,15 +323,7 @@ public class FormationTests : PlayerGameTest
 		ReachScene(SceneName.Battle);
 		RunUntil(() => Player.Find("startButton") != null, "the start menu");
 		Tap("click startButton");
-		RunUntil(() =>
-		{
-			GameObject ready = Player.Find("m_ReadyButton");
-			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
-			{
-				Tap("click m_ReadyButton");
-			}
-			return Player.Find("BattleContinue/ButtonNo") != null;
-		}, "the end of the battle", 20000);
+		ReadyEachTurnUntil(() => Player.Find("BattleContinue/ButtonNo") != null, "the end of the battle");
 		Frames(10);
 		Tap("click BattleContinue/ButtonNo");
 		RunUntil(() => Player.Find("BattleContinueCancel/ButtonYes") != null, "the continue declined");

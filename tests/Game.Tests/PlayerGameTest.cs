@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using DrariLia;
 using UnityEngine;
@@ -115,5 +116,19 @@ public abstract class PlayerGameTest : ServerGameTest
 	static string PathOf(Transform t)
 	{
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	/// Readies each turn of a battle, leaving the tanks to their orders, until the condition holds.
+	protected static void ReadyEachTurnUntil(Func<bool> condition, string what)
+	{
+		RunUntil(() =>
+		{
+			GameObject ready = Player.Find("m_ReadyButton");
+			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
+			{
+				Tap("click m_ReadyButton");
+			}
+			return condition();
+		}, what, 20000);
 	}
 }

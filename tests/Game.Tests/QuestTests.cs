@@ -145,12 +145,7 @@ public class QuestTests : PlayerGameTest
 		// Start, then ready each turn until the enemy is beaten; no continue.
 		Frames(30);
 		Tap("click startButton");
-		for (int turn = 0; turn < 30 && Player.Find("BattleContinue/ButtonNo") == null; turn++)
-		{
-			RunUntil(() => BattleManager.isOperationPhase || Player.Find("BattleContinue/ButtonNo") != null, "a turn", 5000);
-			Tap("click m_ReadyButton");
-			Frames(5);
-		}
+		ReadyEachTurnUntil(() => Player.Find("BattleContinue/ButtonNo") != null, "the enemy beaten");
 		Frames(10);
 		Tap("click BattleContinue/ButtonNo");
 		RunUntil(() => Player.Find("BattleContinueCancel/ButtonYes") != null, "the end of the battle");
