@@ -159,6 +159,21 @@ public class AppDialog : WindowBase
 	}
 
 	/// <summary>
+	/// シーンの UI パネルの下に中くらいのダイアログを開く. dialog が null なら作り、次からはそれを使い回す.
+	/// </summary>
+	public static void OpenReused(ref AppDialog dialog, string name, EDialogType type, string title, string message, System.Action<int> func)
+	{
+		if (dialog == null)
+		{
+			Camera camera = SceneBase.Instance.UICamera();
+			dialog = CreateDialog(EDialogSize.eM, type, name, camera != null ? camera.transform.Find("Panel") : null);
+		}
+		dialog.SetData(title, message, null);
+		dialog.ButtonFunction = func;
+		dialog.Open();
+	}
+
+	/// <summary>
 	/// 種類に合わせてボタンを出し分ける.
 	/// </summary>
 	private void SetType(EDialogType type)

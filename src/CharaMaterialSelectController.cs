@@ -317,7 +317,7 @@ public class CharaMaterialSelectController : FormationListControllerBase, IWindo
 
 		if (IsAwake)
 		{
-			OpenDialog(ref m_DialogConfirm, "DialogCharaMaterial", AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 72020),
+			AppDialog.OpenReused(ref m_DialogConfirm, "DialogCharaMaterial", AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 72020),
 				CMNUtil.StrFormat(TextData.GetText("Chara", 72021), new string[] { m_SrcChara.name, m_SelectList[0].name }), OnClickDialogButtonDecide);
 			return;
 		}
@@ -326,11 +326,11 @@ public class CharaMaterialSelectController : FormationListControllerBase, IWindo
 		UserParamData user = FrontMenu.GetUserParam();
 		if (user == null || user.game_money < cost)
 		{
-			OpenDialog(ref m_DialogError, "DialogCharaMaterial", AppDialog.EDialogType.eOk, TextData.GetText("Chara", 71020),
+			AppDialog.OpenReused(ref m_DialogError, "DialogCharaMaterial", AppDialog.EDialogType.eOk, TextData.GetText("Chara", 71020),
 				CMNUtil.StrFormat(TextData.GetText("Chara", 71022), new string[] { cost.ToString() }), null);
 			return;
 		}
-		OpenDialog(ref m_DialogConfirm, "DialogCharaMaterial", AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 71020),
+		AppDialog.OpenReused(ref m_DialogConfirm, "DialogCharaMaterial", AppDialog.EDialogType.eYesNo, TextData.GetText("Chara", 71020),
 			CMNUtil.StrFormat(TextData.GetText("Chara", 71021), new string[] { m_SelectList.Count.ToString(), cost.ToString() }), OnClickDialogButtonDecide);
 	}
 

@@ -168,7 +168,7 @@ public abstract class FormationCatalogControllerBase<T> : FormationListControlle
 
 		ChangeSellMode(true);
 
-		OpenDialog(ref m_DialogResult, "DialogSell", AppDialog.EDialogType.eOk, TextData.GetText(TextCategory, TextBase + 22),
+		AppDialog.OpenReused(ref m_DialogResult, "DialogSell", AppDialog.EDialogType.eOk, TextData.GetText(TextCategory, TextBase + 22),
 			CMNUtil.StrFormat(TextData.GetText(TextCategory, TextBase + 23), new string[] { sell_price.ToString() }), null);
 	}
 
@@ -191,7 +191,7 @@ public abstract class FormationCatalogControllerBase<T> : FormationListControlle
 		{
 			return;
 		}
-		OpenDialog(ref m_DialogConfirm, "DialogSell", AppDialog.EDialogType.eYesNo, TextData.GetText(TextCategory, TextBase + 20),
+		AppDialog.OpenReused(ref m_DialogConfirm, "DialogSell", AppDialog.EDialogType.eYesNo, TextData.GetText(TextCategory, TextBase + 20),
 			CMNUtil.StrFormat(TextData.GetText(TextCategory, TextBase + 21), new string[] { m_SellList.Count.ToString(), GetSellPrice().ToString() }),
 			OnClickDialogButtonSell);
 	}

@@ -123,19 +123,4 @@ public abstract class FormationListControllerBase : AppWindowBase
 			}
 		}
 	}
-
-	/// <summary>
-	/// ダイアログを開く (初回に作って使い回す).
-	/// </summary>
-	protected static void OpenDialog(ref AppDialog dialog, string name, AppDialog.EDialogType type, string title, string message, System.Action<int> func)
-	{
-		if (dialog == null)
-		{
-			Camera camera = SceneBase.Instance.UICamera();
-			dialog = AppDialog.CreateDialog(AppDialog.EDialogSize.eM, type, name, camera != null ? camera.transform.Find("Panel") : null);
-		}
-		dialog.SetData(title, message, null);
-		dialog.ButtonFunction = func;
-		dialog.Open();
-	}
 }

@@ -160,7 +160,7 @@ public class FriendListController : AppWindowBase, IWindowController
 		{
 		case FriendUserListItem.EDispMode.eFriend:
 			// フレンド解除.
-			OpenDialog(ref m_DialogConfirm, AppDialog.EDialogType.eYesNo, TextData.GetText("Friend", 130400),
+			AppDialog.OpenReused(ref m_DialogConfirm, "DialogFriend", AppDialog.EDialogType.eYesNo, TextData.GetText("Friend", 130400),
 				CMNUtil.StrFormat(TextData.GetText("Friend", 130401), friend.name), OnClickDialogButtonRemove);
 			break;
 
@@ -169,20 +169,20 @@ public class FriendListController : AppWindowBase, IWindowController
 			if ((info != null && info.is_friend) || friend.user_id == RuntimeData.UserId)
 			{
 				// フレンドか自分は申請できない.
-				OpenDialog(ref m_DialogResult, AppDialog.EDialogType.eOk, TextData.GetText("Friend", 130320),
+				AppDialog.OpenReused(ref m_DialogResult, "DialogFriend", AppDialog.EDialogType.eOk, TextData.GetText("Friend", 130320),
 					CMNUtil.StrFormat(TextData.GetText("Friend", 130410), friend.name), null);
 			}
 			else
 			{
 				// フレンド申請.
-				OpenDialog(ref m_DialogConfirm, AppDialog.EDialogType.eYesNo, TextData.GetText("Friend", 130320),
+				AppDialog.OpenReused(ref m_DialogConfirm, "DialogFriend", AppDialog.EDialogType.eYesNo, TextData.GetText("Friend", 130320),
 					CMNUtil.StrFormat(TextData.GetText("Friend", 130411), friend.name), OnClickDialogButtonSend);
 			}
 			break;
 
 		case FriendUserListItem.EDispMode.eFriendOffer:
 			// 申請の承認 (はい) か拒否 (いいえ).
-			OpenDialog(ref m_DialogOffer, AppDialog.EDialogType.eYesNoClose, TextData.GetText("Friend", 130420),
+			AppDialog.OpenReused(ref m_DialogOffer, "DialogFriend", AppDialog.EDialogType.eYesNoClose, TextData.GetText("Friend", 130420),
 				CMNUtil.StrFormat(TextData.GetText("Friend", 130421), friend.name), OnClickDialogButtonOffer);
 			m_DialogOffer.SetButtonText(TextData.GetText("Friend", 130422), TextData.GetText("Friend", 130423));
 			break;
@@ -277,7 +277,7 @@ public class FriendListController : AppWindowBase, IWindowController
 		{
 			SetData(m_DispMode, data.m_FriendList, data.m_FriendNum, data.m_FriendMax);
 		}
-		OpenDialog(ref m_DialogResult, AppDialog.EDialogType.eOk, TextData.GetText("Friend", 130320),
+		AppDialog.OpenReused(ref m_DialogResult, "DialogFriend", AppDialog.EDialogType.eOk, TextData.GetText("Friend", 130320),
 			CMNUtil.StrFormat(TextData.GetText("Friend", text), friend.name), null);
 	}
 
@@ -355,19 +355,4 @@ public class FriendListController : AppWindowBase, IWindowController
 	}
 
 	#endregion
-
-	/// <summary>
-	/// ダイアログを開く (初回に作って使い回す).
-	/// </summary>
-	private static void OpenDialog(ref AppDialog dialog, AppDialog.EDialogType type, string title, string message, System.Action<int> func)
-	{
-		if (dialog == null)
-		{
-			Camera camera = SceneBase.Instance.UICamera();
-			dialog = AppDialog.CreateDialog(AppDialog.EDialogSize.eM, type, "DialogFriend", camera != null ? camera.transform.Find("Panel") : null);
-		}
-		dialog.SetData(title, message, null);
-		dialog.ButtonFunction = func;
-		dialog.Open();
-	}
 }
