@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Animation): animation is not rebuilt; its clips are kept
-// and a played clip finishes at once, so isPlaying is false from the next frame.
+// and a played clip finishes at once, so isPlaying is false from the next frame, when the clip's
+// events call their functions on the animation's object (SendEvents).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -7,6 +8,9 @@ namespace UnityEngine
 {
 	public class Animation : Behaviour, IEnumerable
 	{
+		// The animations played whose clips' events are not sent yet.
+		static readonly List<Animation> s_Played = new List<Animation>();
+
 		readonly List<AnimationState> m_States = new List<AnimationState>();
 		int m_PlayFrame = -1;
 		string m_Playing;
@@ -75,7 +79,40 @@ namespace UnityEngine
 		{
 			m_Playing = name;
 			m_PlayFrame = Time.frameCount;
+			if (!s_Played.Contains(this))
+			{
+				s_Played.Add(this);
+			}
 			return true;
+		}
+
+		/// The engine's animation step: a clip played in an earlier frame has finished, and its events
+		/// call their functions on the animation's object in turn, until one of them stops the
+		/// animation, plays it again or puts it out of action.
+		internal static void SendEvents()
+		{
+			foreach (Animation animation in s_Played.ToArray())
+			{
+				int frame = animation.m_PlayFrame;
+				if (frame == Time.frameCount)
+				{
+					continue;
+				}
+				s_Played.Remove(animation);
+				AnimationState state = (animation.m_Playing == null) ? null : animation[animation.m_Playing];
+				if (frame < 0 || state == null || state.clip == null)
+				{
+					continue;
+				}
+				foreach (AnimationEvent e in state.clip.events)
+				{
+					if (animation.m_PlayFrame != frame || animation.m_Destroyed || !animation.isActiveAndEnabled)
+					{
+						break;
+					}
+					animation.gameObject.SendMessage(e.functionName, null, SendMessageOptions.RequireReceiver);
+				}
+			}
 		}
 
 		public void PlayQueued(string name)

@@ -67,7 +67,7 @@ namespace UnityEngine
 			CreateWired(type, name, false);
 		}
 
-		/// Runs one frame: Start, Update, coroutines, LateUpdate, end of frame.
+		/// Runs one frame: Start, Update, coroutines, animations' events, LateUpdate, end of frame.
 		public static void Step()
 		{
 			Time.s_Frames++;
@@ -96,6 +96,7 @@ namespace UnityEngine
 					Advance(co);
 				}
 			}
+			Animation.SendEvents();
 			foreach (MonoBehaviour b in scripts)
 			{
 				if (b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed)
