@@ -312,7 +312,8 @@ public static class QuestRoutes
 	/// experience and money (given by battle/Result) are shown; a win also gives the drop of each
 	/// enemy tank the user destroyed, the mission's reward the first time no tank of the user is
 	/// lost, and the crew of the platoon the stage's crew experience. A companion who is not a
-	/// friend yet, or the other player of a battle of two, is offered as a friend.
+	/// friend yet, or the other player of a battle of two, is offered as a friend. A battle of the
+	/// official match event has its grade page (ServerPvsEvent.Result).
 	/// </summary>
 	private static ResponseData_Base ResultInit(ServerCall call, RequestData_ResultInit request)
 	{
@@ -411,7 +412,7 @@ public static class QuestRoutes
 		response.single_data.stage = Stage(account, battle.Stage);
 		response.single_data.mission = BattleRoutes.Mission();
 		response.single_data.mission_clear = missionClear;
-		response.shadow_data = new ResultShadowData();
+		response.shadow_data = call.State.PvsEvent.Result(call.State, account, battle.BattleId) ?? new ResultShadowData();
 		response.sync_data = new ResultSyncData();
 		battle.ResultData.Add(account.UserId, response);
 		return response;

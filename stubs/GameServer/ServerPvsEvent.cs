@@ -128,16 +128,16 @@ public class ServerPvsEvent
 	}
 
 	/// <summary>
-	/// The standings of every user who has a result of the event: points, grade, battles and wins,
-	/// the best first (points, then wins, then the earlier user).
+	/// The standings of every user who has a result of the event (of its battles up to lastBattle):
+	/// points, grade, battles and wins, the best first (points, then wins, then the earlier user).
 	/// </summary>
-	public List<PvSUserData> Ranking(ServerState state)
+	public List<PvSUserData> Ranking(ServerState state, int lastBattle = int.MaxValue)
 	{
 		Dictionary<uint, PvSUserData> users = new Dictionary<uint, PvSUserData>();
 		foreach (KeyValuePair<int, Stage> played in Battles)
 		{
 			ServerBattle battle;
-			if (!state.Battles.TryGetValue(played.Key, out battle))
+			if (played.Key > lastBattle || !state.Battles.TryGetValue(played.Key, out battle))
 			{
 				continue;
 			}
@@ -167,17 +167,51 @@ public class ServerPvsEvent
 	}
 
 	/// <summary>
-	/// The user's standing (out of the ranking, with no battle, when the user has no result yet).
+	/// The user's standing (after the event's battles up to lastBattle; out of the ranking, with no
+	/// battle, when the user has no result yet).
 	/// </summary>
-	public PvSUserData User(ServerState state, ServerAccount account)
+	public PvSUserData User(ServerState state, ServerAccount account, int lastBattle = int.MaxValue)
 	{
-		PvSUserData user = Ranking(state).Find(u => u.user_id == (int)account.UserId);
+		PvSUserData user = Ranking(state, lastBattle).Find(u => u.user_id == (int)account.UserId);
 		if (user == null)
 		{
 			user = FriendRoutes.Profile<PvSUserData>(account);
 			SetGrade(user);
 		}
 		return user;
+	}
+
+	/// <summary>
+	/// The result page of one of the event's battles (else null): the points it gave, the user's
+	/// standing before it and after it, the grades from the one before to one past the one after
+	/// (the lowest first; past the highest grade, one no points reach), and the rewards of the grades
+	/// it reached (given with the others once the event has ended).
+	/// </summary>
+	public ResultShadowData Result(ServerState state, ServerAccount account, int battleId)
+	{
+		if (!Battles.ContainsKey(battleId))
+		{
+			return null;
+		}
+		ResultShadowData data = new ResultShadowData();
+		data.event_enable = IsOpen(state.Now);
+		data.before_user_data = User(state, account, battleId - 1);
+		data.after_user_data = User(state, account, battleId);
+		data.get_grade_point = data.after_user_data.point - data.before_user_data.point;
+		List<EventRankTableData> table = new List<EventRankTableData>();
+		for (int rank = data.before_user_data.event_rank; rank <= data.after_user_data.event_rank + 1; rank++)
+		{
+			table.Add(new EventRankTableData { event_rank = rank, rank_name = (rank <= Grades.Length) ? Grades[rank - 1].name : string.Empty, point = (rank <= Grades.Length) ? Grades[rank - 1].point : int.MaxValue });
+		}
+		data.grade_table = table.ToArray();
+		List<GradeRewardData> rewards = new List<GradeRewardData>();
+		for (int rank = data.before_user_data.event_rank + 1; rank <= data.after_user_data.event_rank; rank++)
+		{
+			ItemData item = ServerCatalogue.Item(Grades[rank - 1].item_id, Grades[rank - 1].num);
+			rewards.Add(new GradeRewardData { event_rank = rank, item_id = item.item_id, category = item.category, rarity = item.rarity, name = item.name, short_name = item.short_name, num = item.num, resource = item.resource, resource_type = item.resource_type });
+		}
+		data.grade_reward = rewards.ToArray();
+		return data;
 	}
 
 	private static void SetGrade(PvSUserData user)
