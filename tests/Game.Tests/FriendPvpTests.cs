@@ -352,6 +352,34 @@ public class FriendPvpTests : PlayerGameTest
 		AssertNoException();
 	}
 
+	[Fact]
+	public void AWonEventBattleShowsItsPointsThenThePromotionAndItsReward()
+	{
+		ServerAccount a = LoggedInToday(SavedUser());
+		NewUser("Rival");
+		PlayEventBattle(a);
+
+		// 100 points from 0: 二等兵 to 一等兵, whose reward is 5 stones.
+		See("ResultPvs/m_userInfoObj/m_getGradePoint");
+		Assert.Equal("+100pt", Label("ResultPvs/m_userInfoObj/m_getGradePoint"));
+		Assert.Equal("1戦1勝", Label("ResultPvs/m_userInfoObj/m_BattleCountLabel"));
+		See("ResultPvs/m_rewardObj");
+		Assert.Equal("二等兵", Label("ResultPvs/m_gradeUpObj/m_gradePreLabel"));
+		Assert.Equal("一等兵", Label("ResultPvs/m_gradeUpObj/m_gradeNowLabel"));
+		Assert.Equal("戦車の魂", Label("ResultPvs/m_rewardObj/m_rewardNameLabel"));
+		Assert.Equal("×5", Label("ResultPvs/m_rewardObj/m_rewardNumLabel"));
+		See("ResultPvs/m_nextButton");
+		Assert.Equal("100pt", Label("ResultPvs/m_userInfoObj/m_gradePointValueLabel"));
+		Assert.Equal("200pt", Label("ResultPvs/m_userInfoObj/m_gradeNextValueLabel"));
+		lock (Server.State)
+		{
+			Assert.Equal(100, Server.State.PvsEvent.User(Server.State, a).point);
+		}
+		Tap("click ResultPvs/m_nextButton");
+		ReachScene(SceneName.PvpMenu);
+		AssertNoException();
+	}
+
 	//----------------------------------------------------------------
 	/// A user on the server who has played the tutorial and already logged in today (My page shows no
 	/// stamp card).
