@@ -192,6 +192,12 @@ public abstract class AppScene : SceneBase
 	/// </summary>
 	protected virtual IEnumerator AfterStart()
 	{
+		// ユーザ情報を出しているシーンでは、ログイン後ならフロントメニューをサーバーの今の値にする.
+		UserInfoController userInfo = FrontMenu.GetUserParamController();
+		if (!string.IsNullOrEmpty(HttpRequestManager.AuthToken) && userInfo != null && userInfo.gameObject.activeInHierarchy)
+		{
+			FrontMenu.RequestInit();
+		}
 		FadeStart(false);
 		while (AppSystem.IsFading)
 		{

@@ -199,6 +199,41 @@ public class FrontMenu : CMNBehaviour<FrontMenu>
 	}
 
 	/// <summary>
+	/// フロントメニューの情報 (ユーザ情報、限定クエストと対戦のボタン、フッターのバッジ) をサーバーから読み直す.
+	/// </summary>
+	public static void RequestInit()
+	{
+		if (instance != null)
+		{
+			HttpRequestManager.Request(HttpRequestDefine.FRONTMENU_INIT, new RequestData_FrontMenuInit(), instance.ResponseInit);
+		}
+	}
+
+	void ResponseInit(HttpMsgPackRequest response)
+	{
+		if (!response.isSuccess)
+		{
+			return;
+		}
+		ResponseData_FrontMenuInit res = response.GetResponseData<ResponseData_FrontMenuInit>();
+		res.userData.Init();
+		SetUserParam(res.userData);
+		m_Header.SetLimitedQuestButton(res.limited_quest_enable);
+		m_Footer.SetPvPActive(res.competition_enable);
+
+		FooterBadgeData footerData = new FooterBadgeData();
+		footerData.quest_new = res.quest_new_enable;
+		footerData.formation_data = res.formation_badge_data;
+		if (footerData.formation_data != null)
+		{
+			footerData.formation_data.Init();
+		}
+		footerData.gacha_data = res.gacha_badge_data;
+		footerData.menu_new = res.menuNewEnable;
+		m_Footer.BadgeCtrl.SetData(footerData);
+	}
+
+	/// <summary>
 	/// ユーザ情報（設定されていなければ null）.
 	/// </summary>
 	public static UserParamData GetUserParam()

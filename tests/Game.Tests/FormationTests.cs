@@ -311,29 +311,32 @@ public class FormationTests : PlayerGameTest
 		return account;
 	}
 
-	/// The first stage played from Formation's footer to its end, readying each turn and declining the
-	/// continue, then back to Formation: the tank the enemy hit.
+	/// The city stage (three enemies, a heavy tank among them) played from Formation's footer to its
+	/// end, readying each turn and declining a continue, then back to Formation: a tank the enemy hit.
 	ServerAccount.Tank PlayAQuestBattle(ServerAccount account)
 	{
 		Tap("click 1_Quest");
 		ReachScene(SceneName.Quest);
 		TapRow("第1章 はじめての試合");
-		TapRow("練習試合");
+		TapRow("市街地戦");
 		Tap("click m_AttackButton");
 		ReachScene(SceneName.Battle);
 		RunUntil(() => Player.Find("startButton") != null, "the start menu");
 		Tap("click startButton");
-		ReadyEachTurnUntil(() => Player.Find("BattleContinue/ButtonNo") != null, "the end of the battle");
-		Frames(10);
-		Tap("click BattleContinue/ButtonNo");
-		RunUntil(() => Player.Find("BattleContinueCancel/ButtonYes") != null, "the continue declined");
-		Frames(10);
-		Tap("click BattleContinueCancel/ButtonYes");
+		ReadyEachTurnUntil(() => Player.Find("BattleContinue/ButtonNo") != null || Application.loadedLevelName == SceneName.Result, "the end of the battle");
+		if (Player.Find("BattleContinue/ButtonNo") != null)
+		{
+			Frames(10);
+			Tap("click BattleContinue/ButtonNo");
+			RunUntil(() => Player.Find("BattleContinueCancel/ButtonYes") != null, "the continue declined");
+			Frames(10);
+			Tap("click BattleContinueCancel/ButtonYes");
+		}
 		ReachScene(SceneName.Result);
 		ReloadFormation();
 		lock (Server.State)
 		{
-			return account.Tanks.Single(t => t.hp_current < ServerCatalogue.FindTank(t.item_id).hp);
+			return account.Tanks.First(t => t.hp_current < ServerCatalogue.FindTank(t.item_id).hp);
 		}
 	}
 

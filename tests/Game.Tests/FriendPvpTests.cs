@@ -507,15 +507,7 @@ public class FriendPvpTests : PlayerGameTest
 		RunUntil(() => Player.Find("BattleStartMissonInfo") != null && BattleData.battleID == battleId, "the battle's start");
 		Frames(10);
 		Tap("click startButton");
-		RunUntil(() =>
-		{
-			GameObject ready = Player.Find("m_ReadyButton");
-			if (ready != null && ready.GetComponent<UIButton>().isEnabled)
-			{
-				Tap("click m_ReadyButton");
-			}
-			lock (Server.State) { return Server.State.Battles[battleId].Results.ContainsKey(user.UserId); }
-		}, "the result sent", 30000);
+		ReadyEachTurnUntil(() => { lock (Server.State) { return Server.State.Battles[battleId].Results.ContainsKey(user.UserId); } }, "the result sent");
 		lock (Server.State)
 		{
 			Assert.Equal((int)Battle.ResultType.Win, Server.State.Battles[battleId].Results[user.UserId]);
