@@ -12,7 +12,7 @@ public class MypageTests : PlayerGameTest
 		ReachScene(SceneName.Mypage);
 		RunUntil(() => Player.Find("CmnLoginStamp") != null, "the login stamp");
 		Frames(10);
-		Assert.Equal("1", Label("01_CmnLoginStampIcon/m_DayLabel"));
+		Assert.Equal("1", Text("01_CmnLoginStampIcon/m_DayLabel"));
 		Tap("tap 240 400");
 		RunUntil(() => Player.Find("CmnLoginBonus/ButtonOK") != null, "the login bonus");
 		Frames(10);
@@ -20,7 +20,7 @@ public class MypageTests : PlayerGameTest
 		RunUntil(() => Player.Find("CmnLoginStamp") == null, "the stamp card closed");
 	}
 
-	static string Label(string path)
+	static string Text(string path)
 	{
 		return Player.Find(path).GetComponent<UILabel>().text;
 	}
@@ -54,7 +54,7 @@ public class MypageTests : PlayerGameTest
 	{
 		ServerAccount account = SavedUser();
 		ReachMypage();
-		Assert.Equal("3000", Label("m_CtrlUserInfo/gameMoney/m_LabelValue"));
+		Assert.Equal("3000", Text("m_CtrlUserInfo/gameMoney/m_LabelValue"));
 
 		Tap("click ButtonMail");
 		RunUntil(() => Player.Find("MypageWindowPresentBox/m_AllObj") != null, "the present box");
@@ -62,7 +62,7 @@ public class MypageTests : PlayerGameTest
 		Tap("click MypageWindowPresentBox/m_AllObj");
 		RunUntil(() => Player.Find("DialogWindowYesNo") != null, "the received presents");
 		// The welcome money (1000) and the first day's login bonus (500).
-		Assert.Equal("4500", Label("m_CtrlUserInfo/gameMoney/m_LabelValue"));
+		Assert.Equal("4500", Text("m_CtrlUserInfo/gameMoney/m_LabelValue"));
 		lock (Server.State)
 		{
 			Assert.Equal(4500, account.GameMoney);
