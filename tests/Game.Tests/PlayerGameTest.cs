@@ -89,9 +89,9 @@ public abstract class PlayerGameTest : ServerGameTest
 	/// Taps the list row that shows this text, as a player picks an area, a stage or a companion.
 	protected static void TapRow(string text)
 	{
-		RunUntil(() => Label(text) != null, text);
+		RunUntil(() => LabelShowing(text) != null, text);
 		Frames(30);
-		Transform row = Label(text).transform;
+		Transform row = LabelShowing(text).transform;
 		while (row.GetComponent<UIButton>() == null)
 		{
 			row = row.parent;
@@ -100,7 +100,7 @@ public abstract class PlayerGameTest : ServerGameTest
 		Frames(30);
 	}
 
-	protected static UILabel Label(string text)
+	protected static UILabel LabelShowing(string text)
 	{
 		foreach (GameObject go in Engine.SceneObjects())
 		{

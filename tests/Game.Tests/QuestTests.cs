@@ -12,7 +12,7 @@ public class QuestTests : PlayerGameTest
 		ServerAccount account = SavedUser();
 		ToQuest("1_Quest", SceneName.Quest);
 		TapRow("第1章 はじめての試合");
-		RunUntil(() => Label("市街地戦") != null, "the second stage");
+		RunUntil(() => LabelShowing("市街地戦") != null, "the second stage");
 		TapRow("練習試合");
 		Assert.Equal("5", Text("QuestStageCheck/m_ActionPointLabel"));
 
@@ -108,7 +108,7 @@ public class QuestTests : PlayerGameTest
 	{
 		ServerAccount account = SavedUser();
 		ToQuest("m_LimitedQuestButton", SceneName.Quest_Limited);
-		RunUntil(() => Label("期間限定 雪原の遭遇戦") != null, "the limited quest");
+		RunUntil(() => LabelShowing("期間限定 雪原の遭遇戦") != null, "the limited quest");
 		// Open to the end of this month: the time left shows on the area.
 		Assert.StartsWith("残り", Text("m_LimitTimer/m_LimitLabel"));
 		TapRow("期間限定 雪原の遭遇戦");
@@ -133,7 +133,7 @@ public class QuestTests : PlayerGameTest
 
 		// A companion who is not a friend yet lends a tank for the friend points the list offers.
 		Tap("click ButtonFriend");
-		RunUntil(() => Label("Companion") != null, "the companion list");
+		RunUntil(() => LabelShowing("Companion") != null, "the companion list");
 		Assert.Equal("5pt", Text("m_uiPointLabel"));
 		TapRow("Companion");
 		RunUntil(() => Player.Find("m_FriendExist") != null, "the chosen companion");
