@@ -58,7 +58,7 @@ public static class PvpRoutes
 		response.platoonData = FormationRoutes.Platoons(account);
 		response.charaData = FormationRoutes.Charas(account);
 		response.panzerData = FormationRoutes.Panzers(account, call.State.Now);
-		response.partsData = new PanzerPartsData[0];
+		response.partsData = account.Parts.ConvertAll(FormationRoutes.Part).ToArray();
 		response.card_num_max = account.CardMax;
 		response.tank_num_max = account.TankMax;
 		response.parts_num_max = account.PartsMax;

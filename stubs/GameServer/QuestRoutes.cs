@@ -79,7 +79,7 @@ public static class QuestRoutes
 		response.platoonData = FormationRoutes.Platoons(account);
 		response.charaData = FormationRoutes.Charas(account);
 		response.panzerData = FormationRoutes.Panzers(account, call.State.Now);
-		response.partsData = new PanzerPartsData[0];
+		response.partsData = account.Parts.ConvertAll(FormationRoutes.Part).ToArray();
 		response.card_num_max = account.CardMax;
 		response.tank_num_max = account.TankMax;
 		response.parts_num_max = account.PartsMax;

@@ -122,7 +122,7 @@ public static class ShopRoutes
 		response.tank_manage = new TankManageData();
 		response.tank_manage.tank_num = account.Tanks.Count;
 		response.tank_manage.tank_num_max = account.TankMax;
-		response.tank_manage.parts_num = 0;
+		response.tank_manage.parts_num = account.Parts.Count;
 		response.tank_manage.parts_num_max = account.PartsMax;
 		return response;
 	}
@@ -299,7 +299,7 @@ public static class ShopRoutes
 		response.tank_manage = new ShopTankManageData();
 		response.tank_manage.tank_num = account.Tanks.Count;
 		response.tank_manage.tank_num_max = account.TankMax;
-		response.tank_manage.parts_num = 0;
+		response.tank_manage.parts_num = account.Parts.Count;
 		response.tank_manage.parts_num_max = account.PartsMax;
 		response.tank_repair_num_max = account.RepairSlotMax;
 		response.stamina_vmoney_value = QuestRoutes.STAMINA_PRICE;

@@ -2,8 +2,8 @@ using DrariLia;
 using UnityEngine;
 using Xunit;
 
-/// Quest by taps from My page: areas and stages, the stage check, stamina, restrictions, limited
-/// quests with a companion, and the result of a won battle.
+/// Quest by taps from My page: areas and stages, the stage check, stamina, the parts-count warning,
+/// restrictions, limited quests with a companion, and the result of a won battle.
 public class QuestTests : PlayerGameTest
 {
 	[Fact]
@@ -37,6 +37,25 @@ public class QuestTests : PlayerGameTest
 			Assert.Equal(1, account.StagePlays[2]);
 			Assert.Empty(account.ClearedStages);
 		}
+		AssertNoException();
+	}
+
+	[Fact]
+	public void PartsOverTheLimitAreWarnedOfBeforeASortie()
+	{
+		ServerAccount account = SavedUser();
+		lock (Server.State)
+		{
+			for (int i = account.Parts.Count; i <= account.PartsMax; i++)
+			{
+				account.AddPart(502001);
+			}
+		}
+		ToQuest("1_Quest", SceneName.Quest);
+		RunUntil(() => Player.Find("DialogNumOver/ButtonNo") != null, "the parts-count warning");
+		Assert.Equal("Common:26601\nCommon:26604", Text("DialogNumOver/LabelMessage"));
+		Tap("click DialogNumOver/ButtonNo");
+		ReachScene(SceneName.Formation);
 		AssertNoException();
 	}
 
