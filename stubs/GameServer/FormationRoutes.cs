@@ -10,7 +10,7 @@ public static class FormationRoutes
 {
 	/// <summary>修理: 減ったHP1につき秒数、即時修理のストーン.</summary>
 	public const int REPAIR_SEC_PER_HP = 6;
-	public const int REPAIR_QUICK_PRICE = 5;
+	public const int REPAIR_QUICK_PRICE = 1;
 	/// <summary>スキル: 素材1枚の経験値、1レベルの経験値、最大レベル.</summary>
 	public const int SKILL_EXP_PER_CARD = 100;
 	public const int SKILL_LEVEL_EXP = 100;

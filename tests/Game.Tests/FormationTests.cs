@@ -142,6 +142,7 @@ public class FormationTests : PlayerGameTest
 			Assert.Equal(master.hp, tank.hp_current);
 			Assert.Empty(account.Garages);
 			Assert.Equal(stones - FormationRoutes.REPAIR_QUICK_PRICE, account.Stones);
+			Assert.Equal(account.Stones.ToString(), Text("m_CtrlUserInfo/realMoney/m_LabelValue"));
 		}
 		AssertNoException();
 	}
