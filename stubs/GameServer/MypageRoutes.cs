@@ -34,6 +34,7 @@ public static class MypageRoutes
 		ServerAccount account = call.Account;
 		ResponseData_MypageInit response = new ResponseData_MypageInit();
 		response.loginBonusData = Stamp(call.State, account);
+		response.pvsResultData = call.State.PvsEvent.Settle(call.State, account);
 		response.userData = account.ToUserParam(call.State.Now);
 		response.presentData = account.Presents.ToArray();
 
@@ -90,7 +91,6 @@ public static class MypageRoutes
 		response.bannerData = new BannerData[] { gacha, quest };
 
 		response.tutorial_state = account.Tutorials.ToArray();
-		response.pvsResultData = call.State.PvsEvent.Settle(call.State, account);
 		return response;
 	}
 

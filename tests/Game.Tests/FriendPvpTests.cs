@@ -349,6 +349,13 @@ public class FriendPvpTests : PlayerGameTest
 			Assert.Equal(4, a.Presents.FindAll(p => p.subject.StartsWith("公式戦")).Count);
 			Assert.Null(Server.State.PvsEvent.Settle(Server.State, a));
 		}
+
+		// The present box opened next lists them.
+		Tap("click ButtonMail");
+		See("MypageWindowPresentBox/m_AllObj");
+		Tap("drag MypageWindowPresentBox 0 800");
+		See("MypageWindowPresentBox/m_Adapter/5/MypageListItemPresentBox(Clone)");
+		Assert.Equal("公式戦 段位報酬", Label("MypageWindowPresentBox/m_Adapter/5/MypageListItemPresentBox(Clone)/m_SubjectLabel"));
 		AssertNoException();
 	}
 
