@@ -55,7 +55,6 @@ public static class FormationRoutes
 		server.Add<RequestData_FormationBuyFrame>(HttpRequestDefine.FORMATION_BUY_FRAME, true, BuyFrame);
 		server.Add<RequestData_FormationSkillUpPreview>(HttpRequestDefine.FORMATION_SKILLUP_PREVIEW, true, SkillUpPreview);
 		server.Add<RequestData_FormationSkillUp>(HttpRequestDefine.FORMATION_SKILLUP, true, SkillUp);
-		server.Add<RequestData_FormationSkillGrowth>(HttpRequestDefine.FORMATION_SKILLUP_GET_LEVEL_TABLE, true, SkillGrowth);
 		server.Add<RequestData_FormationAwake>(HttpRequestDefine.FORMATION_AWAKE, true, Awake);
 		server.Add<ProtectRequest>(HttpRequestDefine.FORMATION_PROTECT_CHARA, true, ProtectChara);
 		server.Add<ProtectRequest>(HttpRequestDefine.FORMATION_PROTECT_PANZER, true, ProtectPanzer);
@@ -578,20 +577,6 @@ public static class FormationRoutes
 		response.skill_exp = source.skill_exp;
 		response.description = string.Empty;
 		response.voice = new SceneVoiceData();
-		return response;
-	}
-
-	/// <summary>
-	/// The skill level table (the experience from which each level starts).
-	/// </summary>
-	private static ResponseData_Base SkillGrowth(ServerCall call, RequestData_FormationSkillGrowth request)
-	{
-		ResponseData_FormationSkillGrowth response = new ResponseData_FormationSkillGrowth();
-		response.skill_growth = new ExpTableData[SKILL_LEVEL_MAX];
-		for (int level = 1; level <= SKILL_LEVEL_MAX; level++)
-		{
-			response.skill_growth[level - 1] = new ExpTableData { level = level, exp = SKILL_LEVEL_EXP * (level - 1) };
-		}
 		return response;
 	}
 

@@ -1,9 +1,8 @@
-// Part of the stand-in for the game's server: the title, login, tutorial and file-list routes.
+// Part of the stand-in for the game's server: the title, login and tutorial routes.
 // login/Startup makes an account (user id, auth token, the client's pass phrase); login/Auth checks
 // the pass phrase and issues a fresh auth token; title/GetTransferCode issues a transfer code that
 // login/Transfer spends to move the account to a new pass phrase.
 using System;
-using LitJson;
 using LantaTec;
 
 public static class LoginRoutes
@@ -24,9 +23,6 @@ public static class LoginRoutes
 		server.Add<RequestData_TitleCheckMaintenance>(HttpRequestDefine.TITLE_CHECK_MAINTENANCE, false, CheckMaintenance);
 		server.Add<RequestData_TutorialUpdateStep>(HttpRequestDefine.TUTORIAL_UPDATE_STEP, true, TutorialUpdateStep);
 		server.Add<RequestData_TutorialCreateRoom>(HttpRequestDefine.TUTORIAL_CREATE_ROOM, true, TutorialCreateRoom);
-		server.Add<RequestData_TitleInit>(HttpRequestDefine.FILELIST_WEB, false, FileList);
-		server.Add<RequestData_TitleInit>(HttpRequestDefine.FILELIST_ANDROID, false, FileList);
-		server.Add<RequestData_TitleInit>(HttpRequestDefine.FILELIST_IPHONE, false, FileList);
 	}
 
 	/// <summary>
@@ -206,22 +202,6 @@ public static class LoginRoutes
 		}
 		ResponseData_TutorialCreateRoom response = new ResponseData_TutorialCreateRoom();
 		response.battle_id = battle.BattleId;
-		return response;
-	}
-
-	/// <summary>
-	/// The downloadable files (FILE_LIST entries as JSON) and where they are served.
-	/// </summary>
-	private static ResponseData_Base FileList(ServerCall call, RequestData_TitleInit request)
-	{
-		FILE_LIST text = new FILE_LIST();
-		text.name = "Text";
-		text.type = "unity3d";
-		text.ver = 1;
-		ResponseData_TitleInit response = new ResponseData_TitleInit();
-		response.fileList = JsonMapper.ToJson(new FILE_LIST[] { text });
-		response.pre_enable = true;
-		response.res_url = call.Url;
 		return response;
 	}
 }

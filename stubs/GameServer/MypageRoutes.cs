@@ -14,7 +14,6 @@ public static class MypageRoutes
 	public static void Register(GameServer server)
 	{
 		server.Add<RequestData_MypageInit>(HttpRequestDefine.MYPAGE_INIT, true, MypageInit);
-		server.Add<RequestData_MypageGetPresentList>(HttpRequestDefine.MYPAGE_GET_PRESENT_LIST, true, GetPresentList);
 		server.Add<RequestData_MypageReceivePresent>(HttpRequestDefine.MYPAGE_RECEIVE_PRESENT, true, ReceivePresent);
 		server.Add<RequestData_FrontMenuInit>(HttpRequestDefine.FRONTMENU_INIT, true, FrontMenuInit);
 		server.Add<RequestData_AppMenuChangeUserName>(HttpRequestDefine.MENU_CHANGE_USER_NAME, true, ChangeUserName);
@@ -176,13 +175,6 @@ public static class MypageRoutes
 		FooterFormationBadgeData badge = new FooterFormationBadgeData();
 		badge.is_damage = account.Tanks.Exists(t => t.hp_current < ServerCatalogue.FindTank(t.item_id).hp);
 		return badge;
-	}
-
-	private static ResponseData_Base GetPresentList(ServerCall call, RequestData_MypageGetPresentList request)
-	{
-		ResponseData_MypageGetPresentList response = new ResponseData_MypageGetPresentList();
-		response.presentData = call.Account.Presents.ToArray();
-		return response;
 	}
 
 	/// <summary>
