@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using UnityEngine;
 using DrariLia;
@@ -89,6 +90,30 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 		return scene != null && !m_Busy && !m_Opening && !m_Closing && !scene.IsLockInput;
 	}
 
+	/// <summary>
+	/// 押せれば入力を止めて通信し、応答を待ってから done で結果を出す.
+	/// </summary>
+	private void StartRequest(Action<AppMenuScene> request, Action<AppMenuScene> done)
+	{
+		AppMenuScene scene = SceneBase.Instance as AppMenuScene;
+		if (CanClick(scene))
+		{
+			StartCoroutine(yieldRequest(scene, request, done));
+		}
+	}
+
+	private IEnumerator yieldRequest(AppMenuScene scene, Action<AppMenuScene> request, Action<AppMenuScene> done)
+	{
+		m_Busy = true;
+		scene.LockInput();
+		request(scene);
+		yield return StartCoroutine(scene.RequestWait());
+		scene.UnLockInput();
+		m_Busy = false;
+
+		done(scene);
+	}
+
 	#region ユーザー名
 
 	/// <summary>
@@ -172,23 +197,11 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	/// </summary>
 	public void OnClickSupport()
 	{
-		AppMenuScene scene = SceneBase.Instance as AppMenuScene;
-		if (!CanClick(scene))
-		{
-			return;
-		}
-		StartCoroutine(yieldSupport(scene));
+		StartRequest(delegate(AppMenuScene scene) { scene.RequestSupportInit(); }, ShowSupport);
 	}
 
-	private IEnumerator yieldSupport(AppMenuScene scene)
+	private void ShowSupport(AppMenuScene scene)
 	{
-		m_Busy = true;
-		scene.LockInput();
-		scene.RequestSupportInit();
-		yield return StartCoroutine(scene.RequestWait());
-		scene.UnLockInput();
-		m_Busy = false;
-
 		if (scene.m_ServerData.input_success)
 		{
 			OpenDialog(TextData.GetText(TEXT_CATEGORY, TEXT_SUPPORT_TITLE), CMNUtil.StrFormat(TextData.GetText(TEXT_CATEGORY, TEXT_SUPPORT_MESSAGE), scene.m_ServerData.friend_code));
@@ -204,27 +217,18 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	/// </summary>
 	public void OnClickTransfer()
 	{
-		AppMenuScene scene = SceneBase.Instance as AppMenuScene;
-		if (!CanClick(scene))
+		StartRequest(delegate(AppMenuScene scene)
 		{
-			return;
-		}
-		StartCoroutine(yieldTransfer(scene));
+			scene.m_ServerData.transfer_code = string.Empty;
+			scene.RequestTransferInit();
+		}, ShowTransfer);
 	}
 
-	private IEnumerator yieldTransfer(AppMenuScene scene)
+	private void ShowTransfer(AppMenuScene scene)
 	{
-		m_Busy = true;
-		scene.LockInput();
-		scene.m_ServerData.transfer_code = string.Empty;
-		scene.RequestTransferInit();
-		yield return StartCoroutine(scene.RequestWait());
-		scene.UnLockInput();
-		m_Busy = false;
-
 		if (string.IsNullOrEmpty(scene.m_ServerData.transfer_code))
 		{
-			yield break;
+			return;
 		}
 		if (m_CtrlPublish == null)
 		{
@@ -247,23 +251,11 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	/// </summary>
 	public void OnClickOption()
 	{
-		AppMenuScene scene = SceneBase.Instance as AppMenuScene;
-		if (!CanClick(scene))
-		{
-			return;
-		}
-		StartCoroutine(yieldOption(scene));
+		StartRequest(delegate(AppMenuScene scene) { scene.RequestGetOption(); }, ShowOption);
 	}
 
-	private IEnumerator yieldOption(AppMenuScene scene)
+	private void ShowOption(AppMenuScene scene)
 	{
-		m_Busy = true;
-		scene.LockInput();
-		scene.RequestGetOption();
-		yield return StartCoroutine(scene.RequestWait());
-		scene.UnLockInput();
-		m_Busy = false;
-
 		if (m_CtrlOption == null)
 		{
 			m_CtrlOption = CreateWindow<OptionMenuDialogController>(scene, PrefabName.CmnOptionMenu);

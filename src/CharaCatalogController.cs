@@ -59,8 +59,6 @@ public class CharaCatalogController : FormationCatalogControllerBase<CharaData>,
 	/// <param name="mode">表示モード (eCatalog / eSkillUp / eAwake).</param>
 	public void SetData(FormationScene.FormationServerData serverData, FormationScene.FormationCtrlParam ctrlParam, CharaCatalogListItem.EDispMode mode)
 	{
-		m_ServerData = serverData;
-		m_CtrlParam = ctrlParam;
 		m_OpenMode = mode;
 
 		// メニュー名はモードごと.
@@ -76,14 +74,9 @@ public class CharaCatalogController : FormationCatalogControllerBase<CharaData>,
 			m_MenuData.text = TextData.GetText("Chara", 70000);
 			break;
 		}
-		SettingMenu();
 
 		// 売却は一覧からだけ.
 		m_ObjModeButton.SafeActive(mode == CharaCatalogListItem.EDispMode.eCatalog);
-
-		ChangeSellMode(false);
-
-		ShowSortType();
 
 		int tutorial = TutorialType.CHARACTER_LIST;
 		string tutorialName = TutorialName.CHARACTER_LIST;
@@ -97,10 +90,7 @@ public class CharaCatalogController : FormationCatalogControllerBase<CharaData>,
 			tutorial = TutorialType.CHARACTER_AWAKE;
 			tutorialName = TutorialName.CHARACTER_AWAKE;
 		}
-		if (AppUtil.IsNeedTutorial(tutorial))
-		{
-			PlayTutorial(tutorial, tutorialName);
-		}
+		SetData(serverData, ctrlParam, tutorial, tutorialName);
 	}
 
 	/// <summary>
@@ -207,16 +197,9 @@ public class CharaCatalogController : FormationCatalogControllerBase<CharaData>,
 	/// </summary>
 	protected override void RequestSell()
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.LockInput();
-
 		RequestData_FormationSellChara data = new RequestData_FormationSellChara();
-		data.cardIDArray = new int[m_SellList.Count];
-		for (int i = 0; i < m_SellList.Count; i++)
-		{
-			data.cardIDArray[i] = m_SellList[i].card_id;
-		}
-		HttpRequestManager.Request(HttpRequestDefine.FORMATION_SELL_CHARA, data, ResponseSell);
+		data.cardIDArray = m_SellList.ConvertAll(x => x.card_id).ToArray();
+		RequestLocked(HttpRequestDefine.FORMATION_SELL_CHARA, data, ResponseSell);
 	}
 
 	/// <summary>
@@ -224,15 +207,8 @@ public class CharaCatalogController : FormationCatalogControllerBase<CharaData>,
 	/// </summary>
 	private void ResponseSell(HttpMsgPackRequest response)
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.UnLockInput();
-
-		if (!response.isSuccess)
-		{
-			return;
-		}
-		ResponseData_FormationSellChara data = response.GetResponseData<ResponseData_FormationSellChara>();
-		if (data == null || !data.isSuccess)
+		ResponseData_FormationSellChara data = GetResponse<ResponseData_FormationSellChara>(response);
+		if (data == null)
 		{
 			return;
 		}

@@ -387,17 +387,10 @@ public class CharaMaterialSelectController : FormationListControllerBase, IWindo
 	/// </summary>
 	private void RequestSkillUp()
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.LockInput();
-
 		RequestData_FormationSkillUp data = new RequestData_FormationSkillUp();
 		data.srcCardID = m_SrcChara.card_id;
-		data.dstCardIDArray = new int[m_SelectList.Count];
-		for (int i = 0; i < m_SelectList.Count; i++)
-		{
-			data.dstCardIDArray[i] = m_SelectList[i].card_id;
-		}
-		HttpRequestManager.Request(HttpRequestDefine.FORMATION_SKILLUP, data, ResponseSkillUp);
+		data.dstCardIDArray = m_SelectList.ConvertAll(x => x.card_id).ToArray();
+		RequestLocked(HttpRequestDefine.FORMATION_SKILLUP, data, ResponseSkillUp);
 	}
 
 	/// <summary>
@@ -405,15 +398,8 @@ public class CharaMaterialSelectController : FormationListControllerBase, IWindo
 	/// </summary>
 	private void ResponseSkillUp(HttpMsgPackRequest response)
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.UnLockInput();
-
-		if (!response.isSuccess)
-		{
-			return;
-		}
-		ResponseData_FormationSkillUp data = response.GetResponseData<ResponseData_FormationSkillUp>();
-		if (data == null || !data.isSuccess)
+		ResponseData_FormationSkillUp data = GetResponse<ResponseData_FormationSkillUp>(response);
+		if (data == null)
 		{
 			return;
 		}
@@ -454,13 +440,10 @@ public class CharaMaterialSelectController : FormationListControllerBase, IWindo
 	/// </summary>
 	private void RequestAwake()
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.LockInput();
-
 		RequestData_FormationAwake data = new RequestData_FormationAwake();
 		data.srcCardID = m_SrcChara.card_id;
 		data.dstCardID = m_SelectList[0].card_id;
-		HttpRequestManager.Request(HttpRequestDefine.FORMATION_AWAKE, data, ResponseAwake);
+		RequestLocked(HttpRequestDefine.FORMATION_AWAKE, data, ResponseAwake);
 	}
 
 	/// <summary>
@@ -468,15 +451,8 @@ public class CharaMaterialSelectController : FormationListControllerBase, IWindo
 	/// </summary>
 	private void ResponseAwake(HttpMsgPackRequest response)
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.UnLockInput();
-
-		if (!response.isSuccess)
-		{
-			return;
-		}
-		ResponseData_FormationAwake data = response.GetResponseData<ResponseData_FormationAwake>();
-		if (data == null || !data.isSuccess || data.resultChara == null)
+		ResponseData_FormationAwake data = GetResponse<ResponseData_FormationAwake>(response);
+		if (data == null || data.resultChara == null)
 		{
 			return;
 		}

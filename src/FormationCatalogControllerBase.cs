@@ -71,6 +71,26 @@ public abstract class FormationCatalogControllerBase<T> : FormationListControlle
 	protected abstract void RequestSell();
 
 	/// <summary>
+	/// データ設定. 一覧で開き、初めてなら説明を出す.
+	/// </summary>
+	protected void SetData(FormationScene.FormationServerData serverData, FormationScene.FormationCtrlParam ctrlParam, int tutorial, string tutorialName)
+	{
+		m_ServerData = serverData;
+		m_CtrlParam = ctrlParam;
+
+		SettingMenu();
+
+		ChangeSellMode(false);
+
+		ShowSortType();
+
+		if (AppUtil.IsNeedTutorial(tutorial))
+		{
+			PlayTutorial(tutorial, tutorialName);
+		}
+	}
+
+	/// <summary>
 	/// 売却の選択を消し、売却メニューと切替ボタンの文字を出してリストを作り直す.
 	/// </summary>
 	protected void ResetSell(bool sell)

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using DrariLia;
 using LantaTec;
@@ -94,6 +95,37 @@ public abstract class FormationListControllerBase : AppWindowBase
 			SortList();
 		}
 		ShowSortType();
+	}
+
+	/// <summary>
+	/// 通信: 入力を止めて送る.
+	/// </summary>
+	protected static void RequestLocked(HttpRequest request, RequestData_Base data, Action<HttpMsgPackRequest> callback)
+	{
+		FormationScene scene = SceneBase.Instance as FormationScene;
+		scene.LockInput();
+
+		HttpRequestManager.Request(request, data, callback);
+	}
+
+	/// <summary>
+	/// 応答: 入力を戻し、成功ならその応答データを返す (失敗なら null).
+	/// </summary>
+	protected static TData GetResponse<TData>(HttpMsgPackRequest response) where TData : ResponseData_Base, new()
+	{
+		FormationScene scene = SceneBase.Instance as FormationScene;
+		scene.UnLockInput();
+
+		if (!response.isSuccess)
+		{
+			return null;
+		}
+		TData data = response.GetResponseData<TData>();
+		if (data == null || !data.isSuccess)
+		{
+			return null;
+		}
+		return data;
 	}
 
 	/// <summary>

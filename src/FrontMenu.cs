@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using DrariLia;
 using LantaTec;
@@ -96,33 +97,7 @@ public class FrontMenu : CMNBehaviour<FrontMenu>
 			return;
 		}
 		HeaderController header = instance.m_Header;
-		if (isCaption || isUserInfo)
-		{
-			header.Enable();
-		}
-
-		if (isCaption)
-		{
-			header.EnableCaption();
-		}
-		else
-		{
-			header.DisableCaption();
-		}
-
-		if (isUserInfo)
-		{
-			header.EnableUserInfo();
-		}
-		else
-		{
-			header.DisableUserInfo();
-		}
-
-		if (!isCaption && !isUserInfo)
-		{
-			header.Disable();
-		}
+		SwitchDisplay(isCaption, isUserInfo, header.Enable, header.Disable, header.EnableCaption, header.DisableCaption, header.EnableUserInfo, header.DisableUserInfo);
 	}
 
 	/// <summary>
@@ -145,33 +120,7 @@ public class FrontMenu : CMNBehaviour<FrontMenu>
 			return;
 		}
 		FooterController footer = instance.m_Footer;
-		if (isMenu || isTelop)
-		{
-			footer.Enable();
-		}
-
-		if (isMenu)
-		{
-			footer.EnableMenu();
-		}
-		else
-		{
-			footer.DisableMenu();
-		}
-
-		if (isTelop)
-		{
-			footer.EnableTelop();
-		}
-		else
-		{
-			footer.DisableTelop();
-		}
-
-		if (!isMenu && !isTelop)
-		{
-			footer.Disable();
-		}
+		SwitchDisplay(isMenu, isTelop, footer.Enable, footer.Disable, footer.EnableMenu, footer.DisableMenu, footer.EnableTelop, footer.DisableTelop);
 	}
 
 	/// <summary>
@@ -180,6 +129,23 @@ public class FrontMenu : CMNBehaviour<FrontMenu>
 	public static void SwitchDisplayFooter(bool isDisp)
 	{
 		SwitchDisplayFooter(isDisp, isDisp);
+	}
+
+	/// <summary>
+	/// ヘッダー・フッターの二つの部分を出し分ける. 出す部分があれば先に全体を出し、どちらも出さなければ後で全体を隠す.
+	/// </summary>
+	private static void SwitchDisplay(bool isFirst, bool isSecond, Action enable, Action disable, Action enableFirst, Action disableFirst, Action enableSecond, Action disableSecond)
+	{
+		if (isFirst || isSecond)
+		{
+			enable();
+		}
+		(isFirst ? enableFirst : disableFirst)();
+		(isSecond ? enableSecond : disableSecond)();
+		if (!isFirst && !isSecond)
+		{
+			disable();
+		}
 	}
 
 	/// <summary>

@@ -46,19 +46,7 @@ public class PanzerCatalogController : FormationCatalogControllerBase<PanzerData
 	/// <param name="ctrlParam">制御パラメータ.</param>
 	public void SetData(FormationScene.FormationServerData serverData, FormationScene.FormationCtrlParam ctrlParam)
 	{
-		SettingMenu();
-
-		m_ServerData = serverData;
-		m_CtrlParam = ctrlParam;
-
-		ChangeSellMode(false);
-
-		ShowSortType();
-
-		if (AppUtil.IsNeedTutorial(TutorialType.PANZER_LIST))
-		{
-			PlayTutorial(TutorialType.PANZER_LIST, TutorialName.PANZER_LIST);
-		}
+		SetData(serverData, ctrlParam, TutorialType.PANZER_LIST, TutorialName.PANZER_LIST);
 	}
 
 	protected override void ChangeSellMode(bool sell)
@@ -143,16 +131,9 @@ public class PanzerCatalogController : FormationCatalogControllerBase<PanzerData
 	/// </summary>
 	protected override void RequestSell()
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.LockInput();
-
 		RequestData_FormationSellPanzer data = new RequestData_FormationSellPanzer();
-		data.tankIDArray = new int[m_SellList.Count];
-		for (int i = 0; i < m_SellList.Count; i++)
-		{
-			data.tankIDArray[i] = m_SellList[i].tank_id;
-		}
-		HttpRequestManager.Request(HttpRequestDefine.FORMATION_SELL_PANZER, data, ResponseSell);
+		data.tankIDArray = m_SellList.ConvertAll(x => x.tank_id).ToArray();
+		RequestLocked(HttpRequestDefine.FORMATION_SELL_PANZER, data, ResponseSell);
 	}
 
 	/// <summary>
@@ -160,15 +141,8 @@ public class PanzerCatalogController : FormationCatalogControllerBase<PanzerData
 	/// </summary>
 	private void ResponseSell(HttpMsgPackRequest response)
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.UnLockInput();
-
-		if (!response.isSuccess)
-		{
-			return;
-		}
-		ResponseData_FormationSellPanzer data = response.GetResponseData<ResponseData_FormationSellPanzer>();
-		if (data == null || !data.isSuccess)
+		ResponseData_FormationSellPanzer data = GetResponse<ResponseData_FormationSellPanzer>(response);
+		if (data == null)
 		{
 			return;
 		}

@@ -50,19 +50,7 @@ public class PanzerPartsCatalogController : FormationCatalogControllerBase<Panze
 	/// <param name="ctrlParam">制御パラメータ.</param>
 	public void SetData(FormationScene.FormationServerData serverData, FormationScene.FormationCtrlParam ctrlParam)
 	{
-		SettingMenu();
-
-		m_ServerData = serverData;
-		m_CtrlParam = ctrlParam;
-
-		ChangeSellMode(false);
-
-		ShowSortType();
-
-		if (AppUtil.IsNeedTutorial(TutorialType.PANZER_PARTS_LIST))
-		{
-			PlayTutorial(TutorialType.PANZER_PARTS_LIST, TutorialName.PANZER_PARTS_LIST);
-		}
+		SetData(serverData, ctrlParam, TutorialType.PANZER_PARTS_LIST, TutorialName.PANZER_PARTS_LIST);
 	}
 
 	protected override void ChangeSellMode(bool sell)
@@ -148,16 +136,9 @@ public class PanzerPartsCatalogController : FormationCatalogControllerBase<Panze
 	/// </summary>
 	protected override void RequestSell()
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.LockInput();
-
 		RequestData_FormationSellParts data = new RequestData_FormationSellParts();
-		data.partsIDArray = new int[m_SellList.Count];
-		for (int i = 0; i < m_SellList.Count; i++)
-		{
-			data.partsIDArray[i] = m_SellList[i].parts_id;
-		}
-		HttpRequestManager.Request(HttpRequestDefine.FORMATION_SELL_PARTS, data, ResponseSell);
+		data.partsIDArray = m_SellList.ConvertAll(x => x.parts_id).ToArray();
+		RequestLocked(HttpRequestDefine.FORMATION_SELL_PARTS, data, ResponseSell);
 	}
 
 	/// <summary>
@@ -165,15 +146,8 @@ public class PanzerPartsCatalogController : FormationCatalogControllerBase<Panze
 	/// </summary>
 	private void ResponseSell(HttpMsgPackRequest response)
 	{
-		FormationScene scene = SceneBase.Instance as FormationScene;
-		scene.UnLockInput();
-
-		if (!response.isSuccess)
-		{
-			return;
-		}
-		ResponseData_FormationSellParts data = response.GetResponseData<ResponseData_FormationSellParts>();
-		if (data == null || !data.isSuccess)
+		ResponseData_FormationSellParts data = GetResponse<ResponseData_FormationSellParts>(response);
+		if (data == null)
 		{
 			return;
 		}

@@ -63,22 +63,22 @@ namespace DrariLia
 			{
 				m_LabelCost.SafeText(string.Empty);
 				m_LabelCondition.SafeText(string.Empty);
-				SetTeams(null, pveCheck, stage);
+				SetTeams(m_TeamInfoTemplate, m_TeamInfos, null, pveCheck, stage);
 				return;
 			}
 
 			m_LabelCost.SafeText(costLimit > 0 ? platoon.Cost + "/" + costLimit : platoon.Cost.ToString());
 			m_LabelCondition.SafeText(StageSelectUtil.GetPlatoonSelectConditionText(platoon, pveCheck, stage, costLimit));
-			SetTeams(platoon, pveCheck, stage);
+			SetTeams(m_TeamInfoTemplate, m_TeamInfos, platoon, pveCheck, stage);
 		}
 
 		/// <summary>
-		/// チームの表示を小隊のチームの数だけ用意して設定する (余りは隠す).
+		/// チームの表示を小隊のチームの数だけ雛形から用意して設定する (前に作った表示は使い回し、余りは隠す).
 		/// </summary>
-		private void SetTeams(PlatoonData platoon, bool pveCheck, StageData stage)
+		public static void SetTeams(CmnPlatoonSelectTeamInfo template, List<CmnPlatoonSelectTeamInfo> infos, PlatoonData platoon, bool pveCheck, StageData stage)
 		{
 			int count = 0;
-			if (platoon != null && platoon.teamArray != null && m_TeamInfoTemplate != null)
+			if (platoon != null && platoon.teamArray != null && template != null)
 			{
 				foreach (TeamData team in platoon.teamArray)
 				{
@@ -86,21 +86,21 @@ namespace DrariLia
 					{
 						continue;
 					}
-					if (m_TeamInfos.Count <= count)
+					if (infos.Count <= count)
 					{
-						GameObject obj = CMNUtil.InstantiatePrefub(m_TeamInfoTemplate.gameObject, "Team" + team.No, m_TeamInfoTemplate.transform.parent);
-						m_TeamInfos.Add(obj.GetComponent<CmnPlatoonSelectTeamInfo>());
+						GameObject obj = CMNUtil.InstantiatePrefub(template.gameObject, "Team" + team.No, template.transform.parent);
+						infos.Add(obj.GetComponent<CmnPlatoonSelectTeamInfo>());
 					}
-					CmnPlatoonSelectTeamInfo info = m_TeamInfos[count++];
+					CmnPlatoonSelectTeamInfo info = infos[count++];
 					info.gameObject.name = "Team" + team.No;
 					info.gameObject.SetActive(true);
 					info.m_TeamNum = team.No;
 					info.SetData(team, pveCheck, stage, team.IsLeader);
 				}
 			}
-			for (int i = count; i < m_TeamInfos.Count; i++)
+			for (int i = count; i < infos.Count; i++)
 			{
-				m_TeamInfos[i].gameObject.SetActive(false);
+				infos[i].gameObject.SetActive(false);
 			}
 		}
 

@@ -201,42 +201,17 @@ namespace DrariLia
 			}
 
 			bool pveCheck = m_Type == EType.ePvE;
-			int count = 0;
 			if (platoon != null)
 			{
 				m_LabelCost.SafeText(m_CostLimit > 0 ? platoon.Cost + "/" + m_CostLimit : platoon.Cost.ToString());
 				m_LabelCondition.SafeText(StageSelectUtil.GetPlatoonSelectConditionText(platoon, pveCheck, m_Stage, m_CostLimit));
-
-				if (platoon.teamArray != null && m_TeamInfoTemplate != null)
-				{
-					foreach (TeamData team in platoon.teamArray)
-					{
-						if (team == null)
-						{
-							continue;
-						}
-						if (m_TeamInfos.Count <= count)
-						{
-							GameObject obj = CMNUtil.InstantiatePrefub(m_TeamInfoTemplate.gameObject, "Team" + team.No, m_TeamInfoTemplate.transform.parent);
-							m_TeamInfos.Add(obj.GetComponent<CmnPlatoonSelectTeamInfo>());
-						}
-						CmnPlatoonSelectTeamInfo info = m_TeamInfos[count++];
-						info.gameObject.name = "Team" + team.No;
-						info.gameObject.SetActive(true);
-						info.m_TeamNum = team.No;
-						info.SetData(team, pveCheck, m_Stage, team.IsLeader);
-					}
-				}
 			}
 			else
 			{
 				m_LabelCost.SafeText(string.Empty);
 				m_LabelCondition.SafeText(string.Empty);
 			}
-			for (int i = count; i < m_TeamInfos.Count; i++)
-			{
-				m_TeamInfos[i].gameObject.SetActive(false);
-			}
+			CmnPlatoonInfo.SetTeams(m_TeamInfoTemplate, m_TeamInfos, platoon, pveCheck, m_Stage);
 
 			// 出撃できない小隊は決定できない
 			if (ButtonDecide != null)

@@ -170,28 +170,45 @@ public static class FormationRoutes
 		return new ResponseData_FormationUpdate();
 	}
 
+	/// <summary>
+	/// 売却: the things of the ids (found by find) are sold when there are some and each can be (check gives 0,
+	/// else the failure's code); the sum of their prices is added to the money. Gives the failure's code, or 0.
+	/// </summary>
+	private static int Sell<T>(ServerAccount account, int[] ids, int emptyError, Func<int, T> find, Func<T, int> check, Func<T, int> price, out int total)
+	{
+		total = 0;
+		if (ids == null || ids.Length == 0)
+		{
+			return emptyError;
+		}
+		foreach (int id in ids)
+		{
+			T thing = find(id);
+			int error = check(thing);
+			if (error != 0)
+			{
+				return error;
+			}
+			total += price(thing);
+		}
+		account.GameMoney += total;
+		return 0;
+	}
+
 	private static ResponseData_Base SellChara(ServerCall call, RequestData_FormationSellChara request)
 	{
 		ServerAccount account = call.Account;
-		if (request.cardIDArray == null || request.cardIDArray.Length == 0)
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_CARD_ID_EMPTY);
-		}
-		int price = 0;
-		foreach (int cardId in request.cardIDArray)
-		{
-			ServerAccount.Card card = account.FindCard(cardId);
-			int error = (card == null) ? HttpResponseDefine.CODE_FAILED_CARD_DATA_NOTFOUND
+		int price;
+		int error = Sell(account, request.cardIDArray, HttpResponseDefine.CODE_FAILED_CARD_ID_EMPTY, account.FindCard,
+			card => (card == null) ? HttpResponseDefine.CODE_FAILED_CARD_DATA_NOTFOUND
 				: card.protect ? HttpResponseDefine.CODE_FAILED_CARD_PROTECTED
-				: InPlatoon(account, cardId, 0) ? HttpResponseDefine.CODE_FAILED_CARD_SELL_FORMEDCARD : 0;
-			if (error != 0)
-			{
-				return ServerCall.Fail(error);
-			}
-			price += CHARA_SELL_PRICE * ServerCatalogue.FindChara(card.item_id).rarity;
+				: InPlatoon(account, card.card_id, 0) ? HttpResponseDefine.CODE_FAILED_CARD_SELL_FORMEDCARD : 0,
+			card => CHARA_SELL_PRICE * ServerCatalogue.FindChara(card.item_id).rarity, out price);
+		if (error != 0)
+		{
+			return ServerCall.Fail(error);
 		}
 		account.Cards.RemoveAll(c => Array.IndexOf(request.cardIDArray, c.card_id) >= 0);
-		account.GameMoney += price;
 		ResponseData_FormationSellChara response = new ResponseData_FormationSellChara();
 		response.cardIDArray = request.cardIDArray;
 		response.sell_price = price;
@@ -202,27 +219,19 @@ public static class FormationRoutes
 	private static ResponseData_Base SellPanzer(ServerCall call, RequestData_FormationSellPanzer request)
 	{
 		ServerAccount account = call.Account;
-		if (request.tankIDArray == null || request.tankIDArray.Length == 0)
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_ID_EMPTY);
-		}
-		int price = 0;
-		foreach (int tankId in request.tankIDArray)
-		{
-			ServerAccount.Tank tank = account.FindTank(tankId);
-			int error = (tank == null) ? HttpResponseDefine.CODE_FAILED_TANK_DATA_NOTFOUND
+		int price;
+		int error = Sell(account, request.tankIDArray, HttpResponseDefine.CODE_FAILED_TANK_ID_EMPTY, account.FindTank,
+			tank => (tank == null) ? HttpResponseDefine.CODE_FAILED_TANK_DATA_NOTFOUND
 				: tank.protect ? HttpResponseDefine.CODE_FAILED_TANK_PROTECTED
-				: InPlatoon(account, 0, tankId) ? HttpResponseDefine.CODE_FAILED_TANK_EQUIP_FORMEDTANK
-				: account.Garages.Exists(g => g.tank_id == tankId) ? HttpResponseDefine.CODE_FAILED_TANK_REPAIRING : 0;
-			if (error != 0)
-			{
-				return ServerCall.Fail(error);
-			}
-			price += TANK_SELL_PRICE * ServerCatalogue.FindTank(tank.item_id).rarity;
+				: InPlatoon(account, 0, tank.tank_id) ? HttpResponseDefine.CODE_FAILED_TANK_EQUIP_FORMEDTANK
+				: account.Garages.Exists(g => g.tank_id == tank.tank_id) ? HttpResponseDefine.CODE_FAILED_TANK_REPAIRING : 0,
+			tank => TANK_SELL_PRICE * ServerCatalogue.FindTank(tank.item_id).rarity, out price);
+		if (error != 0)
+		{
+			return ServerCall.Fail(error);
 		}
 		account.Tanks.RemoveAll(t => Array.IndexOf(request.tankIDArray, t.tank_id) >= 0);
 		account.Parts.ForEach(p => p.tank_id = Array.IndexOf(request.tankIDArray, p.tank_id) >= 0 ? 0 : p.tank_id);
-		account.GameMoney += price;
 		ResponseData_FormationSellPanzer response = new ResponseData_FormationSellPanzer();
 		response.tankIDArray = request.tankIDArray;
 		response.sell_price = price;
@@ -236,25 +245,17 @@ public static class FormationRoutes
 	private static ResponseData_Base SellParts(ServerCall call, RequestData_FormationSellParts request)
 	{
 		ServerAccount account = call.Account;
-		if (request.partsIDArray == null || request.partsIDArray.Length == 0)
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_ID_EMPTY);
-		}
-		int price = 0;
-		foreach (int partsId in request.partsIDArray)
-		{
-			ServerAccount.Part part = account.FindPart(partsId);
-			int error = (part == null) ? HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND
+		int price;
+		int error = Sell(account, request.partsIDArray, HttpResponseDefine.CODE_FAILED_TANK_PARTS_ID_EMPTY, account.FindPart,
+			part => (part == null) ? HttpResponseDefine.CODE_FAILED_TANK_PARTS_DATA_NOTFOUND
 				: part.protect ? HttpResponseDefine.CODE_FAILED_TANK_PARTS_PROTECTED
-				: part.tank_id != 0 ? HttpResponseDefine.CODE_FAILED_TANK_SELL_FORMEDTANKPARTS : 0;
-			if (error != 0)
-			{
-				return ServerCall.Fail(error);
-			}
-			price += PARTS_SELL_PRICE * ServerCatalogue.FindPartsModel(part.item_id).rarity;
+				: part.tank_id != 0 ? HttpResponseDefine.CODE_FAILED_TANK_SELL_FORMEDTANKPARTS : 0,
+			part => PARTS_SELL_PRICE * ServerCatalogue.FindPartsModel(part.item_id).rarity, out price);
+		if (error != 0)
+		{
+			return ServerCall.Fail(error);
 		}
 		account.Parts.RemoveAll(p => Array.IndexOf(request.partsIDArray, p.parts_id) >= 0);
-		account.GameMoney += price;
 		ResponseData_FormationSellParts response = new ResponseData_FormationSellParts();
 		response.partsIDArray = request.partsIDArray;
 		response.sell_price = price;
@@ -358,16 +359,11 @@ public static class FormationRoutes
 	private static ResponseData_Base BuyGarage(ServerCall call, RequestData_FormationBuyGarage request)
 	{
 		ServerAccount account = call.Account;
-		if (account.RepairSlotMax >= ShopRoutes.REPAIR_SLOT_MAX)
+		int error = ShopRoutes.ExtendGarage(account);
+		if (error != 0)
 		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_REPAIRSLOT_MAX);
+			return ServerCall.Fail(error);
 		}
-		if (!account.PayStones(ShopRoutes.EXTEND_PRICE))
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE);
-		}
-		account.RepairSlotMax++;
-		account.RepairExtendCount++;
 		ResponseData_FormationBuyGarage response = new ResponseData_FormationBuyGarage();
 		response.slot_no = account.RepairSlotMax;
 		response.price = ShopRoutes.EXTEND_PRICE;
@@ -858,15 +854,7 @@ public static class FormationRoutes
 
 	private static void FillFrame(PanzerFrameData data, ServerCatalogue.TankMaster master)
 	{
-		ItemData item = ServerCatalogue.Item(master.item_id, 1);
-		data.item_id = item.item_id;
-		data.category = item.category;
-		data.rarity = item.rarity;
-		data.name = item.name;
-		data.short_name = item.short_name;
-		data.num = 1;
-		data.resource = item.resource;
-		data.resource_type = item.resource_type;
+		ServerCatalogue.CopyItem(ServerCatalogue.Item(master.item_id, 1), data);
 		data.model_id = master.item_id;
 		data.model_resource = master.resource;
 		data.classification = master.classification;
@@ -898,15 +886,7 @@ public static class FormationRoutes
 
 	private static void FillAlbum(AlbumCharaData data, ServerCatalogue.CharaMaster master, bool registered)
 	{
-		ItemData item = ServerCatalogue.Item(master.item_id, 1);
-		data.item_id = item.item_id;
-		data.category = item.category;
-		data.rarity = item.rarity;
-		data.name = item.name;
-		data.short_name = item.short_name;
-		data.num = 1;
-		data.resource = item.resource;
-		data.resource_type = item.resource_type;
+		ServerCatalogue.CopyItem(ServerCatalogue.Item(master.item_id, 1), data);
 		data.character_id = master.item_id;
 		data.level = 1;
 		data.voice_resource = string.Empty;

@@ -119,14 +119,7 @@ public static class MypageRoutes
 				: (day % 2 == 0) ? ServerCatalogue.Item(ServerCatalogue.ITEM_FREE_STONE, 1)
 				: ServerCatalogue.Item(ServerCatalogue.ITEM_GAME_MONEY, 500 * day);
 			LoginRewardData reward = new LoginRewardData();
-			reward.item_id = item.item_id;
-			reward.category = item.category;
-			reward.rarity = item.rarity;
-			reward.name = item.name;
-			reward.short_name = item.short_name;
-			reward.num = item.num;
-			reward.resource = item.resource;
-			reward.resource_type = item.resource_type;
+			ServerCatalogue.CopyItem(item, reward);
 			reward.subject = "ログインボーナス " + day + "日目";
 			reward.body = "ログインボーナスです。";
 			reward.valid_days = 30;

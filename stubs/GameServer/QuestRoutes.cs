@@ -426,14 +426,7 @@ public static class QuestRoutes
 		ItemData item = ServerCatalogue.Item(ServerCatalogue.ITEM_BOND, rarity);
 		account.Give(item.item_id, item.num);
 		DropItemData drop = new DropItemData();
-		drop.item_id = item.item_id;
-		drop.category = item.category;
-		drop.rarity = item.rarity;
-		drop.name = item.name;
-		drop.short_name = item.short_name;
-		drop.num = item.num;
-		drop.resource = item.resource;
-		drop.resource_type = item.resource_type;
+		ServerCatalogue.CopyItem(item, drop);
 		drop.container_rarity = rarity;
 		return drop;
 	}

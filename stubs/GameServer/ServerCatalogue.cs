@@ -262,6 +262,21 @@ public static class ServerCatalogue
 		return item;
 	}
 
+	/// <summary>
+	/// Copies an item's fields into data that is an item (an attachment, a drop, a reward, a frame…).
+	/// </summary>
+	public static void CopyItem(ItemData item, ItemData data)
+	{
+		data.item_id = item.item_id;
+		data.category = item.category;
+		data.rarity = item.rarity;
+		data.name = item.name;
+		data.short_name = item.short_name;
+		data.num = item.num;
+		data.resource = item.resource;
+		data.resource_type = item.resource_type;
+	}
+
 	private static ItemData NewItem(int itemId, ItemCategory category, string name, string resource)
 	{
 		ItemData item = new ItemData();

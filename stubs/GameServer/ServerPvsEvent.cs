@@ -208,7 +208,9 @@ public class ServerPvsEvent
 		for (int rank = data.before_user_data.event_rank + 1; rank <= data.after_user_data.event_rank; rank++)
 		{
 			ItemData item = ServerCatalogue.Item(Grades[rank - 1].item_id, Grades[rank - 1].num);
-			rewards.Add(new GradeRewardData { event_rank = rank, item_id = item.item_id, category = item.category, rarity = item.rarity, name = item.name, short_name = item.short_name, num = item.num, resource = item.resource, resource_type = item.resource_type });
+			GradeRewardData reward = new GradeRewardData { event_rank = rank };
+			ServerCatalogue.CopyItem(item, reward);
+			rewards.Add(reward);
 		}
 		data.grade_reward = rewards.ToArray();
 		return data;

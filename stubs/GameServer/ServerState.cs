@@ -193,14 +193,7 @@ public class ServerState
 		mail.valid_to = UnixTime(Now.AddDays(mail.valid_days));
 		mail.receive_limit_text = Now.AddDays(mail.valid_days).ToString("yyyy/MM/dd");
 		PresentAttachmentData attachment = new PresentAttachmentData();
-		attachment.item_id = item.item_id;
-		attachment.category = item.category;
-		attachment.rarity = item.rarity;
-		attachment.name = item.name;
-		attachment.short_name = item.short_name;
-		attachment.num = item.num;
-		attachment.resource = item.resource;
-		attachment.resource_type = item.resource_type;
+		ServerCatalogue.CopyItem(item, attachment);
 		attachment.mail_id = mail.mail_id;
 		attachment.data_type = item.category;
 		attachment.data_id = item.item_id;

@@ -153,23 +153,45 @@ public static class ShopRoutes
 	}
 
 	/// <summary>
+	/// 拡張 (保管枠・ガレージ): unless at its limit, the stones are paid and the slots added, and the
+	/// extension counted. Gives the failure's code, or 0.
+	/// </summary>
+	private static int Extend(ServerAccount account, bool atLimit, int limitError, ref int max, int slots, ref int count)
+	{
+		if (atLimit)
+		{
+			return limitError;
+		}
+		if (!account.PayStones(EXTEND_PRICE))
+		{
+			return HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE;
+		}
+		max += slots;
+		count++;
+		return 0;
+	}
+
+	/// <summary>
+	/// ガレージ (修理枠) を一つ増やす: shop/ExtendTankRepairSlot and formation/BuyGarage.
+	/// </summary>
+	public static int ExtendGarage(ServerAccount account)
+	{
+		return Extend(account, account.RepairSlotMax >= REPAIR_SLOT_MAX, HttpResponseDefine.CODE_FAILED_TANK_REPAIRSLOT_MAX, ref account.RepairSlotMax, 1, ref account.RepairExtendCount);
+	}
+
+	/// <summary>
 	/// キャラ保管枠拡張.
 	/// </summary>
 	private static ResponseData_Base ExtendCharaInventory(ServerCall call, RequestData_Base request)
 	{
 		ServerAccount account = call.Account;
-		if (account.CardExtendCount >= CARD_EXTEND_MAX)
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_CARD_INVENTORY_EXTEND_LIMIT);
-		}
-		if (!account.PayStones(EXTEND_PRICE))
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE);
-		}
 		ResponseData_ShopExtendCharaInventory response = new ResponseData_ShopExtendCharaInventory();
 		response.card_num_max_before = account.CardMax;
-		account.CardMax += CARD_EXTEND_SLOTS;
-		account.CardExtendCount++;
+		int error = Extend(account, account.CardExtendCount >= CARD_EXTEND_MAX, HttpResponseDefine.CODE_FAILED_CARD_INVENTORY_EXTEND_LIMIT, ref account.CardMax, CARD_EXTEND_SLOTS, ref account.CardExtendCount);
+		if (error != 0)
+		{
+			return ServerCall.Fail(error);
+		}
 		response.card_num_max_after = account.CardMax;
 		response.vmoney_data = account.ToVMoney();
 		return response;
@@ -181,16 +203,11 @@ public static class ShopRoutes
 	private static ResponseData_Base ExtendTankRepairSlot(ServerCall call, RequestData_ShopExtendTankRepairSlot request)
 	{
 		ServerAccount account = call.Account;
-		if (account.RepairSlotMax >= REPAIR_SLOT_MAX)
+		int error = ExtendGarage(account);
+		if (error != 0)
 		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_REPAIRSLOT_MAX);
+			return ServerCall.Fail(error);
 		}
-		if (!account.PayStones(EXTEND_PRICE))
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE);
-		}
-		account.RepairSlotMax++;
-		account.RepairExtendCount++;
 		ResponseData_ShopExtendTankRepairSlot response = new ResponseData_ShopExtendTankRepairSlot();
 		response.tank_repair_num_max = account.RepairSlotMax;
 		response.tank_repair_extend_vmoney_value = EXTEND_PRICE;
@@ -356,18 +373,13 @@ public static class ShopRoutes
 	private static ResponseData_Base ExtendTankInventory(ServerCall call, RequestData_ShopExtendTankInventory request)
 	{
 		ServerAccount account = call.Account;
-		if (account.TankExtendCount >= TANK_EXTEND_MAX)
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_INVENTORY_EXTEND_LIMIT);
-		}
-		if (!account.PayStones(EXTEND_PRICE))
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE);
-		}
 		ResponseData_ShopExtendTankInventory response = new ResponseData_ShopExtendTankInventory();
 		response.tank_num_max_before = account.TankMax;
-		account.TankMax += TANK_EXTEND_SLOTS;
-		account.TankExtendCount++;
+		int error = Extend(account, account.TankExtendCount >= TANK_EXTEND_MAX, HttpResponseDefine.CODE_FAILED_TANK_INVENTORY_EXTEND_LIMIT, ref account.TankMax, TANK_EXTEND_SLOTS, ref account.TankExtendCount);
+		if (error != 0)
+		{
+			return ServerCall.Fail(error);
+		}
 		response.tank_num_max_after = account.TankMax;
 		response.vmoney_data = account.ToVMoney();
 		return response;
@@ -376,18 +388,13 @@ public static class ShopRoutes
 	private static ResponseData_Base ExtendTankPartsInventory(ServerCall call, RequestData_ShopExtendTankPartsInventory request)
 	{
 		ServerAccount account = call.Account;
-		if (account.PartsExtendCount >= TANK_EXTEND_MAX)
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_TANK_PARTS_INVENTORY_EXTEND_LIMIT);
-		}
-		if (!account.PayStones(EXTEND_PRICE))
-		{
-			return ServerCall.Fail(HttpResponseDefine.CODE_FAILED_VMONEY_SHORTAGE);
-		}
 		ResponseData_ShopExtendTankPartsInventory response = new ResponseData_ShopExtendTankPartsInventory();
 		response.parts_num_max_before = account.PartsMax;
-		account.PartsMax += TANK_EXTEND_SLOTS;
-		account.PartsExtendCount++;
+		int error = Extend(account, account.PartsExtendCount >= TANK_EXTEND_MAX, HttpResponseDefine.CODE_FAILED_TANK_PARTS_INVENTORY_EXTEND_LIMIT, ref account.PartsMax, TANK_EXTEND_SLOTS, ref account.PartsExtendCount);
+		if (error != 0)
+		{
+			return ServerCall.Fail(error);
+		}
 		response.parts_num_max_after = account.PartsMax;
 		response.vmoney_data = account.ToVMoney();
 		return response;
