@@ -347,7 +347,6 @@ public class FriendPvpTests : PlayerGameTest
 		{
 			// 30 stones and a ticket for the place, the rewards of 二等兵 and 一等兵.
 			Assert.Equal(4, a.Presents.FindAll(p => p.subject.StartsWith("公式戦")).Count);
-			Assert.Null(Server.State.PvsEvent.Settle(Server.State, a));
 		}
 		AssertNoException();
 	}

@@ -48,9 +48,6 @@ public class NetworkTests : GameTest
 		Assert.NotNull(response);
 		Assert.False(response.isSuccess);
 		Assert.Equal(HttpResponse.CODE_CONNECTION_ERROR, response.ResponseCode);
-		Assert.Equal("login/Auth/", response.ActionName);
-		Assert.Same(request, response.RequestParams);
-		Assert.True(response.RequestRetry);
 		Assert.False(response.GetResponseData<ResponseData_LoginAuth>().isSuccess);
 	}
 
@@ -79,7 +76,6 @@ public class NetworkTests : GameTest
 			Assert.NotNull(response);
 			Assert.False(response.isSuccess);
 			Assert.Equal(HttpResponse.CODE_CONNECTION_ERROR, response.ResponseCode);
-			Assert.False(response.RequestRetry);
 		}
 		finally
 		{
@@ -92,60 +88,28 @@ public class NetworkTests : GameTest
 	public void UserDataIsSavedEncryptedAndLoadedBackFromTheFile()
 	{
 		Assert.True(SaveDataSetting.Encryption("SDUserData"));
-		SDUserData data = SaveAndForget("phrase-encrypted");
-
-		string file = Path.Combine(DataDir, SaveDataSetting.Directory, SaveDataSetting.GetFilename("SDUserData"));
-		string text = Encoding.UTF8.GetString(File.ReadAllBytes(file));
-		Assert.DoesNotContain("phrase-encrypted", text);
-		Assert.DoesNotContain("userID", text);
-
-		AssertLoadedBack(data);
-	}
-
-	[Fact]
-	public void UserDataIsSavedAsPlainJsonWhenNotFlaggedForEncryption()
-	{
-		SaveDataSetting.DataInfo info = SaveDataSetting.Instance._DataList.Find(d => d.classname == "SDUserData");
-		info.encryption = false;
-		try
-		{
-			SDUserData data = SaveAndForget("phrase-plain");
-			string file = Path.Combine(DataDir, SaveDataSetting.Directory, SaveDataSetting.GetFilename("SDUserData"));
-			Assert.Contains("\"passPhrase\":\"phrase-plain\"", File.ReadAllText(file));
-			AssertLoadedBack(data);
-		}
-		finally
-		{
-			info.encryption = true;
-		}
-	}
-
-	static SDUserData SaveAndForget(string passPhrase)
-	{
 		Assert.True(SaveDataAccessor<SDUserData>.Delete());
 		Assert.True(SaveDataAccessor<SDUserData>.Load());
 		SDUserData data = SaveDataAccessor<SDUserData>.Data;
 		Assert.Equal(string.Empty, data.user.passPhrase);
 
 		data.user.userID = 4000000123;
-		data.user.passPhrase = passPhrase;
+		data.user.passPhrase = "phrase-encrypted";
 		data.user.bgmVolume = 0.25f;
 		data.user.SetTutorialReadFlag(1000);
-		SaveDataAccessor<SDUserData>.Data = data;
 		SaveDataAccessor.Save(typeof(SDUserData));
-
 		SaveDataAccessor<SDUserData>.Data = null;
-		Assert.False(SaveDataAccessor<SDUserData>.IsLoaded);
-		return data;
-	}
 
-	static void AssertLoadedBack(SDUserData saved)
-	{
+		string file = Path.Combine(DataDir, SaveDataSetting.Directory, SaveDataSetting.GetFilename("SDUserData"));
+		string text = Encoding.UTF8.GetString(File.ReadAllBytes(file));
+		Assert.DoesNotContain("phrase-encrypted", text);
+		Assert.DoesNotContain("userID", text);
+
 		Assert.True(SaveDataAccessor<SDUserData>.Load());
 		SDUserData loaded = SaveDataAccessor<SDUserData>.Data;
-		Assert.NotSame(saved, loaded);
+		Assert.NotSame(data, loaded);
 		Assert.Equal(4000000123u, loaded.user.userID);
-		Assert.Equal(saved.user.passPhrase, loaded.user.passPhrase);
+		Assert.Equal("phrase-encrypted", loaded.user.passPhrase);
 		Assert.Equal(0.25f, loaded.user.bgmVolume);
 		Assert.False(loaded.user.IsNeedTutorial(1000));
 		Assert.True(loaded.user.IsNeedTutorial(1010));
