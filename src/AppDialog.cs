@@ -69,32 +69,32 @@ public class AppDialog : WindowBase
 	/// </summary>
 	public const string PREFAB_PATH = "Prefabs/Common/CmnDialog";
 
-	// 子オブジェクトはフィールド名と同じ名前 (ボタンは ButtonYes / ButtonNo / ButtonOk / ButtonClose).
+	// 子オブジェクトはフィールド名と同じ名前 (ボタンは m_ButtonYes / m_ButtonNo / m_ButtonOk / m_ButtonClose).
 	[SerializeField, DisplayName("タイトル")]
-	private UILabel LabelTitle = null;
+	private UILabel m_LabelTitle = null;
 	[SerializeField, DisplayName("本文")]
-	private UILabel LabelMessage = null;
+	private UILabel m_LabelMessage = null;
 	[SerializeField, DisplayName("本文2")]
-	private UILabel LabelMessage2 = null;
+	private UILabel m_LabelMessage2 = null;
 	[SerializeField, DisplayName("注意文")]
-	private UILabel LabelNotice = null;
+	private UILabel m_LabelNotice = null;
 	[SerializeField, DisplayName("差し込み位置")]
-	private GameObject AttachPoint = null;
+	private GameObject m_AttachPoint = null;
 
 	[SerializeField, DisplayName("はいボタン"), BeginGroup("ボタン")]
-	private UIButton ButtonYes = null;
+	private UIButton m_ButtonYes = null;
 	[SerializeField, DisplayName("はいボタンの文字")]
-	private UILabel LabelYes = null;
+	private UILabel m_LabelYes = null;
 	[SerializeField, DisplayName("いいえボタン")]
-	private UIButton ButtonNo = null;
+	private UIButton m_ButtonNo = null;
 	[SerializeField, DisplayName("いいえボタンの文字")]
-	private UILabel LabelNo = null;
+	private UILabel m_LabelNo = null;
 	[SerializeField, DisplayName("OKボタン")]
-	private UIButton ButtonOk = null;
+	private UIButton m_ButtonOk = null;
 	[SerializeField, DisplayName("OKボタンの文字")]
-	private UILabel LabelOk = null;
+	private UILabel m_LabelOk = null;
 	[SerializeField, DisplayName("閉じるボタン"), EndGroup]
-	private UIButton ButtonClose = null;
+	private UIButton m_ButtonClose = null;
 
 	private EDialogType m_Type = EDialogType.eOk;
 	private Transform m_Attach = null;						// 差し込んだ表示物
@@ -117,7 +117,7 @@ public class AppDialog : WindowBase
 	/// </summary>
 	public string Message2
 	{
-		set { SetLine(LabelMessage2, value); }
+		set { SetLine(m_LabelMessage2, value); }
 	}
 
 	#endregion
@@ -152,10 +152,10 @@ public class AppDialog : WindowBase
 	{
 		base.Awake();
 
-		UIButtonExtension.AddClick(ButtonYes, OnClickYes);
-		UIButtonExtension.AddClick(ButtonNo, OnClickNo);
-		UIButtonExtension.AddClick(ButtonOk, OnClickOk);
-		UIButtonExtension.AddClick(ButtonClose, OnClickClose);
+		UIButtonExtension.AddClick(m_ButtonYes, OnClickYes);
+		UIButtonExtension.AddClick(m_ButtonNo, OnClickNo);
+		UIButtonExtension.AddClick(m_ButtonOk, OnClickOk);
+		UIButtonExtension.AddClick(m_ButtonClose, OnClickClose);
 	}
 
 	/// <summary>
@@ -180,10 +180,10 @@ public class AppDialog : WindowBase
 	{
 		m_Type = type;
 		bool yesNo = type == EDialogType.eYesNo || type == EDialogType.eYesNoClose;
-		ShowButton(ButtonYes, LabelYes, yesNo);
-		ShowButton(ButtonNo, LabelNo, yesNo);
-		ShowButton(ButtonOk, LabelOk, type == EDialogType.eOk);
-		ShowButton(ButtonClose, null, type == EDialogType.eYesNoClose);
+		ShowButton(m_ButtonYes, m_LabelYes, yesNo);
+		ShowButton(m_ButtonNo, m_LabelNo, yesNo);
+		ShowButton(m_ButtonOk, m_LabelOk, type == EDialogType.eOk);
+		ShowButton(m_ButtonClose, null, type == EDialogType.eYesNoClose);
 	}
 
 	private static void ShowButton(UIButton button, UILabel label, bool active)
@@ -220,10 +220,10 @@ public class AppDialog : WindowBase
 	/// </summary>
 	public void SetDataNotice(string title, string message, string message2, string notice, Transform attach = null)
 	{
-		LabelTitle.SafeText(title);
-		SetLine(LabelMessage, message);
-		SetLine(LabelMessage2, message2);
-		SetLine(LabelNotice, notice);
+		m_LabelTitle.SafeText(title);
+		SetLine(m_LabelMessage, message);
+		SetLine(m_LabelMessage2, message2);
+		SetLine(m_LabelNotice, notice);
 		SetAttach(attach);
 	}
 
@@ -247,9 +247,9 @@ public class AppDialog : WindowBase
 			m_Attach.gameObject.SetActive(false);
 		}
 		m_Attach = attach;
-		if (attach != null && AttachPoint != null)
+		if (attach != null && m_AttachPoint != null)
 		{
-			attach.SetParent(AttachPoint.transform, false);
+			attach.SetParent(m_AttachPoint.transform, false);
 			attach.gameObject.SetActive(true);
 		}
 	}
@@ -262,12 +262,12 @@ public class AppDialog : WindowBase
 	{
 		if (m_Type == EDialogType.eOk)
 		{
-			SetLabel(LabelOk, yesText);
+			SetLabel(m_LabelOk, yesText);
 		}
 		else
 		{
-			SetLabel(LabelYes, yesText);
-			SetLabel(LabelNo, noText);
+			SetLabel(m_LabelYes, yesText);
+			SetLabel(m_LabelNo, noText);
 		}
 	}
 

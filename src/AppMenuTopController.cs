@@ -6,8 +6,8 @@ using LantaTec;
 
 /// <summary>
 /// アプリメニューのトップ: ユーザー名の変更、サポート (お問い合わせ用のID)、引き継ぎコードの発行、オプション (音量・プッシュ通知)、フレンド.
-/// ボタンはフィールド名の子オブジェクト (ButtonUserName / ButtonSupport / ButtonTransfer / ButtonOption / ButtonFriend)、
-/// 新しいユーザー名は InputUserName に入れる.
+/// ボタンはフィールド名の子オブジェクト (m_ButtonUserName / m_ButtonSupport / m_ButtonTransfer / m_ButtonOption / m_ButtonFriend)、
+/// 新しいユーザー名は m_InputUserName に入れる.
 /// </summary>
 public class AppMenuTopController : AppWindowBase, IWindowController
 {
@@ -23,19 +23,19 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	private const int TEXT_TRANSFER_MESSAGE = 19031;	// 別の端末のタイトル画面で入力してください
 
 	[SerializeField, DisplayName("ユーザー名")]
-	private UILabel LabelUserName = null;
+	private UILabel m_LabelUserName = null;
 	[SerializeField, DisplayName("新しいユーザー名の入力")]
-	private UIInput InputUserName = null;
+	private UIInput m_InputUserName = null;
 	[SerializeField, DisplayName("ユーザー名変更ボタン")]
-	private UIButton ButtonUserName = null;
+	private UIButton m_ButtonUserName = null;
 	[SerializeField, DisplayName("サポートボタン")]
-	private UIButton ButtonSupport = null;
+	private UIButton m_ButtonSupport = null;
 	[SerializeField, DisplayName("引き継ぎボタン")]
-	private UIButton ButtonTransfer = null;
+	private UIButton m_ButtonTransfer = null;
 	[SerializeField, DisplayName("オプションボタン")]
-	private UIButton ButtonOption = null;
+	private UIButton m_ButtonOption = null;
 	[SerializeField, DisplayName("フレンドボタン")]
-	private UIButton ButtonFriend = null;
+	private UIButton m_ButtonFriend = null;
 
 	private bool m_Busy = false;									// 通信中は押せない
 	private TransferCodePublishController m_CtrlPublish = null;
@@ -46,11 +46,11 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	{
 		base.Awake();
 
-		UIButtonExtension.AddClick(ButtonUserName, OnClickUserName);
-		UIButtonExtension.AddClick(ButtonSupport, OnClickSupport);
-		UIButtonExtension.AddClick(ButtonTransfer, OnClickTransfer);
-		UIButtonExtension.AddClick(ButtonOption, OnClickOption);
-		UIButtonExtension.AddClick(ButtonFriend, OnClickFriend);
+		UIButtonExtension.AddClick(m_ButtonUserName, OnClickUserName);
+		UIButtonExtension.AddClick(m_ButtonSupport, OnClickSupport);
+		UIButtonExtension.AddClick(m_ButtonTransfer, OnClickTransfer);
+		UIButtonExtension.AddClick(m_ButtonOption, OnClickOption);
+		UIButtonExtension.AddClick(m_ButtonFriend, OnClickFriend);
 	}
 
 	public void Enable()
@@ -75,10 +75,10 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 
 	private void ShowUserName()
 	{
-		LabelUserName.SafeText(RuntimeData.UserName);
-		if (InputUserName != null)
+		m_LabelUserName.SafeText(RuntimeData.UserName);
+		if (m_InputUserName != null)
 		{
-			InputUserName.value = RuntimeData.UserName ?? string.Empty;
+			m_InputUserName.value = RuntimeData.UserName ?? string.Empty;
 		}
 	}
 
@@ -122,11 +122,11 @@ public class AppMenuTopController : AppWindowBase, IWindowController
 	public void OnClickUserName()
 	{
 		AppMenuScene scene = SceneBase.Instance as AppMenuScene;
-		if (!CanClick(scene) || InputUserName == null)
+		if (!CanClick(scene) || m_InputUserName == null)
 		{
 			return;
 		}
-		string name = InputUserName.value;
+		string name = m_InputUserName.value;
 		if (string.IsNullOrEmpty(name) || name == RuntimeData.UserName)
 		{
 			return;

@@ -14,11 +14,11 @@ public class MypageGadget : CMNBehaviour
 	public const int BADGE_MAX = 99;
 
 	[SerializeField, DisplayName("プレゼントボタン"), BeginGroup("プレゼント")]
-	private UIButton ButtonMail = null;
+	private UIButton m_ButtonMail = null;
 	[SerializeField, DisplayName("プレゼントのバッジ"), EndGroup]
 	private Badge m_BadgeBox = null;
 	[SerializeField, DisplayName("お知らせボタン"), BeginGroup("お知らせ")]
-	private UIButton ButtonInfo = null;
+	private UIButton m_ButtonInfo = null;
 	[SerializeField, DisplayName("お知らせのバッジ"), EndGroup]
 	private Badge m_BadgeInfo = null;
 
@@ -48,13 +48,13 @@ public class MypageGadget : CMNBehaviour
 
 	void Awake()
 	{
-		if (ButtonMail != null)
+		if (m_ButtonMail != null)
 		{
-			EventDelegate.Add(ButtonMail.onClick, new EventDelegate(OnClickButtonMail));
+			EventDelegate.Add(m_ButtonMail.onClick, new EventDelegate(OnClickButtonMail));
 		}
-		if (ButtonInfo != null)
+		if (m_ButtonInfo != null)
 		{
-			EventDelegate.Add(ButtonInfo.onClick, new EventDelegate(OnClickButtonInfo));
+			EventDelegate.Add(m_ButtonInfo.onClick, new EventDelegate(OnClickButtonInfo));
 		}
 	}
 

@@ -5,7 +5,7 @@ using DrariLia;
 /// <summary>
 /// タイトルトップ: タップでゲームを始める (起動シーンへ).
 /// 引き継ぎコードの発行 (今の端末のデータを移すためのコード) と入力 (別の端末のデータをこの端末へ移す) の窓口も持つ.
-/// ボタンはフィールド名の子オブジェクト (ButtonStart / ButtonTransferPublish / ButtonTransferInput).
+/// ボタンはフィールド名の子オブジェクト (m_ButtonStart / m_ButtonTransferPublish / m_ButtonTransferInput).
 /// </summary>
 public class TitleTopController : AppWindowBase, IWindowController
 {
@@ -33,15 +33,15 @@ public class TitleTopController : AppWindowBase, IWindowController
 	private const int TEXT_COMPLETE_MESSAGE = 200031;	// 引き継ぎが完了しました
 
 	[SerializeField, DisplayName("スタートボタン")]
-	private UIButton ButtonStart = null;
+	private UIButton m_ButtonStart = null;
 	[SerializeField, DisplayName("スタートの文字")]
-	private UILabel LabelStart = null;
+	private UILabel m_LabelStart = null;
 	[SerializeField, DisplayName("引き継ぎコード発行ボタン")]
-	private UIButton ButtonTransferPublish = null;
+	private UIButton m_ButtonTransferPublish = null;
 	[SerializeField, DisplayName("引き継ぎコード入力ボタン")]
-	private UIButton ButtonTransferInput = null;
+	private UIButton m_ButtonTransferInput = null;
 	[SerializeField, DisplayName("バージョン")]
-	private UILabel LabelVersion = null;
+	private UILabel m_LabelVersion = null;
 
 	private EType m_Type = EType.eTitle;
 	private bool m_Busy = false;									// 通信中・シーン変更中は押せない
@@ -53,9 +53,9 @@ public class TitleTopController : AppWindowBase, IWindowController
 	{
 		base.Awake();
 
-		UIButtonExtension.AddClick(ButtonStart, OnClickStart);
-		UIButtonExtension.AddClick(ButtonTransferPublish, OnClickTransferPublish);
-		UIButtonExtension.AddClick(ButtonTransferInput, OnClickTransferInput);
+		UIButtonExtension.AddClick(m_ButtonStart, OnClickStart);
+		UIButtonExtension.AddClick(m_ButtonTransferPublish, OnClickTransferPublish);
+		UIButtonExtension.AddClick(m_ButtonTransferInput, OnClickTransferInput);
 	}
 
 	public void Enable()
@@ -76,17 +76,17 @@ public class TitleTopController : AppWindowBase, IWindowController
 		m_Type = titleType;
 		m_Busy = false;
 
-		LabelStart.SafeText(TextData.GetText(TEXT_CATEGORY, m_Type == EType.eGameStart ? TEXT_GAME_START : TEXT_TAP_START));
-		LabelVersion.SafeText(ApplicationSetting.Version);
+		m_LabelStart.SafeText(TextData.GetText(TEXT_CATEGORY, m_Type == EType.eGameStart ? TEXT_GAME_START : TEXT_TAP_START));
+		m_LabelVersion.SafeText(ApplicationSetting.Version);
 
 		bool transfer = (m_Type == EType.eTitle);
-		if (ButtonTransferPublish != null)
+		if (m_ButtonTransferPublish != null)
 		{
-			ButtonTransferPublish.gameObject.SetActive(transfer);
+			m_ButtonTransferPublish.gameObject.SetActive(transfer);
 		}
-		if (ButtonTransferInput != null)
+		if (m_ButtonTransferInput != null)
 		{
-			ButtonTransferInput.gameObject.SetActive(transfer);
+			m_ButtonTransferInput.gameObject.SetActive(transfer);
 		}
 	}
 

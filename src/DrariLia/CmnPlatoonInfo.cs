@@ -20,7 +20,7 @@ namespace DrariLia
 		[SerializeField, DisplayName("チーム表示の雛形")]
 		private CmnPlatoonSelectTeamInfo m_TeamInfoTemplate = null;
 		[SerializeField, DisplayName("小隊選択ボタン")]
-		private UIButton ButtonPlatoonSelect = null;
+		private UIButton m_ButtonPlatoonSelect = null;
 
 		private List<CmnPlatoonSelectTeamInfo> m_TeamInfos = new List<CmnPlatoonSelectTeamInfo>();
 		private Action m_OpenPlatoonSelectFunc = null;
@@ -39,9 +39,9 @@ namespace DrariLia
 			{
 				m_TeamInfoTemplate.gameObject.SetActive(false);
 			}
-			if (ButtonPlatoonSelect != null)
+			if (m_ButtonPlatoonSelect != null)
 			{
-				EventDelegate.Add(ButtonPlatoonSelect.onClick, new EventDelegate(OnClickButtonPlatoonSelect));
+				EventDelegate.Add(m_ButtonPlatoonSelect.onClick, new EventDelegate(OnClickButtonPlatoonSelect));
 			}
 		}
 

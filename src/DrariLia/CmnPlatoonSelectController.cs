@@ -31,11 +31,11 @@ namespace DrariLia
 		private UILabel m_LabelCondition = null;
 
 		[SerializeField, DisplayName("決定ボタン"), BeginGroup("ボタン")]
-		private UIButton ButtonDecide = null;
+		private UIButton m_ButtonDecide = null;
 		[SerializeField, DisplayName("出撃制限ボタン")]
-		private UIButton ButtonLeft = null;
+		private UIButton m_ButtonLeft = null;
 		[SerializeField, DisplayName("閉じるボタン"), EndGroup]
-		private UIButton ButtonClose = null;
+		private UIButton m_ButtonClose = null;
 
 		private PlatoonData[] m_PlatoonList = null;
 		private FormationServerSetting m_Setting = null;
@@ -67,9 +67,9 @@ namespace DrariLia
 			set
 			{
 				m_LeftButtonFunc = value;
-				if (ButtonLeft != null)
+				if (m_ButtonLeft != null)
 				{
-					ButtonLeft.gameObject.SetActive(value != null);
+					m_ButtonLeft.gameObject.SetActive(value != null);
 				}
 			}
 		}
@@ -85,12 +85,12 @@ namespace DrariLia
 			{
 				m_TeamInfoTemplate.gameObject.SetActive(false);
 			}
-			AddClick(ButtonDecide, OnClickButtonDecide);
-			AddClick(ButtonLeft, OnClickButtonLeft);
-			AddClick(ButtonClose, OnClickButtonClose);
-			if (ButtonLeft != null)
+			AddClick(m_ButtonDecide, OnClickButtonDecide);
+			AddClick(m_ButtonLeft, OnClickButtonLeft);
+			AddClick(m_ButtonClose, OnClickButtonClose);
+			if (m_ButtonLeft != null)
 			{
-				ButtonLeft.gameObject.SetActive(m_LeftButtonFunc != null);
+				m_ButtonLeft.gameObject.SetActive(m_LeftButtonFunc != null);
 			}
 		}
 
@@ -214,9 +214,9 @@ namespace DrariLia
 			CmnPlatoonInfo.SetTeams(m_TeamInfoTemplate, m_TeamInfos, platoon, pveCheck, m_Stage);
 
 			// 出撃できない小隊は決定できない
-			if (ButtonDecide != null)
+			if (m_ButtonDecide != null)
 			{
-				ButtonDecide.isEnabled = platoon != null && CheckPlatoon(platoon);
+				m_ButtonDecide.isEnabled = platoon != null && CheckPlatoon(platoon);
 			}
 		}
 

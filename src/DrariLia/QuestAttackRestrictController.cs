@@ -21,14 +21,14 @@ namespace DrariLia
 		[SerializeField, DisplayName("出撃できない理由")]
 		private UILabel m_LabelCondition = null;
 		[SerializeField, DisplayName("閉じるボタン")]
-		private UIButton ButtonClose = null;
+		private UIButton m_ButtonClose = null;
 
 		public override void Awake()
 		{
 			base.Awake();
-			if (ButtonClose != null)
+			if (m_ButtonClose != null)
 			{
-				EventDelegate.Add(ButtonClose.onClick, new EventDelegate(OnClickButtonClose));
+				EventDelegate.Add(m_ButtonClose.onClick, new EventDelegate(OnClickButtonClose));
 			}
 		}
 

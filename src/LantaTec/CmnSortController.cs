@@ -24,9 +24,9 @@ namespace LantaTec
 		private UIGrid m_GridSort = null;
 
 		[SerializeField, DisplayName("決定ボタン"), BeginGroup("ボタン")]
-		private UIButton ButtonDecide = null;
+		private UIButton m_ButtonDecide = null;
 		[SerializeField, DisplayName("キャンセルボタン"), EndGroup]
-		private UIButton ButtonCancel = null;
+		private UIButton m_ButtonCancel = null;
 
 		[SerializeField, DisplayName("選択中の文字色")]
 		private Color m_SelectColor = Color.yellow;
@@ -44,13 +44,13 @@ namespace LantaTec
 		public override void Awake()
 		{
 			base.Awake();
-			if (ButtonDecide != null)
+			if (m_ButtonDecide != null)
 			{
-				EventDelegate.Add(ButtonDecide.onClick, new EventDelegate(OnClickButtonDecide));
+				EventDelegate.Add(m_ButtonDecide.onClick, new EventDelegate(OnClickButtonDecide));
 			}
-			if (ButtonCancel != null)
+			if (m_ButtonCancel != null)
 			{
-				EventDelegate.Add(ButtonCancel.onClick, new EventDelegate(OnClickButtonCancel));
+				EventDelegate.Add(m_ButtonCancel.onClick, new EventDelegate(OnClickButtonCancel));
 			}
 		}
 

@@ -38,8 +38,8 @@ public class BattleTests : PlayerGameTest
 		Tap("click m_MenuButton");
 		RunUntil(() => Player.Find("m_ButtonRetire") != null, "pause window");
 		Tap("click m_ButtonRetire");
-		RunUntil(() => Player.Find("ButtonYes") != null, "retire dialog");
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "retire dialog");
+		Tap("click m_ButtonYes");
 		ReachScene(SceneName.Mypage);
 		lock (Server.State)
 		{
@@ -112,9 +112,9 @@ public class BattleTests : PlayerGameTest
 		Engine.Reset();
 		Engine.LoadScene(SceneName.Title);
 		StartFromTitle();
-		RunUntil(() => Player.Find("ButtonYes") != null, "the resume dialog");
-		Assert.Equal("Battle:50900", Player.Find("LabelMessage").GetComponent<UILabel>().text);
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the resume dialog");
+		Assert.Equal("Battle:50900", Player.Find("m_LabelMessage").GetComponent<UILabel>().text);
+		Tap("click m_ButtonYes");
 		ReachScene(SceneName.Battle);
 		RunUntil(() => BattleManager.isOperationPhase, "the resumed turn");
 		Assert.Equal(2, BattleData.currentTurn);

@@ -100,8 +100,8 @@ public class FormationTests : PlayerGameTest
 		Tap("click PanzerPartsCatalog/ButtonMode");
 		Tap("click " + Row("CmnPanzerPartsCatalogListItem", "m_LabelName", "IV号Dの主砲", "m_ButtonListItem") + "/m_ButtonListItem");
 		Tap("click m_ObjSellMenu/m_ButtonSell");
-		RunUntil(() => Player.Find("ButtonYes") != null, "the sell dialog");
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the sell dialog");
+		Tap("click m_ButtonYes");
 		RunUntil(() => Text("PanzerPartsCatalog/m_LabelNum") == "7/50", "a part fewer");
 		lock (Server.State)
 		{
@@ -134,8 +134,8 @@ public class FormationTests : PlayerGameTest
 
 		// The repair takes time; the quick completion pays stones.
 		Tap("click 0/PanzerRepairFactoryListItem(Clone)/m_ObjButtonSelect");
-		RunUntil(() => Player.Find("ButtonYes") != null, "the quick repair dialog");
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the quick repair dialog");
+		Tap("click m_ButtonYes");
 		RunUntil(() => Player.Find("CompleteRepairDialog") != null, "the repair done");
 		lock (Server.State)
 		{
@@ -170,8 +170,8 @@ public class FormationTests : PlayerGameTest
 		Tap("click ButtonRepair");
 		RunUntil(() => Player.Find("2/PanzerRepairFactoryListItem(Clone)") != null, "the garage");
 		Tap("click 2/PanzerRepairFactoryListItem(Clone)/m_ObjButtonSelect");
-		RunUntil(() => Player.Find("ButtonYes") != null, "the garage buy dialog");
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the garage buy dialog");
+		Tap("click m_ButtonYes");
 		RunUntil(() => Player.Find("DialogBuyGarageResult") != null || Player.Find("CompleteRepairDialog") != null, "the garage bought");
 		lock (Server.State)
 		{
@@ -193,8 +193,8 @@ public class FormationTests : PlayerGameTest
 		Tap("click " + Row("CharaCatalogListItem", "m_LabelName", "白石 楓", "m_ButtonListItem") + "/m_ButtonListItem");
 		Assert.Equal("2/10", Text("m_ObjSellMenu/m_LabelSellNum"));
 		Tap("click m_ObjSellMenu/m_ButtonSell");
-		RunUntil(() => Player.Find("ButtonYes") != null, "the sell dialog");
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the sell dialog");
+		Tap("click m_ButtonYes");
 		RunUntil(() => Text("CharaCatalog/m_LabelNum") == "5/50", "two crew fewer");
 		lock (Server.State)
 		{
@@ -216,8 +216,8 @@ public class FormationTests : PlayerGameTest
 		Tap("click " + Row("CharaCatalogListItem", "m_LabelName", "白石 楓", "m_ButtonListItem") + "/m_ButtonListItem");
 		Assert.Equal("200", Text("CharaMaterialSelect/m_LabelExp"));
 		Tap("click CharaMaterialSelect/m_ButtonDecide");
-		RunUntil(() => Player.Find("ButtonYes") != null, "the skill-up dialog");
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the skill-up dialog");
+		Tap("click m_ButtonYes");
 		ReachScene(SceneName.CharaSkillUpMovie);
 		Assert.Equal("連携射撃", Text("m_GroupSkillName/m_LabelValue"));
 		TapThroughMovie();
@@ -243,8 +243,8 @@ public class FormationTests : PlayerGameTest
 		Tap("click 0/CharaCatalogListItem(Clone)/m_ButtonListItem");
 		Assert.Equal("1/2", Text("CharaMaterialSelect/m_LabelAfter"));
 		Tap("click CharaMaterialSelect/m_ButtonDecide");
-		RunUntil(() => Player.Find("ButtonYes") != null, "the awake dialog");
-		Tap("click ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the awake dialog");
+		Tap("click m_ButtonYes");
 		ReachScene(SceneName.CharaAwakeMovie);
 		TapThroughMovie();
 		RunUntil(() => Player.Find("CharaAwakeResult") != null, "awake result");
@@ -266,7 +266,7 @@ public class FormationTests : PlayerGameTest
 		Assert.Equal("取得生徒人数 5/6", Text("CharaAlbum/m_LabelListItemCount"));
 		Tap("click CharaAlbum/ButtonSort");
 		Tap("click Sort2");
-		Tap("click ButtonDecide");
+		Tap("click m_ButtonDecide");
 		Frames(5);
 		Assert.Equal("白峰学園", Text("CharaAlbum/m_LabelSortButton"));
 		Assert.NotNull(Player.Find("1/CharaAlbumListItem(Clone)"));
@@ -280,7 +280,7 @@ public class FormationTests : PlayerGameTest
 		RunUntil(() => Player.Find("CharaCatalogListItem(Clone)") != null, "crew catalogue");
 		Tap("click CharaCatalog/ButtonSort");
 		Tap("click Sort2");
-		Tap("click ButtonDecide");
+		Tap("click m_ButtonDecide");
 		Frames(5);
 		// Sort2 is the third choice: rank from the highest, then the later crew first.
 		Assert.Equal(new[] { "桜井 葵", "水野 栞", "北条 茜", "白石 楓", "早川 凛" },

@@ -46,8 +46,8 @@ public class FriendPvpTests : PlayerGameTest
 		See(FriendRow);
 		Assert.Equal("Tester", Label(FriendRow + "/m_uiUserName"));
 		Tap("click " + FriendRow);
-		Answer("ButtonYes");
-		See("DialogFriend/ButtonOk");
+		Answer("m_ButtonYes");
+		See("DialogFriend/m_ButtonOk");
 		lock (Server.State)
 		{
 			Assert.Equal(new[] { b.UserId }, a.FriendRequests.ToArray());
@@ -61,9 +61,9 @@ public class FriendPvpTests : PlayerGameTest
 		See(FriendRow + "/m_objNew");
 		Assert.Equal("Rival", Label(FriendRow + "/m_uiUserName"));
 		Tap("click " + FriendRow);
-		Answer("ButtonYes");
+		Answer("m_ButtonYes");
 		See("FriendList/m_ObjNothing");
-		Answer("ButtonOk");
+		Answer("m_ButtonOk");
 		Tap("click m_ObjBackButton");
 		See("m_objFriendNew");
 		Tap("click ButtonFriendList");
@@ -76,7 +76,7 @@ public class FriendPvpTests : PlayerGameTest
 			Assert.Empty(a.FriendUnread);
 		}
 		Tap("click " + FriendRow);
-		Answer("ButtonYes");
+		Answer("m_ButtonYes");
 		See("FriendList/m_ObjNothing");
 		Assert.Equal("0/30", Label("FriendList/m_LabelNum"));
 		lock (Server.State)
@@ -122,7 +122,7 @@ public class FriendPvpTests : PlayerGameTest
 		See("PvpMenuWindowStageMake/m_uiInput");
 		Tap("input PvpMenuWindowStageMake/m_uiInput ab");
 		Tap("click PvpMenuWindowStageMake/ButtonOk");
-		Answer("DialogWindowYesNo/ButtonOk");
+		Answer("DialogWindowYesNo/m_ButtonOk");
 		lock (Server.State)
 		{
 			Assert.Empty(Server.State.Rooms);
@@ -301,10 +301,10 @@ public class FriendPvpTests : PlayerGameTest
 		Tap("click m_JoinButton");
 		See("m_objStone1Parent");
 		Tap("click m_objStone1Parent");
-		See("ButtonYes");
-		Assert.Equal("Quest:40430", Label("DialogWindowYesNo/LabelTitle"));
-		Tap("click ButtonYes");
-		See("DialogWindowYesNo/ButtonOk");
+		See("m_ButtonYes");
+		Assert.Equal("Quest:40430", Label("DialogWindowYesNo/m_LabelTitle"));
+		Tap("click m_ButtonYes");
+		See("DialogWindowYesNo/m_ButtonOk");
 		Assert.Equal("30", Label("m_CtrlUserInfo/ap/m_LabelValue"));
 		lock (Server.State)
 		{
@@ -432,13 +432,13 @@ public class FriendPvpTests : PlayerGameTest
 		}
 		else
 		{
-			See("ButtonTransferInput");
+			See("m_ButtonTransferInput");
 			Frames(30);
-			Tap("click ButtonTransferInput");
+			Tap("click m_ButtonTransferInput");
 			See("m_Input");
 			Tap("input m_Input " + TransferCode(user));
 			Tap("click CmnTransferCodeInputWindow/ButtonOK");
-			Answer("ButtonOk");
+			Answer("m_ButtonOk");
 		}
 		ReachScene(SceneName.Mypage);
 	}
@@ -449,8 +449,8 @@ public class FriendPvpTests : PlayerGameTest
 		See("6_AppMenu");
 		Tap("click 6_AppMenu");
 		ReachScene(SceneName.AppMenu);
-		See("ButtonFriend");
-		Tap("click ButtonFriend");
+		See("m_ButtonFriend");
+		Tap("click m_ButtonFriend");
 		ReachScene(SceneName.Friend);
 		See("ButtonFriendSearch");
 	}
@@ -621,12 +621,12 @@ public class FriendPvpTests : PlayerGameTest
 		/// From Title to My page with the user's transfer code.
 		public void Transfer(string code, Action<Func<bool>, string> wait)
 		{
-			wait(() => Sees("ButtonTransferInput"), "other device: title");
+			wait(() => Sees("m_ButtonTransferInput"), "other device: title");
 			Look(1000, wait);
-			Tap("click ButtonTransferInput", "m_Input", wait);
+			Tap("click m_ButtonTransferInput", "m_Input", wait);
 			Do("input m_Input " + code);
-			Tap("click CmnTransferCodeInputWindow/ButtonOK", "ButtonOk", wait);
-			Tap("click ButtonOk", "MypageTop", wait);
+			Tap("click CmnTransferCodeInputWindow/ButtonOK", "m_ButtonOk", wait);
+			Tap("click m_ButtonOk", "MypageTop", wait);
 		}
 
 		public void AssertNoException()

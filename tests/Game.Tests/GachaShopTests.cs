@@ -91,14 +91,14 @@ public class GachaShopTests : PlayerGameTest
 		ServerAccount account = Start(SceneName.Shop, 25);
 
 		Extend("ButtonPanzerEx");
-		Assert.Equal("20 → 25", Label("LabelMessage2"));
+		Assert.Equal("20 → 25", Label("m_LabelMessage2"));
 		Confirm();
 		Extend("ButtonRepairEx");
-		Assert.Equal("2 → 3", Label("LabelMessage2"));
+		Assert.Equal("2 → 3", Label("m_LabelMessage2"));
 		Confirm();
 		Extend("ButtonCharacterEx");
-		Click("ButtonYes");
-		RunUntil(() => Player.Find("LabelMessage") != null && Label("LabelMessage") == "Shop:100711", "the shortage message");
+		Click("m_ButtonYes");
+		RunUntil(() => Player.Find("m_LabelMessage") != null && Label("m_LabelMessage") == "Shop:100711", "the shortage message");
 
 		lock (Server.State)
 		{
@@ -122,7 +122,7 @@ public class GachaShopTests : PlayerGameTest
 			Confirm();
 		}
 		Extend("ButtonRepairEx");
-		Assert.Equal("Shop:100440", Label("LabelMessage"));
+		Assert.Equal("Shop:100440", Label("m_LabelMessage"));
 
 		lock (Server.State)
 		{
@@ -213,8 +213,8 @@ public class GachaShopTests : PlayerGameTest
 	/// Yes, then the done message's OK.
 	void Confirm()
 	{
-		Click("ButtonYes");
-		Click("ButtonOk");
+		Click("m_ButtonYes");
+		Click("m_ButtonOk");
 		Frames(10);
 	}
 
@@ -222,7 +222,7 @@ public class GachaShopTests : PlayerGameTest
 	void Buy()
 	{
 		Click("ButtonPanzerSoul");
-		Click("DialogWindowAge/ButtonYes");
+		Click("DialogWindowAge/m_ButtonYes");
 		Click("0/CmnShopPanzerSoulListItem(Clone)/m_Button");
 		Frames(30);
 	}

@@ -56,7 +56,7 @@ public class MypageTests : PlayerGameTest
 		ReachMypage();
 		Assert.Equal("3000", Text("m_CtrlUserInfo/gameMoney/m_LabelValue"));
 
-		Tap("click ButtonMail");
+		Tap("click m_ButtonMail");
 		RunUntil(() => Player.Find("MypageWindowPresentBox/m_AllObj") != null, "the present box");
 		Frames(10);
 		Tap("click MypageWindowPresentBox/m_AllObj");
@@ -79,7 +79,7 @@ public class MypageTests : PlayerGameTest
 		ReachMypage();
 		Tap("click 6_AppMenu");
 		ReachScene(SceneName.AppMenu);
-		Tap("click ButtonOption");
+		Tap("click m_ButtonOption");
 		RunUntil(() => Player.Find("CmnOptionMenu") != null, "the options");
 		Frames(10);
 		Assert.False(Player.Find("CmnOptionMenu/m_Button").GetComponent<UIButton>().isEnabled);
@@ -90,7 +90,7 @@ public class MypageTests : PlayerGameTest
 		SaveDataAccessor<SDUserData>.Data = null;
 		SaveDataAccessor<SDUserData>.Load();
 		Assert.Equal(0.5f, SaveDataAccessor<SDUserData>.Data.user.bgmVolume);
-		Tap("click ButtonOption");
+		Tap("click m_ButtonOption");
 		RunUntil(() => Player.Find("CmnOptionMenu") != null, "the options again");
 		Assert.Equal(0.5f, Player.Find("m_BGM/m_slider").GetComponent<UISlider>().value);
 		AssertNoException();

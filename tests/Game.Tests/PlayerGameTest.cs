@@ -53,9 +53,9 @@ public abstract class PlayerGameTest : ServerGameTest
 
 	protected void StartFromTitle()
 	{
-		RunUntil(() => Player.Find("ButtonStart") != null, "title top");
+		RunUntil(() => Player.Find("m_ButtonStart") != null, "title top");
 		Frames(30);
-		Tap("click ButtonStart");
+		Tap("click m_ButtonStart");
 		ReachScene(SceneName.Startup);
 	}
 

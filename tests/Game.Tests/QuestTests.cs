@@ -18,8 +18,8 @@ public class QuestTests : PlayerGameTest
 
 		// Nobody else plays yet: no companion to take.
 		Tap("click ButtonFriend");
-		RunUntil(() => Player.Find("ButtonOk") != null, "the no-companion dialog");
-		Tap("click ButtonOk");
+		RunUntil(() => Player.Find("m_ButtonOk") != null, "the no-companion dialog");
+		Tap("click m_ButtonOk");
 		Frames(30);
 		Sortie(account, 1, 25);
 
@@ -54,14 +54,14 @@ public class QuestTests : PlayerGameTest
 		TapRow("練習試合");
 
 		Tap("click m_AttackButton");
-		RunUntil(() => Player.Find("ButtonYes") != null, "the offer to recover stamina with stones");
+		RunUntil(() => Player.Find("m_ButtonYes") != null, "the offer to recover stamina with stones");
 		lock (Server.State)
 		{
 			Assert.Empty(Server.State.Battles);
 		}
-		Tap("click ButtonYes");
-		RunUntil(() => Player.Find("ButtonOk") != null, "the recovered dialog");
-		Tap("click ButtonOk");
+		Tap("click m_ButtonYes");
+		RunUntil(() => Player.Find("m_ButtonOk") != null, "the recovered dialog");
+		Tap("click m_ButtonOk");
 		Assert.Equal("30", Text("ap/m_LabelValue"));
 		Assert.Equal("25", Text("realMoney/m_LabelValue"));
 		Frames(30);
@@ -87,13 +87,13 @@ public class QuestTests : PlayerGameTest
 		Assert.Equal("3/2", Text("QuestAttackRestrict/m_LabelCost"));
 		Assert.Equal("桜井 葵", Text("QuestAttackRestrict/m_LabelChara"));
 		Assert.Equal("IV号D", Text("QuestAttackRestrict/m_LabelPanzer"));
-		Tap("click QuestAttackRestrict/ButtonClose");
+		Tap("click QuestAttackRestrict/m_ButtonClose");
 		Frames(30);
 
 		// The platoon breaks the restriction: the sortie is refused before the server is asked.
 		Tap("click m_AttackButton");
-		RunUntil(() => Player.Find("ButtonOk") != null, "the refusal");
-		Tap("click ButtonOk");
+		RunUntil(() => Player.Find("m_ButtonOk") != null, "the refusal");
+		Tap("click m_ButtonOk");
 		Frames(30);
 		Assert.Equal(SceneName.Quest, Application.loadedLevelName);
 		lock (Server.State)

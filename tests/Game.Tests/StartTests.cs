@@ -69,9 +69,9 @@ public class StartTests : PlayerGameTest
 	public void TransferCodePublishedByOneUserBringsThatUserBackOnAFreshDataFolder()
 	{
 		ServerAccount account = SavedUser();
-		RunUntil(() => Player.Find("ButtonTransferPublish") != null, "title top");
+		RunUntil(() => Player.Find("m_ButtonTransferPublish") != null, "title top");
 		Frames(30);
-		Tap("click ButtonTransferPublish");
+		Tap("click m_ButtonTransferPublish");
 		RunUntil(() => Player.Find("m_CodeLavel") != null, "published code");
 		string code = Player.Find("m_CodeLavel").GetComponent<UILabel>().text;
 		Assert.False(string.IsNullOrEmpty(code));
@@ -82,14 +82,14 @@ public class StartTests : PlayerGameTest
 		SaveDataAccessor<SDUserData>.Data = null;
 		Engine.Reset();
 		Engine.LoadScene(SceneName.Title);
-		RunUntil(() => Player.Find("ButtonTransferInput") != null, "title top");
+		RunUntil(() => Player.Find("m_ButtonTransferInput") != null, "title top");
 		Frames(30);
-		Tap("click ButtonTransferInput");
+		Tap("click m_ButtonTransferInput");
 		RunUntil(() => Player.Find("m_Input") != null, "code input");
 		Tap("input m_Input " + code);
 		Tap("click CmnTransferCodeInputWindow/ButtonOK");
-		RunUntil(() => Player.Find("ButtonOk") != null, "transfer done dialog");
-		Tap("click ButtonOk");
+		RunUntil(() => Player.Find("m_ButtonOk") != null, "transfer done dialog");
+		Tap("click m_ButtonOk");
 		ReachScene(SceneName.Startup);
 
 		SaveDataAccessor<SDUserData>.Data = null;
