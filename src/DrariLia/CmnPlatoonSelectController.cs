@@ -31,11 +31,11 @@ namespace DrariLia
 		private UILabel m_LabelCondition = null;
 
 		[SerializeField, DisplayName("決定ボタン"), BeginGroup("ボタン")]
-		private UIButton ButtonDecide = null;
+		private UIButton m_ButtonDecide = null;
 		[SerializeField, DisplayName("出撃制限ボタン")]
-		private UIButton ButtonLeft = null;
+		private UIButton m_ButtonLeft = null;
 		[SerializeField, DisplayName("閉じるボタン"), EndGroup]
-		private UIButton ButtonClose = null;
+		private UIButton m_ButtonClose = null;
 
 		private PlatoonData[] m_PlatoonList = null;
 		private FormationServerSetting m_Setting = null;
@@ -67,9 +67,9 @@ namespace DrariLia
 			set
 			{
 				m_LeftButtonFunc = value;
-				if (ButtonLeft != null)
+				if (m_ButtonLeft != null)
 				{
-					ButtonLeft.gameObject.SetActive(value != null);
+					m_ButtonLeft.gameObject.SetActive(value != null);
 				}
 			}
 		}
@@ -85,12 +85,12 @@ namespace DrariLia
 			{
 				m_TeamInfoTemplate.gameObject.SetActive(false);
 			}
-			AddClick(ButtonDecide, OnClickButtonDecide);
-			AddClick(ButtonLeft, OnClickButtonLeft);
-			AddClick(ButtonClose, OnClickButtonClose);
-			if (ButtonLeft != null)
+			AddClick(m_ButtonDecide, OnClickButtonDecide);
+			AddClick(m_ButtonLeft, OnClickButtonLeft);
+			AddClick(m_ButtonClose, OnClickButtonClose);
+			if (m_ButtonLeft != null)
 			{
-				ButtonLeft.gameObject.SetActive(m_LeftButtonFunc != null);
+				m_ButtonLeft.gameObject.SetActive(m_LeftButtonFunc != null);
 			}
 		}
 
@@ -201,47 +201,22 @@ namespace DrariLia
 			}
 
 			bool pveCheck = m_Type == EType.ePvE;
-			int count = 0;
 			if (platoon != null)
 			{
 				m_LabelCost.SafeText(m_CostLimit > 0 ? platoon.Cost + "/" + m_CostLimit : platoon.Cost.ToString());
 				m_LabelCondition.SafeText(StageSelectUtil.GetPlatoonSelectConditionText(platoon, pveCheck, m_Stage, m_CostLimit));
-
-				if (platoon.teamArray != null && m_TeamInfoTemplate != null)
-				{
-					foreach (TeamData team in platoon.teamArray)
-					{
-						if (team == null)
-						{
-							continue;
-						}
-						if (m_TeamInfos.Count <= count)
-						{
-							GameObject obj = CMNUtil.InstantiatePrefub(m_TeamInfoTemplate.gameObject, "Team" + team.No, m_TeamInfoTemplate.transform.parent);
-							m_TeamInfos.Add(obj.GetComponent<CmnPlatoonSelectTeamInfo>());
-						}
-						CmnPlatoonSelectTeamInfo info = m_TeamInfos[count++];
-						info.gameObject.name = "Team" + team.No;
-						info.gameObject.SetActive(true);
-						info.m_TeamNum = team.No;
-						info.SetData(team, pveCheck, m_Stage, team.IsLeader);
-					}
-				}
 			}
 			else
 			{
 				m_LabelCost.SafeText(string.Empty);
 				m_LabelCondition.SafeText(string.Empty);
 			}
-			for (int i = count; i < m_TeamInfos.Count; i++)
-			{
-				m_TeamInfos[i].gameObject.SetActive(false);
-			}
+			CmnPlatoonInfo.SetTeams(m_TeamInfoTemplate, m_TeamInfos, platoon, pveCheck, m_Stage);
 
 			// 出撃できない小隊は決定できない
-			if (ButtonDecide != null)
+			if (m_ButtonDecide != null)
 			{
-				ButtonDecide.isEnabled = platoon != null && CheckPlatoon(platoon);
+				m_ButtonDecide.isEnabled = platoon != null && CheckPlatoon(platoon);
 			}
 		}
 
