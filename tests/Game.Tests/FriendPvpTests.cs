@@ -350,7 +350,7 @@ public class FriendPvpTests : PlayerGameTest
 		}
 
 		// The present box opened next lists them.
-		Tap("click ButtonMail");
+		Tap("click m_ButtonMail");
 		See("MypageWindowPresentBox/m_AllObj");
 		Tap("drag MypageWindowPresentBox 0 800");
 		See("MypageWindowPresentBox/m_Adapter/5/MypageListItemPresentBox(Clone)");

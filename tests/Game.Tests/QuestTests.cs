@@ -52,9 +52,9 @@ public class QuestTests : PlayerGameTest
 			}
 		}
 		ToQuest("1_Quest", SceneName.Quest);
-		RunUntil(() => Player.Find("DialogNumOver/ButtonNo") != null, "the parts-count warning");
-		Assert.Equal("Common:26601\nCommon:26604", Text("DialogNumOver/LabelMessage"));
-		Tap("click DialogNumOver/ButtonNo");
+		RunUntil(() => Player.Find("DialogNumOver/m_ButtonNo") != null, "the parts-count warning");
+		Assert.Equal("Common:26601\nCommon:26604", Text("DialogNumOver/m_LabelMessage"));
+		Tap("click DialogNumOver/m_ButtonNo");
 		ReachScene(SceneName.Formation);
 		AssertNoException();
 	}
