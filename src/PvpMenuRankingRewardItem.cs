@@ -216,10 +216,8 @@ public class PvpMenuRankingRewardItem : ListItemGeneric<PvpMenuRankingRewardItem
 		CMNUIGrid grid;
 
 		// 通常モード(貰えない報酬モード)
-		if (item.nowEnable == true)
+		if (item.nowEnable == false)
 		{
-			// When nowEnable is true the normal group and the not-reached icon are used; when
-			// false, the "now" group and the reached icon.
 			rankingNumLabel = this.m_uiRankingNumLabel;
 			item1Parent = this.m_objItem1Parent;
 			item1Name = this.m_uiItem1Name;
@@ -367,7 +365,7 @@ public class PvpMenuRankingRewardItem : ListItemGeneric<PvpMenuRankingRewardItem
 	/// <param name="param">パラメータ.</param>
 	public void CreateActiveItemIcon(LinkPrefab.SendParam param)
 	{
-		// Kept for the "now" layout, which runs when nowEnable is false.
+		// Kept for the "now" layout, which runs when nowEnable is true.
 		this.m_RewardIconActive = param.gmo.GetComponent<RewardIcon>();
 	}
 
@@ -377,7 +375,7 @@ public class PvpMenuRankingRewardItem : ListItemGeneric<PvpMenuRankingRewardItem
 	/// <param name="param">パラメータ.</param>
 	public void CreateNonActiveItemIcon(LinkPrefab.SendParam param)
 	{
-		// Kept for the normal layout, which runs when nowEnable is true.
+		// Kept for the normal layout, which runs when nowEnable is false.
 		this.m_RewardIconNonActive = param.gmo.GetComponent<RewardIcon>();
 	}
 
