@@ -272,17 +272,17 @@ public class FriendPvpTests : PlayerGameTest
 		See("PvpMenuGradeReward/m_Adapter/0");
 		Tap("drag PvpMenuGradeReward/m_Adapter 0 400");
 		See("PvpMenuGradeReward/m_Adapter/3/PvpMenuGradeRewardItem(Clone)/m_objAchieve");
-		Assert.Equal("二等兵", Label("PvpMenuGradeReward/m_Adapter/3/PvpMenuGradeRewardItem(Clone)/m_uiAchGradeNumLabel"));
-		Assert.True(Player.Find("PvpMenuGradeReward/m_Adapter/2/PvpMenuGradeRewardItem(Clone)/m_objAchieve") != null, "一等兵 reached");
+		Assert.Equal("二等兵", Label("PvpMenuGradeReward/m_Adapter/3/PvpMenuGradeRewardItem(Clone)/m_objAchieve/m_uiAchGradeNumLabel"));
+		Assert.Equal("一等兵", Label("PvpMenuGradeReward/m_Adapter/2/PvpMenuGradeRewardItem(Clone)/m_objAchieve/m_uiAchGradeNumLabel"));
 		Assert.True(Player.Find("PvpMenuGradeReward/m_Adapter/1/PvpMenuGradeRewardItem(Clone)/m_objNonAchieve") != null, "軍曹 not reached");
 		Tap("click m_ObjBackButton");
 
 		// The ranking reward of the first place is A's.
 		See("m_RankRewardButton");
 		Tap("click m_RankRewardButton");
-		See("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_objNormal");
-		Assert.Equal("1位", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiRankingNumLabel"));
-		Assert.Equal("ガチャ券", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiItem2Name"));
+		See("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_objNow");
+		Assert.Equal("1位", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiNowRankingNumLabel"));
+		Assert.Equal("ガチャ券", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiNowItem2Name"));
 		AssertNoException();
 	}
 
