@@ -62,6 +62,8 @@ public class BattleTests : PlayerGameTest
 		Tap("click m_ButtonAction");
 		Assert.True(Player.Find("m_ButtonAction").GetComponent<UIToggle>().value);
 		Tap("click m_ReadyButton");
+		RunUntil(() => Player.Find("BattleFontBuff/Label") != null, "the skill's popup");
+		Assert.Equal("攻撃力アップ", Player.Find("BattleFontBuff/Label").GetComponent<UILabel>().text);
 		RunUntil(() => BattleManager.isActionPhaseFinish == false, "the action phase");
 		Assert.Equal(attack * 120 / 100, tank.parameter.attack);
 		Assert.False(Player.Find("m_ButtonAction").GetComponent<UIToggle>().value);
@@ -78,7 +80,16 @@ public class BattleTests : PlayerGameTest
 			a.SelectedPlatoon.teams[0].tank_id = a.AddTank(501003).tank_id;
 		});
 		string enemies = Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text;
-		ReadyEachTurnUntil(() => Player.Find("BattleContinue") != null, "the continue dialog after a win");
+		string hit = null;
+		ReadyEachTurnUntil(() =>
+		{
+			GameObject popup = Player.Find("BattleDamagePopup/m_UILabel");
+			hit = (popup != null) ? popup.GetComponent<UILabel>().text : hit;
+			return Player.Find("BattleContinue") != null;
+		}, "the continue dialog after a win");
+		// A hit showed its damage; its popup went when its clip ended.
+		Assert.Matches("^[0-9]+$", hit);
+		Assert.Null(Player.Find("BattleDamagePopup"));
 		Assert.Equal("10", Player.Find("m_AllowHasVMoneyLabel").GetComponent<UILabel>().text);
 		Assert.Equal("0", Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
 		int turn = BattleData.currentTurn;
