@@ -16,6 +16,11 @@ public class BattleTests : PlayerGameTest
 		Vector2i target = new Vector2i(tank.currentPos.x + 3, tank.currentPos.y);
 
 		// The manual order makes the tank selectable; a map tap sets its target and route.
+		// The other tank's order window is opened, then closed by a tap on the list.
+		Tap("click BattleAutoOrder_Left/m_ListItemAdapter/1/BattleAutoOrderListItem(Clone)/m_OrderButtonObj");
+		RunUntil(() => Player.Find("OrderSelectWindow") != null, "order window");
+		Tap("click BattleAutoOrder_Left/EnemyList");
+		RunUntil(() => Player.Find("OrderSelectWindow") == null, "order window closed");
 		Tap("click m_OrderButtonObj");
 		RunUntil(() => Player.Find("OrderSelectWindow") != null, "order window");
 		Tap("click Nothing");
@@ -37,6 +42,11 @@ public class BattleTests : PlayerGameTest
 		ServerAccount account = EnterQuestBattle();
 		Tap("click m_MenuButton");
 		RunUntil(() => Player.Find("m_ButtonRetire") != null, "pause window");
+		// The pause window's setup button opens the options.
+		Tap("click ButtonSetup");
+		RunUntil(() => Player.Find("CmnOptionMenu/m_BGM") != null, "the options");
+		Tap("click CmnOptionMenu/ButtonClose");
+		RunUntil(() => Player.Find("CmnOptionMenu") == null, "the options closed");
 		Tap("click m_ButtonRetire");
 		RunUntil(() => Player.Find("ButtonYes") != null, "retire dialog");
 		Tap("click ButtonYes");

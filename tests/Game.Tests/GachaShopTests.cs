@@ -58,6 +58,16 @@ public class GachaShopTests : PlayerGameTest
 		Click("m_ObjButtonDecide");
 		RunUntil(() => Player.Find("DialogWindowAge") != null, "the stone shop's age check");
 
+		// The shop's notes on the stones and on the act, then its close, back to the gacha.
+		Click("DialogWindowAge/ButtonYes");
+		RunUntil(() => Player.Find("0/CmnShopPanzerSoulListItem(Clone)") != null, "the stone shop's list");
+		Click("ButtonSoulInfo");
+		Click("DialogWindowYesNo/ButtonOk");
+		Click("ButtonASCT");
+		Click("WebViewDialog/ButtonClose");
+		Click("CmnShopPanzerSoul/m_objPopupParent/ButtonClose");
+		RunUntil(() => Player.Find("CmnShopPanzerSoul") == null, "the stone shop closed");
+		Assert.Equal(SceneName.Gacha, Application.loadedLevelName);
 		lock (Server.State)
 		{
 			Assert.Equal(tanks, account.Tanks.Count);

@@ -24,6 +24,11 @@ public class StartTests : PlayerGameTest
 		ReadTutorialMessage();
 		RunUntil(() => Player.Find("m_uiInputUserName") != null, "name input");
 		Tap("input m_uiInputUserName Tester");
+		// The policy is read before it is accepted.
+		Tap("click PolicyView");
+		RunUntil(() => Player.Find("WebViewDialog/ButtonClose") != null, "the policy");
+		Tap("click WebViewDialog/ButtonClose");
+		RunUntil(() => Player.Find("WebViewDialog") == null, "the policy closed");
 		Tap("click m_uiPolicy");
 		Tap("click ButtonConfirm");
 		Tap("click ButtonOK");
