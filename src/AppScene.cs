@@ -132,6 +132,7 @@ public abstract class AppScene : SceneBase
 	private bool m_ChangingScene = false;
 	private int m_LockCount = 0;
 	private readonly List<WindowBase> m_MenuList = new List<WindowBase>();
+	private CommonMessageMenu m_MessageMenu = null;
 	private readonly Dictionary<string, LinkPrefab> m_LinkPrefabs = new Dictionary<string, LinkPrefab>();
 	private readonly Dictionary<string, CmnVoiceList> m_VoiceLists = new Dictionary<string, CmnVoiceList>();
 	private CmnVoiceList m_LoadVoiceList = null;
@@ -452,6 +453,25 @@ public abstract class AppScene : SceneBase
 		{
 			AddHistory(m_ActiveSceneName, new SceneParam(menuId, ctrlParam), HISTORY_MODE.MENU);
 		}
+		// 共通メッセージメニュー (説明ページ) はどのシーンでもここで開く.
+		if (Enum.IsDefined(typeof(CommonMessageMenu.MenuType), menuId))
+		{
+			AddMenu(OpenMessageMenu((CommonMessageMenu.MenuType)menuId));
+		}
+	}
+
+	/// <summary>
+	/// 共通メッセージメニューを開く. 初めは Prefabs/Common/CmnMessageMenu から作る.
+	/// </summary>
+	private WindowBase OpenMessageMenu(CommonMessageMenu.MenuType type)
+	{
+		if (m_MessageMenu == null)
+		{
+			m_MessageMenu = CreateLinkPrefab("CmnMessageMenu").GetComponent<CommonMessageMenu>();
+		}
+		m_MessageMenu.Open();
+		m_MessageMenu.SetData(type);
+		return m_MessageMenu;
 	}
 
 	public virtual void OpenMenu(int menuId, bool historyEnable = true, bool closeEnable = true)

@@ -275,6 +275,11 @@ public class FriendPvpTests : PlayerGameTest
 		Assert.Equal("二等兵", Label("PvpMenuGradeReward/m_Adapter/3/PvpMenuGradeRewardItem(Clone)/m_objAchieve/m_uiAchGradeNumLabel"));
 		Assert.Equal("一等兵", Label("PvpMenuGradeReward/m_Adapter/2/PvpMenuGradeRewardItem(Clone)/m_objAchieve/m_uiAchGradeNumLabel"));
 		Assert.True(Player.Find("PvpMenuGradeReward/m_Adapter/1/PvpMenuGradeRewardItem(Clone)/m_objNonAchieve") != null, "軍曹 not reached");
+		// The grades explained, then back to the entrance.
+		Tap("click PvpMenuGradeReward/ButtonGrade");
+		See("CmnMessageMenu/m_MessageLabel");
+		Assert.Equal("PvpMenu:181600", Label("m_ObjCaption/title"));
+		Assert.Equal("PvpMenu:181601", Label("CmnMessageMenu/m_MessageLabel"));
 		Tap("click m_ObjBackButton");
 
 		// The ranking reward of the first place is A's.
@@ -283,6 +288,10 @@ public class FriendPvpTests : PlayerGameTest
 		See("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_objNow");
 		Assert.Equal("1位", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiNowRankingNumLabel"));
 		Assert.Equal("ガチャ券", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_uiNowItem2Name"));
+		Tap("click PvpMenuRankingReward/ButtonGrade");
+		See("CmnMessageMenu/m_MessageLabel");
+		Assert.Equal("PvpMenu:181610", Label("m_ObjCaption/title"));
+		Assert.Null(Player.Find("PvpMenuRankingReward"));
 		AssertNoException();
 	}
 
