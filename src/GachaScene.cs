@@ -55,6 +55,9 @@ public class GachaScene : AppScene
 	/// </summary>
 	public const string RESULT_ICON_PREFAB = PREFAB_DIR + "Gacha/GachaButtonGetChrIcon";
 
+	[SerializeField, DisplayName("ヘッダーのメニュー名")]
+	private MenuTitle m_MenuTitle = new MenuTitle(string.Empty);
+
 	[SerializeField, DisplayName("トップ(GameObject)"), BeginGroup("トップ")]
 	private GameObject m_ObjTop;
 
@@ -166,6 +169,7 @@ public class GachaScene : AppScene
 	public override void OpenMenu(int menuId, CtrlParam ctrlParam = null, bool historyEnable = true, bool closeEnable = true)
 	{
 		base.OpenMenu(menuId, ctrlParam, historyEnable, closeEnable);
+		FrontMenu.Instance.Header.Title = m_MenuTitle.Text;
 
 		switch ((EMenu)menuId)
 		{

@@ -101,12 +101,15 @@ public class MypageTests : PlayerGameTest
 	{
 		SavedUser();
 		ReachMypage();
-		foreach (string button in new[] { "1_Quest", "m_PvPEnableButton", "3_Formation", "4_Gacha", "5_Shop", "6_AppMenu", "0_Mypage" })
+		// Each scene's top names itself in the header.
+		foreach ((string button, string caption) in new[] { ("1_Quest", "Quest:40000"), ("m_PvPEnableButton", "PvpMenu:180220"), ("3_Formation", "Formation:60010"),
+			("4_Gacha", "Gacha:170000"), ("5_Shop", "Shop:100010"), ("6_AppMenu", "AppMenu:19000"), ("0_Mypage", "マイページ") })
 		{
 			Tap("click " + button);
 			string scene = button == "m_PvPEnableButton" ? SceneName.PvpMenu : button.Substring(2);
 			ReachScene(scene);
 			Assert.True(Player.Find("m_Footer/m_ObjGlobalMenu") != null, "the footer in " + scene);
+			RunUntil(() => Player.Find("m_ObjCaption/title").GetComponent<UILabel>().text == caption, "the caption of " + scene);
 		}
 	}
 }

@@ -13,6 +13,11 @@ public class QuestTests : PlayerGameTest
 		ToQuest("1_Quest", SceneName.Quest);
 		TapRow("第1章 はじめての試合");
 		RunUntil(() => LabelShowing("市街地戦") != null, "the second stage");
+		// Back to the area list: both areas again.
+		Tap("click m_ObjBackButton");
+		RunUntil(() => Player.Find("QuestTop/m_Adapter/0/QuestListItemArea(Clone)") != null && Player.Find("QuestTop/m_Adapter/1/QuestListItemArea(Clone)") != null, "both areas after Back");
+		Assert.Equal("Quest:40000", Text("m_ObjCaption/title"));
+		TapRow("第1章 はじめての試合");
 		TapRow("練習試合");
 		Assert.Equal("5", Text("QuestStageCheck/m_ActionPointLabel"));
 
