@@ -16,6 +16,11 @@ public class BattleTests : PlayerGameTest
 		Vector2i target = new Vector2i(tank.currentPos.x + 3, tank.currentPos.y);
 
 		// The manual order makes the tank selectable; a map tap sets its target and route.
+		// The other tank's order window is opened, then closed by a tap on the list.
+		Tap("click BattleAutoOrder_Left/m_ListItemAdapter/1/BattleAutoOrderListItem(Clone)/m_OrderButtonObj");
+		RunUntil(() => Player.Find("OrderSelectWindow") != null, "order window");
+		Tap("click BattleAutoOrder_Left/EnemyList");
+		RunUntil(() => Player.Find("OrderSelectWindow") == null, "order window closed");
 		Tap("click m_OrderButtonObj");
 		RunUntil(() => Player.Find("OrderSelectWindow") != null, "order window");
 		Tap("click Nothing");
@@ -37,6 +42,11 @@ public class BattleTests : PlayerGameTest
 		ServerAccount account = EnterQuestBattle();
 		Tap("click m_MenuButton");
 		RunUntil(() => Player.Find("m_ButtonRetire") != null, "pause window");
+		// The pause window's setup button opens the options.
+		Tap("click ButtonSetup");
+		RunUntil(() => Player.Find("CmnOptionMenu/m_BGM") != null, "the options");
+		Tap("click CmnOptionMenu/ButtonClose");
+		RunUntil(() => Player.Find("CmnOptionMenu") == null, "the options closed");
 		Tap("click m_ButtonRetire");
 		RunUntil(() => Player.Find("m_ButtonYes") != null, "retire dialog");
 		Tap("click m_ButtonYes");
@@ -62,6 +72,8 @@ public class BattleTests : PlayerGameTest
 		Tap("click m_ButtonAction");
 		Assert.True(Player.Find("m_ButtonAction").GetComponent<UIToggle>().value);
 		Tap("click m_ReadyButton");
+		RunUntil(() => Player.Find("BattleFontBuff/Label") != null, "the skill's popup");
+		Assert.Equal("攻撃力アップ", Player.Find("BattleFontBuff/Label").GetComponent<UILabel>().text);
 		RunUntil(() => BattleManager.isActionPhaseFinish == false, "the action phase");
 		Assert.Equal(attack * 120 / 100, tank.parameter.attack);
 		Assert.False(Player.Find("m_ButtonAction").GetComponent<UIToggle>().value);
@@ -78,7 +90,16 @@ public class BattleTests : PlayerGameTest
 			a.SelectedPlatoon.teams[0].tank_id = a.AddTank(501003).tank_id;
 		});
 		string enemies = Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text;
-		ReadyEachTurnUntil(() => Player.Find("BattleContinue") != null, "the continue dialog after a win");
+		string hit = null;
+		ReadyEachTurnUntil(() =>
+		{
+			GameObject popup = Player.Find("BattleDamagePopup/m_UILabel");
+			hit = (popup != null) ? popup.GetComponent<UILabel>().text : hit;
+			return Player.Find("BattleContinue") != null;
+		}, "the continue dialog after a win");
+		// A hit showed its damage; its popup went when its clip ended.
+		Assert.Matches("^[0-9]+$", hit);
+		Assert.Null(Player.Find("BattleDamagePopup"));
 		Assert.Equal("10", Player.Find("m_AllowHasVMoneyLabel").GetComponent<UILabel>().text);
 		Assert.Equal("0", Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
 		int turn = BattleData.currentTurn;
