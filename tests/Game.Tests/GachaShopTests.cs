@@ -59,10 +59,10 @@ public class GachaShopTests : PlayerGameTest
 		RunUntil(() => Player.Find("DialogWindowAge") != null, "the stone shop's age check");
 
 		// The shop's notes on the stones and on the act, then its close, back to the gacha.
-		Click("DialogWindowAge/ButtonYes");
+		Click("DialogWindowAge/m_ButtonYes");
 		RunUntil(() => Player.Find("0/CmnShopPanzerSoulListItem(Clone)") != null, "the stone shop's list");
 		Click("ButtonSoulInfo");
-		Click("DialogWindowYesNo/ButtonOk");
+		Click("DialogWindowYesNo/m_ButtonOk");
 		Click("ButtonASCT");
 		Click("WebViewDialog/ButtonClose");
 		Click("CmnShopPanzerSoul/m_objPopupParent/ButtonClose");
