@@ -138,6 +138,7 @@ namespace UnityEngine
 			s_LoadedScene = null;
 			s_Quit = false;
 			Time.timeScale = 1f;
+			Random.Reset();
 		}
 
 		/// A finger's tap at a screen point: it touches down in the next frame and lifts in the one after.

@@ -1,10 +1,16 @@
 // Stand-in for the Unity engine (UnityEngine.Random): only the members the game's scripts call.
-// Seeded with a fixed value, so every run draws the same numbers.
+// Seeded with a fixed value, and again at each Engine.Reset, so every run draws the same numbers.
 namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random s_Random = new System.Random(20150401);
+        const int SEED = 20150401;
+        static System.Random s_Random = new System.Random(SEED);
+
+        internal static void Reset()
+        {
+            s_Random = new System.Random(SEED);
+        }
 
         // min inclusive, max exclusive; returns min when max equals min.
         public static int Range(int min, int max)
