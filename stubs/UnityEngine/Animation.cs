@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Animation): animation is not rebuilt; its clips are kept
 // and a played clip finishes at once, so isPlaying is false from the next frame, when the clip's
-// events call their functions on the animation's object (SendEvents).
+// events call their functions on the animation's object (SendEvents). The default clip plays when
+// the animation is enabled.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -75,8 +76,14 @@ namespace UnityEngine
 			return Play(clip != null ? clip.name : null);
 		}
 
+		/// Plays from the start; a state's time set after this is where its clip goes on from.
 		public bool Play(string name)
 		{
+			AnimationState state = this[name];
+			if (state != null)
+			{
+				state.time = 0f;
+			}
 			m_Playing = name;
 			m_PlayFrame = Time.frameCount;
 			if (!s_Played.Contains(this))
@@ -86,9 +93,19 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// As the engine does, the default clip plays when the animation is enabled (Engine.Awaken).
+		internal void PlayAutomatically()
+		{
+			if (playAutomatically && clip != null)
+			{
+				Play();
+			}
+		}
+
 		/// The engine's animation step: a clip played in an earlier frame has finished, and its events
-		/// call their functions on the animation's object in turn, until one of them stops the
-		/// animation, plays it again or puts it out of action.
+		/// call their functions on the animation's object in turn, from its state's time on (the time
+		/// counts the events passed), until one of them stops the animation, plays it again or puts it
+		/// out of action.
 		internal static void SendEvents()
 		{
 			foreach (Animation animation in s_Played.ToArray())
@@ -104,13 +121,15 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				foreach (AnimationEvent e in state.clip.events)
+				AnimationEvent[] events = state.clip.events;
+				for (int i = (int)state.time; i < events.Length; i++)
 				{
 					if (animation.m_PlayFrame != frame || animation.m_Destroyed || !animation.isActiveAndEnabled)
 					{
 						break;
 					}
-					animation.gameObject.SendMessage(e.functionName, null, SendMessageOptions.RequireReceiver);
+					state.time = i + 1;
+					animation.gameObject.SendMessage(events[i].functionName, null, SendMessageOptions.RequireReceiver);
 				}
 			}
 		}

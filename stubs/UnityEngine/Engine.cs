@@ -192,6 +192,7 @@ namespace UnityEngine
 			{
 				b.m_EnabledCalled = true;
 				Call(b, "OnEnable", null);
+				(b as Animation)?.PlayAutomatically();
 			}
 		}
 
