@@ -49,7 +49,8 @@ public static class QuestRoutes
 	//----------------------------------------------------------------
 	/// <summary>
 	/// The map: the areas of the catalogue, the permanent ones or (limited) the limited quests open
-	/// now, each with its stages.
+	/// now, each with its stages. On the forced tutorial's quest only the first area's first stage is
+	/// open.
 	/// </summary>
 	private static ResponseData_Base Init(ServerCall call, RequestData_QuestInit request)
 	{
@@ -59,10 +60,11 @@ public static class QuestRoutes
 		response.setting = account.Setting;
 		response.mapData = new MapData();
 		response.mapData.map_id = request.limited ? 2 : 1;
+		bool forced = OnForcedQuest(account);
 		List<AreaData> areas = new List<AreaData>();
 		foreach (Area area in Areas)
 		{
-			if (area.limited != request.limited)
+			if (area.limited != request.limited || (forced && area != Areas[0]))
 			{
 				continue;
 			}
@@ -72,7 +74,7 @@ public static class QuestRoutes
 			data.campaign_text = area.campaign_text;
 			data.order_no = area.area_id;
 			data.limit_sec = area.limited ? LimitedSeconds(call.State.Now) : 0;
-			data.stageArray = Array.ConvertAll(area.stage_ids, id => Stage(account, ServerCatalogue.FindStage(id)));
+			data.stageArray = Array.ConvertAll(forced ? new int[] { area.stage_ids[0] } : area.stage_ids, id => Stage(account, ServerCatalogue.FindStage(id)));
 			areas.Add(data);
 		}
 		response.mapData.areaArray = areas.ToArray();
@@ -86,6 +88,15 @@ public static class QuestRoutes
 		response.stamina_vmoney_value = STAMINA_PRICE;
 		response.voice = new SceneVoiceData();
 		return response;
+	}
+
+	/// <summary>
+	/// A new user on the forced tutorial's quest: the tutorial battle played, that quest (whose battle
+	/// is the second tutorial battle) not yet.
+	/// </summary>
+	private static bool OnForcedQuest(ServerAccount account)
+	{
+		return account.Tutorials.Contains(TutorialType.BATTLE_FIRST) && !account.Tutorials.Contains(TutorialType.FORCED_QUEST);
 	}
 
 	/// <summary>
@@ -136,7 +147,8 @@ public static class QuestRoutes
 	/// <summary>
 	/// 出撃: the platoon must keep the stage's restrictions; it becomes the selected one, the
 	/// stage's stamina is paid and a room opened. A chosen companion's leading tank joins the
-	/// user's side, and taking it gives the friend points the companion list offers.
+	/// user's side, and taking it gives the friend points the companion list offers. On the forced
+	/// tutorial's quest the battle is a tutorial one.
 	/// </summary>
 	private static ResponseData_Base CreateRoom(ServerCall call, RequestData_QuestCreateRoom request)
 	{
@@ -205,7 +217,7 @@ public static class QuestRoutes
 		int plays;
 		account.StagePlays.TryGetValue(stage.stage_id, out plays);
 		account.StagePlays[stage.stage_id] = plays + 1;
-		ServerBattle battle = call.State.CreateBattle(stage, false, account);
+		ServerBattle battle = call.State.CreateBattle(stage, OnForcedQuest(account), account);
 		if (companion != null)
 		{
 			JoinCompanion(battle, companion);

@@ -60,11 +60,13 @@ public static class ShopRoutes
 	/// <summary>
 	/// ガチャのページ: a page of each gacha_group_id, its gachas in order (gacha[0] one draw,
 	/// gacha[1] ten draws). Each button tells what the account has of its currency; the available
-	/// one is the first it can pay for, else the last.
+	/// one is the first it can pay for, else the last. Reaching the gacha finishes the forced tutorial's
+	/// My page step (1040), which the client has no finish of its own for.
 	/// </summary>
 	private static ResponseData_Base GachaInit(ServerCall call, RequestData_GachaInit request)
 	{
 		ServerAccount account = call.Account;
+		account.SetTutorial(TutorialType.FORCED_MYPAGE);
 		List<GachaData> pages = new List<GachaData>();
 		foreach (ServerCatalogue.GachaPage page in ServerCatalogue.Gachas)
 		{
