@@ -225,14 +225,14 @@ public class GachaScene : AppScene
 			voice.voice_list.Play(CommonCharaVoiceList.EVoiceType.eGachaTop, voice.voice_data.voice_resource, true, 1f);
 		}
 
-		// 強制チュートリアル中はガチャの説明から.
+		// 強制チュートリアル中はガチャの説明から. そのページの引くボタンに矢印.
 		if (GetForcedTutorialType(EGachaCategory.eChara) > 0)
 		{
-			StartCoroutine(TutorialManager.Load().Play(TutorialName.FORCED_CHARA_GACHA));
+			StartCoroutine(yieldPlayForcedTutorial(TutorialName.FORCED_CHARA_GACHA, GetPageButton(EGachaCategory.eChara)));
 		}
 		else if (GetForcedTutorialType(EGachaCategory.ePanzer) > 0)
 		{
-			StartCoroutine(TutorialManager.Load().Play(TutorialName.FORCED_PANZER_GACHA));
+			StartCoroutine(yieldPlayForcedTutorial(TutorialName.FORCED_PANZER_GACHA, GetPageButton(EGachaCategory.ePanzer)));
 		}
 	}
 
@@ -438,6 +438,12 @@ public class GachaScene : AppScene
 		m_CtrlAccept.SetData(gachaGroupId, gacha, gachaCategory);
 		m_CtrlAccept.BackGround = AppUtil.CreateBackGround(new Color(0f, 0f, 0f, 0.5f), m_CtrlAccept.transform.parent.gameObject);
 		m_CtrlAccept.Open();
+		// 強制チュートリアル中は決定に矢印.
+		if (m_CtrlAccept.TutorialType > 0)
+		{
+			string name = (m_CtrlAccept.TutorialType == TutorialType.FORCED_GACHA_PANZER) ? TutorialName.FORCED_PANZER_GACHA_DRAW : TutorialName.FORCED_CHARA_GACHA_DRAW;
+			StartCoroutine(yieldPlayForcedTutorial(name, m_CtrlAccept.ObjButtonDecide));
+		}
 	}
 
 	/// <summary>
@@ -538,6 +544,32 @@ public class GachaScene : AppScene
 			return TutorialType.FORCED_GACHA_PANZER;
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// その種別のページの最初のボタン (無ければ null).
+	/// </summary>
+	private GameObject GetPageButton(EGachaCategory category)
+	{
+		GachaData[] list = m_ServerData.m_GachaList;
+		for (int i = 0; list != null && i < list.Length; i++)
+		{
+			if (list[i] != null && list[i].category == category)
+			{
+				return m_Adapter.GetObject(i).GetComponentInChildren<UIButton>().gameObject;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// 強制チュートリアルの説明を出してから、押させるボタンに矢印を出す.
+	/// </summary>
+	private IEnumerator yieldPlayForcedTutorial(string name, GameObject target)
+	{
+		TutorialManager mng = TutorialManager.Load();
+		yield return StartCoroutine(mng.Play(name));
+		mng.DisplayClickArrow(target);
 	}
 
 	/// <summary>
