@@ -232,9 +232,10 @@ public class FormationPlatoonCustomController : AppWindowBase, IWindowController
     {
         if (AppUtil.IsNeedTutorial(1060))
         {
-            // The arrow points at child 1 of the first page's team grid, that is, its second slot.
+            // The arrow points at child 1 of the first page's team grid, that is, its second slot,
+            // and at the decide button once a team has been edited.
             var item = m_Adapter.GetObject(0).GetComponent<FormationPlatoonCustomListItem>();
-            var targetObj = item.TeamGrid.GetChild(1).gameObject;
+            var targetObj = m_CtrlParam.m_EditPlatoonFlag ? m_ButtonDecide.gameObject : item.TeamGrid.GetChild(1).gameObject;
             PlayForcedTutorial("forced_formation_platoon1", targetObj, TutorialTapArrow.EType.eLeft);
         }
         else if (AppUtil.IsNeedTutorial(1070))
@@ -641,6 +642,10 @@ public class FormationPlatoonCustomController : AppWindowBase, IWindowController
 		// The request carries all platoons from the backup, plus the number of the platoon
 		// currently on screen.
 		RequestData_FormationUpdate data = scene.MakeFormationUpdateRequestData(selectedPlatoonData.No, m_PlatoonArray);
+		// 強制チュートリアルの編成はこの更新で済み.
+		if (AppUtil.IsNeedTutorial(9999) && AppUtil.IsNeedTutorial(1060)) {
+			data.tutorial_type = 1060;
+		}
 		HttpRequestManager.Request(HttpRequestDefine.FORMATION_UPDATE, data, ResponseUpdate);
 	}
 
@@ -678,6 +683,9 @@ public class FormationPlatoonCustomController : AppWindowBase, IWindowController
 						AppUtil.SetUnloadVoice(selectPlatoonData);
 					}
 					EditFlag = false;
+					if (AppUtil.IsNeedTutorial(9999) && AppUtil.IsNeedTutorial(1060)) {
+						AppUtil.TutorialFinish(1060, false);
+					}
 				} else {
 					// サーバーからエラーレスポンスが返ってきた.
 					CMNDebug.Log("Error");
