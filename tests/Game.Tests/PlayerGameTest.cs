@@ -78,7 +78,7 @@ public abstract class PlayerGameTest : ServerGameTest
 		SDUserData data = SaveDataAccessor<SDUserData>.Data;
 		data.user.userID = userId;
 		data.user.passPhrase = passPhrase;
-		foreach (int tutorial in new[] { 1000, 1010, 1020, 1070, 1080, 1090 })
+		foreach (int tutorial in new[] { 1000, 1010, 1020, 1050, 1070, 1080, 1090, 1100 })
 		{
 			data.user.SetTutorialReadFlag(tutorial);
 		}
@@ -113,7 +113,7 @@ public abstract class PlayerGameTest : ServerGameTest
 		return null;
 	}
 
-	static string PathOf(Transform t)
+	protected static string PathOf(Transform t)
 	{
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}

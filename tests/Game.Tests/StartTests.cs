@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests : PlayerGameTest
 {
 	[Fact]
-	public void NewUserPlaysTheDemoBattleRegistersAndPlaysTheTutorialBattleToMypage()
+	public void NewUserPlaysTheTutorialBattlesThenFollowsTheForcedTutorialsArrowsToItsEnd()
 	{
 		StartFromTitle();
 		ReachScene(SceneName.Battle);
@@ -51,6 +51,96 @@ public class StartTests : PlayerGameTest
 		}, "the end of the tutorial battle", 20000);
 		StartFromTitle();
 		ReachScene(SceneName.Mypage);
+		AssertNoException();
+
+		// The login stamp's popups, then the forced tutorial: on each screen its arrow points at what
+		// to tap, with the tap mask up. Between its steps there is no mask and My page is a tap away.
+		RunUntil(() => Player.Find("CmnLoginStamp") != null, "the login stamp");
+		Frames(10);
+		Tap("tap 240 400");
+		RunUntil(() => Player.Find("CmnLoginBonus/ButtonOK") != null, "the login bonus");
+		Frames(10);
+		Tap("click CmnLoginBonus/ButtonOK");
+		TapArrowTarget("4_Gacha");
+		DrawTheForcedGacha();
+
+		TapArrowTarget("3_Formation");
+		ReachScene(SceneName.Formation);
+		TapArrowTarget("m_ObjButtonPlatoon");
+		TapArrowTarget("02_FormationSimpleTeamInfo");
+		TapUnmasked("ButtonRecommend");
+		TapUnmasked("FormationTeamComposition/m_ButtonDecide");
+		TapArrowTarget("m_ButtonDecide");
+		RunUntil(() => !Player.Find("FormationPlatoonCustom/m_ButtonDecide").GetComponent<UIButton>().isEnabled, "the platoon saved");
+		ToMypage();
+
+		// Another player, whom the quest offers as a companion.
+		lock (Server.State)
+		{
+			Server.State.CreateAccount("Companion", "phrase2", string.Empty, "android");
+		}
+		TapArrowTarget("1_Quest");
+		ReachScene(SceneName.Quest);
+		foreach (string target in new[] { "QuestListItemArea(Clone)", "QuestListItemStage(Clone)", "m_FriendNothing", "QuestListItemFriend(Clone)", "m_AttackButton" })
+		{
+			TapArrowTarget(target);
+		}
+		ReachScene(SceneName.Battle);
+		foreach (string target in new[] { "startButton", "BattleAutoOrderListItem(Clone)", "Defense", "m_ReadyButton" })
+		{
+			ReadTutorialMessage();
+			TapArrowTarget(target);
+		}
+		// The rest of the second battle: its explanations and arrows, and ready when no mask is up.
+		RunUntil(() =>
+		{
+			if (!MaskUp())
+			{
+				GameObject ready = Player.Find("m_ReadyButton");
+				if (ready != null && ready.GetComponent<UIButton>().isEnabled)
+				{
+					Tap("click m_ReadyButton");
+				}
+			}
+			else if (Player.Find("m_ObjTap") != null)
+			{
+				Tap("click m_ClickMaskObj");
+			}
+			else if (Player.Find("CmnTutorialArrowClick_parent") != null)
+			{
+				Tap("click " + PathOf(ArrowTarget().GetComponentInChildren<UIButton>().transform));
+			}
+			return Application.loadedLevelName == SceneName.Result;
+		}, "the second battle's result", 20000);
+		TapUnmasked("ResultWinFriend/ButtonNext");
+		ReadTutorialMessage();
+		ReadTutorialMessage();
+		TapArrowTarget("m_NextButtonObj");
+		ReadTutorialMessage();
+		TapUnmasked("ResultTutorialWindow/ButtonClose");
+		ReadTutorialMessage();
+		ReachScene(SceneName.Mypage);
+
+		TapArrowTarget("4_Gacha");
+		DrawTheForcedGacha();
+
+		// The chain has ended (9999): My page's own explanation plays once, then nothing is masked.
+		ReadTutorialMessage();
+		Assert.False(SaveDataAccessor<SDUserData>.Data.user.IsNeedTutorial(9999));
+		lock (Server.State)
+		{
+			Assert.Contains(9999, Server.State.Accounts[SaveDataAccessor<SDUserData>.Data.user.userID].Tutorials);
+		}
+		Assert.False(MaskUp());
+		Assert.Null(Player.Find("CmnTutorialArrowClick_parent"));
+		// A screen's explanation shows on its first visit only.
+		TapUnmasked("3_Formation");
+		ReachScene(SceneName.Formation);
+		ReadTutorialMessage();
+		ToMypage();
+		Frames(60);
+		Assert.Null(Player.Find("m_ObjTap"));
+		Assert.False(MaskUp());
 		AssertNoException();
 	}
 
@@ -99,6 +189,62 @@ public class StartTests : PlayerGameTest
 		Assert.Equal(Server.State.Accounts[account.UserId].PassPhrase, user.passPhrase);
 		Assert.NotEqual("phrase", user.passPhrase);
 		System.IO.Directory.Delete(otherDevice, true);
+	}
+
+	/// The tutorial's tap mask is up: only its message or what its arrow points at can be tapped.
+	private static bool MaskUp()
+	{
+		return Player.Find("m_ClickMaskObj").GetComponent<UIButton>().isEnabled;
+	}
+
+	/// What the tutorial's arrow points at (the arrow is put under it).
+	private static Transform ArrowTarget()
+	{
+		return Player.Find("CmnTutorialArrowClick_parent").transform.parent;
+	}
+
+	/// Waits for the tutorial's arrow on the shown screen, checks what it points at and taps the
+	/// button there.
+	private static void TapArrowTarget(string name)
+	{
+		RunUntil(() => Player.Find("CmnTutorialArrowClick_parent") != null && Player.Find("m_FadeSprite") == null, "an arrow at " + name, 10000);
+		Frames(10);
+		Assert.True(MaskUp());
+		Assert.Equal(name, ArrowTarget().name);
+		Tap("click " + PathOf(ArrowTarget().GetComponentInChildren<UIButton>().transform));
+		Frames(2);
+	}
+
+	/// A tap where no tutorial mask is up.
+	private static void TapUnmasked(string path)
+	{
+		RunUntil(() => Player.Find(path) != null, path);
+		Frames(10);
+		Assert.False(MaskUp());
+		Tap("click " + path);
+		Frames(2);
+	}
+
+	private void ToMypage()
+	{
+		TapUnmasked("0_Mypage");
+		ReachScene(SceneName.Mypage);
+	}
+
+	/// The forced gacha step: the page's draw and its decide, the movie, then back to My page.
+	private void DrawTheForcedGacha()
+	{
+		ReachScene(SceneName.Gacha);
+		TapArrowTarget("m_ButtonL");
+		TapArrowTarget("m_ObjButtonDecide");
+		ReachScene(SceneName.GachaMovie);
+		for (int i = 0; i < 100 && Application.loadedLevelName == SceneName.GachaMovie; i++)
+		{
+			Tap("tap 100 100");
+			Frames(3);
+		}
+		ReachScene(SceneName.Gacha);
+		ToMypage();
 	}
 
 	/// Reads the tutorial's message to its end and taps to go on.
