@@ -193,6 +193,7 @@ namespace UnityEngine
 			{
 				b.m_EnabledCalled = true;
 				Call(b, "OnEnable", null);
+				(b as Animation)?.PlayAutomatically();
 			}
 		}
 
