@@ -403,7 +403,7 @@ public class FriendPvpTests : PlayerGameTest
 		lock (Server.State)
 		{
 			ServerAccount account = Server.State.CreateAccount(name, "phrase", string.Empty, "android");
-			foreach (int tutorial in new[] { 1000, 1010, 1020, 1070, 1080, 1090 })
+			foreach (int tutorial in EveryTutorial())
 			{
 				account.SetTutorial(tutorial);
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using DrariLia;
 using UnityEngine;
 using Xunit;
@@ -60,7 +61,7 @@ public abstract class PlayerGameTest : ServerGameTest
 	}
 
 	/// An account on the server, saved on this device as the game saves one: id, pass phrase and
-	/// read tutorials.
+	/// the tutorials read, every one of them (a user who has played before).
 	protected ServerAccount SavedUser()
 	{
 		ServerAccount account;
@@ -78,12 +79,21 @@ public abstract class PlayerGameTest : ServerGameTest
 		SDUserData data = SaveDataAccessor<SDUserData>.Data;
 		data.user.userID = userId;
 		data.user.passPhrase = passPhrase;
-		foreach (int tutorial in new[] { 1000, 1010, 1020, 1050, 1070, 1080, 1090, 1100 })
+		foreach (int tutorial in EveryTutorial())
 		{
 			data.user.SetTutorialReadFlag(tutorial);
 		}
 		SaveDataAccessor<SDUserData>.Save();
 		SaveDataAccessor<SDUserData>.Data = null;
+	}
+
+	/// Every tutorial the game has (TutorialType's numbers).
+	protected static IEnumerable<int> EveryTutorial()
+	{
+		foreach (FieldInfo tutorial in typeof(LantaTec.TutorialType).GetFields())
+		{
+			yield return (int)tutorial.GetValue(null);
+		}
 	}
 
 	/// Taps the list row that shows this text, as a player picks an area, a stage or a companion.
@@ -116,6 +126,14 @@ public abstract class PlayerGameTest : ServerGameTest
 	protected static string PathOf(Transform t)
 	{
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	/// Reads the tutorial's message to its end and taps to go on.
+	protected static void ReadTutorialMessage()
+	{
+		RunUntil(() => Player.Find("m_ObjTap") != null, "a tutorial message", 10000);
+		Tap("click m_ClickMaskObj");
+		Frames(2);
 	}
 
 	/// Readies each turn of a battle, leaving the tanks to their orders, until the condition holds.

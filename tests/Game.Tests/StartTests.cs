@@ -251,12 +251,4 @@ public class StartTests : PlayerGameTest
 		ReachScene(SceneName.Gacha);
 		ToMypage();
 	}
-
-	/// Reads the tutorial's message to its end and taps to go on.
-	private void ReadTutorialMessage()
-	{
-		RunUntil(() => Player.Find("m_ObjTap") != null, "a tutorial message", 10000);
-		Tap("click m_ClickMaskObj");
-		Frames(2);
-	}
 }
