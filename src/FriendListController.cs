@@ -113,7 +113,7 @@ public class FriendListController : AppWindowBase, IWindowController
 			// 検索前の検索結果は何も出さない.
 			bool search = (m_DispMode == FriendUserListItem.EDispMode.eFriendSearch);
 			m_ObjNothing.SafeActive(!search);
-			m_LabelNothing.SafeText(TextData.GetText("Friend", m_DispMode == FriendUserListItem.EDispMode.eFriendOffer ? 130310 : 130110));
+			m_LabelNothing.SafeText(TextData.GetText("Friend", m_DispMode == FriendUserListItem.EDispMode.eFriendOffer ? 130340 : 130110));
 			return;
 		}
 		m_ObjNothing.SafeActive(false);

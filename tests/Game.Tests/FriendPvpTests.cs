@@ -274,6 +274,7 @@ public class FriendPvpTests : PlayerGameTest
 		See("PvpMenuGradeReward/m_Adapter/3/PvpMenuGradeRewardItem(Clone)/m_objAchieve");
 		Assert.Equal("二等兵", Label("PvpMenuGradeReward/m_Adapter/3/PvpMenuGradeRewardItem(Clone)/m_objAchieve/m_uiAchGradeNumLabel"));
 		Assert.Equal("一等兵", Label("PvpMenuGradeReward/m_Adapter/2/PvpMenuGradeRewardItem(Clone)/m_objAchieve/m_uiAchGradeNumLabel"));
+		Assert.Equal("100pt", Label("PvpMenuGradeReward/m_Adapter/2/PvpMenuGradeRewardItem(Clone)/m_objAchieve/m_uiAchGradePoint"));
 		Assert.True(Player.Find("PvpMenuGradeReward/m_Adapter/1/PvpMenuGradeRewardItem(Clone)/m_objNonAchieve") != null, "軍曹 not reached");
 		// The grades explained, then back to the entrance.
 		Tap("click PvpMenuGradeReward/ButtonGrade");

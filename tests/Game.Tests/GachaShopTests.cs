@@ -54,7 +54,7 @@ public class GachaShopTests : PlayerGameTest
 		int tanks = account.Tanks.Count;
 
 		Click(TankPage + "m_ButtonL");
-		Assert.Equal("Gacha:170005", Label("m_LabelCaution"));
+		Assert.Equal("戦車の魂が足りません", Label("m_LabelCaution"));
 		Click("m_ObjButtonDecide");
 		RunUntil(() => Player.Find("DialogWindowAge") != null, "the stone shop's age check");
 
@@ -62,6 +62,7 @@ public class GachaShopTests : PlayerGameTest
 		Click("DialogWindowAge/m_ButtonYes");
 		RunUntil(() => Player.Find("0/CmnShopPanzerSoulListItem(Clone)") != null, "the stone shop's list");
 		Click("ButtonSoulInfo");
+		Assert.Equal("戦車の魂 有償0個 / 無償3個", Label("DialogWindowYesNo/m_LabelMessage2"));
 		Click("DialogWindowYesNo/m_ButtonOk");
 		Click("ButtonASCT");
 		Click("WebViewDialog/ButtonClose");
