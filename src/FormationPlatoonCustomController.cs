@@ -683,9 +683,6 @@ public class FormationPlatoonCustomController : AppWindowBase, IWindowController
 						AppUtil.SetUnloadVoice(selectPlatoonData);
 					}
 					EditFlag = false;
-					if (AppUtil.IsNeedTutorial(9999) && AppUtil.IsNeedTutorial(1060)) {
-						AppUtil.TutorialFinish(1060, false);
-					}
 				} else {
 					// サーバーからエラーレスポンスが返ってきた.
 					CMNDebug.Log("Error");

@@ -1,6 +1,7 @@
 // Part of the stand-in for the game's server: the console program. It answers the game's routes on
 // http://127.0.0.1:PORT/ (--port N, default 8080, the port of NetworkSetting.json) until it is
-// killed, and writes one line per request to standard error.
+// killed, and writes one line per request to standard error. It starts with one account besides the
+// users' own (see Main).
 using System;
 using System.Threading;
 
@@ -23,6 +24,9 @@ public static class Program
 		}
 
 		GameServer server = new GameServer();
+		// One other player from the start, whom the quest offers as a companion: the forced
+		// tutorial's quest has the first user choose one.
+		server.State.CreateAccount("Companion", Guid.NewGuid().ToString("N"), string.Empty, "android");
 		server.Log = line => Console.Error.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff") + " " + line);
 		server.Start(port);
 		Console.Error.WriteLine("GameServer listening on " + server.Url);

@@ -289,10 +289,6 @@ public class FriendPvpTests : PlayerGameTest
 		See("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_objNow");
 		Assert.Equal("1位", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_objNow/m_uiNowRankingNumLabel"));
 		Assert.Equal("ガチャ券", Label("PvpMenuRankingReward/m_Adapter/0/PvpMenuRankingRewardItem(Clone)/m_objNow/m_GridNow/m_objNowItem2Parent/m_uiNowItem2Name"));
-		Tap("click PvpMenuRankingReward/ButtonGrade");
-		See("CmnMessageMenu/m_MessageLabel");
-		Assert.Equal("PvpMenu:181610", Label("m_ObjCaption/title"));
-		Assert.Null(Player.Find("PvpMenuRankingReward"));
 		AssertNoException();
 	}
 

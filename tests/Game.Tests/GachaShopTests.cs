@@ -238,14 +238,6 @@ public class GachaShopTests : PlayerGameTest
 		Frames(30);
 	}
 
-	void Click(string path)
-	{
-		RunUntil(() => Player.Find(path) != null, path);
-		Frames(10);
-		Tap("click " + path);
-		Frames(2);
-	}
-
 	static string Label(string path)
 	{
 		return Player.Find(path).GetComponent<UILabel>().text;

@@ -39,6 +39,22 @@ public abstract class PlayerGameTest : ServerGameTest
 		Player.Execute(command, 0);
 	}
 
+	/// A tap on a button once it shows, where no tutorial mask is up.
+	protected static void Click(string path)
+	{
+		RunUntil(() => Player.Find(path) != null, path);
+		Frames(10);
+		Assert.False(MaskUp());
+		Tap("click " + path);
+		Frames(2);
+	}
+
+	protected static bool MaskUp()
+	{
+		GameObject mask = Player.Find("m_ClickMaskObj");
+		return mask != null && mask.GetComponent<UIButton>().isEnabled;
+	}
+
 	protected void ReachScene(string name)
 	{
 		RunUntil(() => Application.loadedLevelName == name && SceneBase.Instance != null && SceneBase.Instance.name == name, "scene " + name);

@@ -73,8 +73,8 @@ public class StartTests : PlayerGameTest
 		ReachScene(SceneName.Formation);
 		TapArrowTarget("m_ObjButtonPlatoon");
 		TapArrowTarget("02_FormationSimpleTeamInfo");
-		TapUnmasked("ButtonRecommend");
-		TapUnmasked("FormationTeamComposition/m_ButtonDecide");
+		Click("ButtonRecommend");
+		Click("FormationTeamComposition/m_ButtonDecide");
 		TapArrowTarget("m_ButtonDecide");
 		RunUntil(() => !Player.Find("FormationPlatoonCustom/m_ButtonDecide").GetComponent<UIButton>().isEnabled, "the platoon saved");
 		ToMypage();
@@ -117,12 +117,12 @@ public class StartTests : PlayerGameTest
 			}
 			return Application.loadedLevelName == SceneName.Result;
 		}, "the second battle's result", 20000);
-		TapUnmasked("ResultWinFriend/ButtonNext");
+		Click("ResultWinFriend/ButtonNext");
 		ReadTutorialMessage();
 		ReadTutorialMessage();
 		TapArrowTarget("m_NextButtonObj");
 		ReadTutorialMessage();
-		TapUnmasked("ResultTutorialWindow/ButtonClose");
+		Click("ResultTutorialWindow/ButtonClose");
 		ReadTutorialMessage();
 		ReachScene(SceneName.Mypage);
 
@@ -139,7 +139,7 @@ public class StartTests : PlayerGameTest
 		Assert.False(MaskUp());
 		Assert.Null(Player.Find("CmnTutorialArrowClick_parent"));
 		// A screen's explanation shows on its first visit only.
-		TapUnmasked("3_Formation");
+		Click("3_Formation");
 		ReachScene(SceneName.Formation);
 		ReadTutorialMessage();
 		ToMypage();
@@ -197,11 +197,6 @@ public class StartTests : PlayerGameTest
 	}
 
 	/// The tutorial's tap mask is up: only its message or what its arrow points at can be tapped.
-	private static bool MaskUp()
-	{
-		return Player.Find("m_ClickMaskObj").GetComponent<UIButton>().isEnabled;
-	}
-
 	/// What the tutorial's arrow points at (the arrow is put under it).
 	private static Transform ArrowTarget()
 	{
@@ -220,19 +215,9 @@ public class StartTests : PlayerGameTest
 		Frames(2);
 	}
 
-	/// A tap where no tutorial mask is up.
-	private static void TapUnmasked(string path)
-	{
-		RunUntil(() => Player.Find(path) != null, path);
-		Frames(10);
-		Assert.False(MaskUp());
-		Tap("click " + path);
-		Frames(2);
-	}
-
 	private void ToMypage()
 	{
-		TapUnmasked("0_Mypage");
+		Click("0_Mypage");
 		ReachScene(SceneName.Mypage);
 	}
 
