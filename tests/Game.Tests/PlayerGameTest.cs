@@ -49,6 +49,7 @@ public abstract class PlayerGameTest : ServerGameTest
 		Frames(2);
 	}
 
+	/// The tutorial's tap mask is up: only its message or what its arrow points at can be tapped.
 	protected static bool MaskUp()
 	{
 		GameObject mask = Player.Find("m_ClickMaskObj");

@@ -196,7 +196,6 @@ public class StartTests : PlayerGameTest
 		System.IO.Directory.Delete(otherDevice, true);
 	}
 
-	/// The tutorial's tap mask is up: only its message or what its arrow points at can be tapped.
 	/// What the tutorial's arrow points at (the arrow is put under it).
 	private static Transform ArrowTarget()
 	{
