@@ -83,6 +83,7 @@ public class BattleCharaIconController : WindowBase, IWindowController
 				if(m_IconList[i].parentPanzer.isDead){
 					//死んでいたら非アクティブ
 					m_IconList[i].gameObject.SetActive(false);
+					m_IconList[i].colliderEnabled = false;
 				} else {
 					UpdateIconTransform(m_IconList[i]);
 				}
