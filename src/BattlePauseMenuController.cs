@@ -138,6 +138,7 @@ public class BattlePauseMenuController : WindowBase, IWindowController
 					BattleTime.pause = false;
 					m_Window.CloseFunction = null;
 				};
+				m_BattleTimePaused = false;
 			}
 
 			m_Window.Close( false );
