@@ -1049,14 +1049,14 @@ public class BattleManager : CMNBehaviour<BattleManager>
 	}
 
 	/// <summary>
-	/// 勝利後のコンティニュー: 撃破した敵軍を初期配置に戻し、次のターンから続ける.
+	/// 敗北後のコンティニュー: 撃破された自軍を初期配置に戻し、次のターンから続ける.
 	/// 戻せる戦車が無い・制限ターンに達している時は false を返す.
 	/// </summary>
 	public IEnumerator BattleContinue(Action<bool> callback)
 	{
-		Group enemyGroup = GetOpponentGroup(GetUserGroup());
+		Group userGroup = GetUserGroup();
 		List<BattlePanzer> respawnList = new List<BattlePanzer>();
-		foreach (BattlePanzer panzer in GetPanzers(enemyGroup))
+		foreach (BattlePanzer panzer in GetPanzers(userGroup))
 		{
 			if (panzer.isDead)
 			{
@@ -1064,7 +1064,7 @@ public class BattleManager : CMNBehaviour<BattleManager>
 			}
 		}
 		bool turnOver = (0 < BattleData.limitTurn && BattleData.currentTurn >= BattleData.limitTurn);
-		if (!m_IsFinished || turnOver || 0 == respawnList.Count || IsGroupDefeated(GetUserGroup()))
+		if (!m_IsFinished || turnOver || 0 == respawnList.Count || IsGroupDefeated(GetOpponentGroup(userGroup)))
 		{
 			if (null != callback)
 			{
@@ -1088,10 +1088,10 @@ public class BattleManager : CMNBehaviour<BattleManager>
 		{
 			MEMapPosData first;
 			Vector2i hex = m_FirstPosition.TryGetValue(panzer, out first) ? first.hex : panzer.currentPos;
-			Direction dir = (null != first) ? (Direction)first.dir : GetDefaultDirection(enemyGroup);
+			Direction dir = (null != first) ? (Direction)first.dir : GetDefaultDirection(userGroup);
 			hex = FindFreeHex(hex, panzer);
 			panzer.transform.localPosition = m_MapControl.GetHex2Pos(hex);
-			panzer.Respawn(dir, CreateMinimapIcon(enemyGroup));
+			panzer.Respawn(dir, CreateMinimapIcon(userGroup));
 			m_HexOccupy[hex] = panzer;
 			m_DefeatedPanzer.Remove(panzer);
 			m_LastAttacker.Remove(panzer);

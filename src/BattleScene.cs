@@ -1171,7 +1171,7 @@ public class BattleScene : AppScene
 		}
 
 		// 負けのときはコンティニュー画面に行くので先でリクエストする
-		bool continueEnable = (result == Battle.ResultType.Win) && BattleData.enableContinue;
+		bool continueEnable = (result == Battle.ResultType.Lose) && BattleData.enableContinue;
 		if(0<BattleData.limitTurn && BattleData.limitTurn <= BattleData.currentTurn)
 		{
 			continueEnable = false;
@@ -1230,7 +1230,7 @@ public class BattleScene : AppScene
 
 		UnLockInput();
 
-		// コンティニュー式の勝利の場合はコンティニューダイアログを表示
+		// コンティニュー式の敗北の場合はコンティニューダイアログを表示
 		if (continueEnable)
 		{
 			if (null == m_ContinueDialog)

@@ -81,32 +81,32 @@ public class BattleTests : PlayerGameTest
 	}
 
 	[Fact]
-	public void ContinueAfterAWinSpendsStonesAndBringsTheEnemyBack()
+	public void ContinueAfterALossSpendsStonesAndBringsTheTanksBack()
 	{
-		// A leading tank that wins the first stage for sure, and stones for one go.
+		// Tanks one hit from wrecked lose the city stage for sure, and stones for one go.
 		ServerAccount account = EnterQuestBattle(a =>
 		{
 			a.FreeStone = 10;
-			a.SelectedPlatoon.teams[0].tank_id = a.AddTank(501003).tank_id;
-		});
-		string enemies = Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text;
+			a.Tanks.ForEach(t => t.hp_current = 1);
+		}, "市街地戦");
+		string tanks = Player.Find("m_LabelLeftPanzerNum").GetComponent<UILabel>().text;
 		string hit = null;
 		ReadyEachTurnUntil(() =>
 		{
 			GameObject popup = Player.Find("BattleDamagePopup/m_UILabel");
 			hit = (popup != null) ? popup.GetComponent<UILabel>().text : hit;
 			return Player.Find("BattleContinue") != null;
-		}, "the continue dialog after a win");
+		}, "the continue dialog after a loss");
 		// A hit showed its damage; its popup went when its clip ended.
 		Assert.Matches("^[0-9]+$", hit);
 		Assert.Null(Player.Find("BattleDamagePopup"));
 		Assert.Equal("10", Player.Find("m_AllowHasVMoneyLabel").GetComponent<UILabel>().text);
-		Assert.Equal("0", Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
+		Assert.Equal("0", Player.Find("m_LabelLeftPanzerNum").GetComponent<UILabel>().text);
 		int turn = BattleData.currentTurn;
 
 		Tap("click ButtonYes");
 		RunUntil(() => BattleData.currentTurn == turn + 1 && BattleManager.isOperationPhase, "the next turn");
-		Assert.Equal(enemies, Player.Find("m_LabelRightPanzerNum").GetComponent<UILabel>().text);
+		Assert.Equal(tanks, Player.Find("m_LabelLeftPanzerNum").GetComponent<UILabel>().text);
 		lock (Server.State)
 		{
 			Assert.Equal(10 - BattleRoutes.CONTINUE_PRICE, Server.State.Accounts[account.UserId].Stones);
@@ -148,7 +148,7 @@ public class BattleTests : PlayerGameTest
 	//----------------------------------------------------------------
 	/// A saved user's battle on the first stage, entered by taps from My page through Quest and
 	/// started with its start button.
-	private ServerAccount EnterQuestBattle(System.Action<ServerAccount> prepare = null)
+	private ServerAccount EnterQuestBattle(System.Action<ServerAccount> prepare = null, string stage = "練習試合")
 	{
 		ServerAccount account = SavedUser();
 		lock (Server.State)
@@ -162,7 +162,7 @@ public class BattleTests : PlayerGameTest
 		Tap("click 1_Quest");
 		ReachScene(SceneName.Quest);
 		TapRow("第1章 はじめての試合");
-		TapRow("練習試合");
+		TapRow(stage);
 		Tap("click m_AttackButton");
 		ReachScene(SceneName.Battle);
 		RunUntil(() => Player.Find("startButton") != null, "start menu");

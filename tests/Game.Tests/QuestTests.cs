@@ -166,15 +166,10 @@ public class QuestTests : PlayerGameTest
 		RunUntil(() => Player.Find("startButton") != null, "the start menu");
 		Assert.Contains(BattleManager.Instance.GetPanzers(Battle.Group.Left), p => p.userID == other.UserId);
 
-		// Start, then ready each turn until the enemy is beaten; no continue.
+		// Start, then ready each turn until the enemy is beaten: a win offers no continue.
 		Frames(30);
 		Tap("click startButton");
-		ReadyEachTurnUntil(() => Player.Find("BattleContinue/ButtonNo") != null, "the enemy beaten");
-		Frames(10);
-		Tap("click BattleContinue/ButtonNo");
-		RunUntil(() => Player.Find("BattleContinueCancel/ButtonYes") != null, "the end of the battle");
-		Frames(10);
-		Tap("click BattleContinueCancel/ButtonYes");
+		ReadyEachTurnUntil(() => Application.loadedLevelName == SceneName.Result, "the enemy beaten");
 		ReachScene(SceneName.Result);
 
 		// The companion, offered as a friend, and the friend points.
