@@ -30,9 +30,12 @@ public class CharaAlbumListItem : CmnUnloadListItem<CharaAlbumListItem.Data>
         m_AlbumData = item.data;
         m_ClickButtonFunction = item.onClickFunction;
 
-        // The path is built before the null check below, so a null data entry fails here.
-        string textureFilePath = AppUtil.GetPathCharaTexture(m_AlbumData.resource, ECharaTextureType.eFull, m_AlbumData.resource_type);
-        OnItemShowFunc(textureFilePath);
+        // The path is built only when data is present.
+        if (m_AlbumData != null)
+        {
+            string textureFilePath = AppUtil.GetPathCharaTexture(m_AlbumData.resource, ECharaTextureType.eFull, m_AlbumData.resource_type);
+            OnItemShowFunc(textureFilePath);
+        }
 
         if (m_AlbumData != null && m_TexChara != null && m_ButtonListItem != null)
         {
@@ -53,8 +56,11 @@ public class CharaAlbumListItem : CmnUnloadListItem<CharaAlbumListItem.Data>
 
     protected override void OnItemHide(int index, Data item)
     {
-        string textureFilePath = AppUtil.GetPathCharaTexture(item.data.resource, ECharaTextureType.eFull, item.data.resource_type);
-        OnItemHideFunc(textureFilePath);
+        if (item.data != null)
+        {
+            string textureFilePath = AppUtil.GetPathCharaTexture(item.data.resource, ECharaTextureType.eFull, item.data.resource_type);
+            OnItemHideFunc(textureFilePath);
+        }
     }
 
     protected override void OnItemRelease(int index, Data item)
