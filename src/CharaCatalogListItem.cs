@@ -370,6 +370,12 @@ public class CharaCatalogListItem : CmnUnloadListItem<CharaCatalogListItem.Data>
 
 		if (m_ButtonListItem != null)
 		{
+			m_ButtonListItem.enabled = true;
+			BoxCollider listCollider = m_ButtonListItem.GetComponent<BoxCollider>();
+			if (listCollider != null)
+			{
+				listCollider.enabled = true;
+			}
 			m_ButtonListItem.isEnabled = true;
 
 			// 選択処理を無効化する場合
