@@ -175,7 +175,7 @@ public class CmnPanzerAttackRangeController : WindowBase, IWindowController
 	{
 		DisableMap();
 
-		base.Close();
+		base.Close(deleteEnable);
 	}
 
     /// <summary>
