@@ -572,7 +572,12 @@ namespace DrariLia
 		/// <param name="uiTexture">UI texture.</param>
 		private void OnDisableChangeTexture(UITexture uiTexture)
 		{
+			ChangeTextureData changeTex = m_ChangeTextureList.Find(delegate(ChangeTextureData s) { return s.tex == uiTexture; } );
 			m_ChangeTextureList.RemoveAll( delegate(ChangeTextureData s) { return s.tex == uiTexture; } );
+			if(changeTex != null)
+			{
+				uiTexture.onEnable = delegate(UITexture t) { t.onEnable = null; ChangeTexture(t, changeTex.path); };
+			}
 		}
 
 		public IEnumerator yieldChangeTexture (Material mat, string path) {
@@ -628,6 +633,10 @@ namespace DrariLia
 					// Earlier entries for the same UITexture are kept but marked unused, so a load
 					// that is still running discards its result.
 					findIndex.unuse = true;
+					if(findIndex.status == UseTextureStatus.eLoaded)
+					{
+						findIndex.status = UseTextureStatus.eWaitUnload;
+					}
 				}
 			}
 
