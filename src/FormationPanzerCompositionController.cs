@@ -277,6 +277,7 @@ void OnClickButtonSortDecide(int refine_type, int sort_type)
 	if (last_refine != refine_type)
 	{
 		CreateList();
+		if (m_ButtonDecide != null) m_ButtonDecide.SetEnableAll(false);
 	}
 	else if (last_sort != sort_type)
 	{

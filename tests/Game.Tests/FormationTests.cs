@@ -21,7 +21,15 @@ public class FormationTests : PlayerGameTest
 		RunUntil(() => Player.Find("FormationTeamComposition") != null, "team composition");
 		Tap("click 0/FormationTeamCompositionListItem(Clone)/m_ObjPanzer");
 		RunUntil(() => Player.Find("FormationPanzerComposition/m_ButtonDecide") != null, "tank composition");
-		Tap("click " + Row("FormationPanzerCompositionListItem", "m_PanzerIcon/m_NameLabel", "38(t)", "m_ButtonSelect") + "/m_ButtonSelect");
+		string tank38t = "click " + Row("FormationPanzerCompositionListItem", "m_PanzerIcon/m_NameLabel", "38(t)", "m_ButtonSelect") + "/m_ButtonSelect";
+		Tap(tank38t);
+		// Another refine rebuilds the list with nothing chosen, so decide is off until a tank is.
+		Tap("click FormationPanzerComposition/ButtonSort");
+		Tap("click Refine1");
+		Tap("click CmnSort/m_ButtonDecide");
+		Frames(5);
+		Assert.False(Player.Find("FormationPanzerComposition/m_ButtonDecide").GetComponent<UIButton>().isEnabled);
+		Tap(tank38t);
 		Tap("click FormationPanzerComposition/m_ButtonDecide");
 		RunUntil(() => Player.Find("FormationTeamComposition/m_ButtonDecide") != null, "team composition");
 		Tap("click FormationTeamComposition/m_ButtonDecide");
