@@ -212,6 +212,7 @@ public class GachaContent : CMNBehaviour
 
 		// Reset the state so a reused banner does not continue the previous data's fade.
 		m_Sequence = 0;
+		m_PosterIndex = 0;
 
 		if ( data == null ){
 			CMNDebug.Log( "none GachaData" );
@@ -266,7 +267,9 @@ public class GachaContent : CMNBehaviour
 			m_TexFront.gameObject.SafeActive( false );
 		}
 
-		LoadTexture(m_TexFront, InitTexture);
+		if ( m_GachaData.poster != null && m_GachaData.poster.Length > 0 ){
+			LoadTexture(m_TexFront, InitTexture);
+		}
 
 		m_ObjFriend.SafeActive( false );
 		GachaData.Gacha.GachaButton playBtn = gacha != null ? gacha.available_button : null;
