@@ -191,7 +191,7 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
             if (loop) {
                 // Plain % keeps a negative value negative. Callers pass values from unwrapped line
                 // math.
-                val %= ItemCount;
+                val = ItemCount > 0 ? val % ItemCount : 0;
             } else {
                 // With no items, the index is 0, since Clamp to -1 would go below zero.
                 val = ItemCount > 0 ? Mathf.Clamp(value, 0, ItemCount - 1) : 0;
@@ -220,7 +220,7 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
 
             // ループか判定
             if (loop) {
-                val %= LineCount;
+                val = LineCount > 0 ? val % LineCount : 0;
             } else {
                 // With LineCount 0 this clamps to 0..-1. Mathf.Clamp then returns 0.
                 val = Mathf.Clamp(value, 0, LineCount - 1);
@@ -246,7 +246,7 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
 
             // ループか判定
             if (loop) {
-                val %= PageCount;
+                val = PageCount > 0 ? val % PageCount : 0;
             } else {
                 val = Mathf.Clamp(value, 0, PageCount - 1);
             }
@@ -801,7 +801,7 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
         int mtxIndex = itemMatrix.GetLength(0);
         if (loop) {
             // Double modulo wraps negative line numbers too.
-            index = (index % mtxIndex + mtxIndex) % mtxIndex;
+            index = Mathf.Min((index % mtxIndex + mtxIndex) % mtxIndex, LineCount - 1);
         } else {
             index = Mathf.Clamp(index, 0, LineCount - 1);
         }
@@ -846,7 +846,7 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
             if (scrollDir == Direction.Horizontal) {
                 position.x = scrollValueLimit;
             } else {
-                position.y = scrollValueLimit;
+                position.y = -scrollValueLimit;
             }
         }
         Scroll(position, false);
@@ -918,7 +918,7 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
 
             // 行の値をループかチェック
             if (loop) {
-                val = (val % mtxIndex + mtxIndex) % mtxIndex;
+                val = Mathf.Min((val % mtxIndex + mtxIndex) % mtxIndex, LineCount - 1);
             } else {
                 val = Mathf.Clamp(val, 0, LineCount - 1);
             }
