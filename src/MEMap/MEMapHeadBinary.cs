@@ -10,9 +10,9 @@ namespace MEMap
 		/// </summary>
 		public const string MEMAP_ID = "MEMap";
 
-		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = sizeof(byte) * 6)]
+		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = sizeof(byte) * 6)]
 		public string ID;
-		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = sizeof(byte) * 6)]
+		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = sizeof(byte) * 6)]
 		public string Ver;
 		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = sizeof(byte) * 4)]
 		public byte[] Type;
