@@ -328,6 +328,10 @@ namespace MEMap
 
             // 移動時間を求める
 
+            // A destination rate of -1 or less gives no forward speed; the neighbour is never reached.
+            if (hex_speed_type_rate <= -1.0f) {
+                return false;
+            }
             int move_tm = (int)Math.Ceiling(CalcDistSpeed(dirType, move_speed * (1.0f + hex_speed_rate), move_speed * (1.0f + hex_speed_type_rate)));
 
             
