@@ -382,9 +382,9 @@ namespace MEMap
 			int cost = (int)Math.Ceiling(dir_to_distance/2/nowSpeed);
 			//次のマスのスピードから次のマスの中心までの移動にかかる時間を計算
 			float nextSpeed = m_moveSpeed * nextSpeedRate;
-			// The rest is costed at the next cell's speed; both parts are rounded up to whole
-			// ticks.
-			cost += (int)Math.Ceiling((dir_to_distance-nowSpeed)/nextSpeed);
+			// The rest, past what those whole ticks covered, is costed at the next cell's speed, as
+			// MEMapMoveRect times a move.
+			cost += (int)Math.Ceiling((dir_to_distance-cost*nowSpeed)/nextSpeed);
 			return cost;
 		}
 		
