@@ -640,6 +640,7 @@ public class MEMapControl : CEIBehaviour
 			return;
 		}
 		float scale = CalcScale(value);
+		Vector2 oldScale = GetScale();
 		Vector2 mapPos = GetPosition();
 		// スケールを元に戻す
 		mapPos = new Vector2(mapPos.x * (1.0f /m_ObjCtrlMap.transform.localScale.x),mapPos.y * (1.0f /m_ObjCtrlMap.transform.localScale.y));
@@ -651,6 +652,7 @@ public class MEMapControl : CEIBehaviour
 		if(m_SpringPos != null && m_SpringPos.enabled)
 		{
 			Vector3 target = m_SpringPos.target;
+			target = new Vector3(target.x / oldScale.x,target.y / oldScale.y);
 			if(m_FitMinimumScaleEnable)
 			{
 				// Pos to correct against the new scale.
@@ -676,6 +678,7 @@ public class MEMapControl : CEIBehaviour
 		Vector2 mapPos = GetPosition();
 		// スケールを元に戻す
 		mapPos = new Vector2(mapPos.x * (1.0f /m_ObjCtrlMap.transform.localScale.x),mapPos.y * (1.0f /m_ObjCtrlMap.transform.localScale.y));
+		Vector2 oldScale = GetScale();
 		// Each axis is clamped on its own, starting from the scale at pinch start. The event
 		// reports the raw distance ratio, not the resulting scale.
 		m_ObjCtrlMap.transform.localScale = new Vector2(CalcLimitScale(m_preMapScale.x * scale),CalcLimitScale(m_preMapScale.y * scale));
@@ -686,6 +689,7 @@ public class MEMapControl : CEIBehaviour
 		if(m_SpringPos != null && m_SpringPos.enabled)
 		{
 			Vector3 target = m_SpringPos.target;
+			target = new Vector3(target.x / oldScale.x,target.y / oldScale.y);
 			if(m_FitMinimumScaleEnable)
 			{
 				target = CalcLimitPos(target);
