@@ -391,7 +391,7 @@ public class MEMapSelect : CEIBehaviour
             obj.transform.parent = m_ObjParent.transform;
             obj.name = select.obj.name;
             obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = (Vector3)m_MapCtrl.GetHex2Pos(select.hex);
+            obj.transform.localPosition = (Vector3)(m_MapCtrl.GetHex2Pos(select.hex) - (Vector2)m_ObjParent.transform.localPosition);
             SelectData data2 = Activator.CreateInstance(m_SelectClassType, new object[]{ obj, select.hex, select.type }) as SelectData;
             m_SelectList.Add(data2);
         }
@@ -545,7 +545,8 @@ public class MEMapSelect : CEIBehaviour
         }
 
         // 現在位置からHEX座標を求める
-        Vector2i hex = m_MapCtrl.GetPos2Hex(obj.transform.localPosition);
+        Vector3 parentPos = obj.transform.parent.localPosition;
+        Vector2i hex = m_MapCtrl.GetPos2Hex(obj.transform.localPosition + parentPos);
 
 
         // すでにそこにHEXがあった場合は元に戻す
@@ -561,7 +562,7 @@ public class MEMapSelect : CEIBehaviour
 
         // ピッタリ合わせる
         Vector2 pos = m_MapCtrl.GetHex2Pos(hex);
-        obj.transform.localPosition = new Vector3(pos.x, pos.y, obj.transform.localPosition.z);
+        obj.transform.localPosition = new Vector3(pos.x - parentPos.x, pos.y - parentPos.y, obj.transform.localPosition.z);
 
 
         // HEXの値情報の書き換え
@@ -575,7 +576,7 @@ public class MEMapSelect : CEIBehaviour
 
             if (selchild != null) {
 
-                selchild.hex = m_MapCtrl.GetPos2Hex(obj.transform.localPosition + child.localPosition);
+                selchild.hex = m_MapCtrl.GetPos2Hex(obj.transform.localPosition + parentPos + child.localPosition);
 
             }
         }
