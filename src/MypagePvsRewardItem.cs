@@ -15,6 +15,8 @@ public class MypagePvsRewardItem : DrariLia.CMNBehaviour
 
 	private RewardIcon m_Icon;
 
+	private LantaTec.ItemData m_Item;
+
 	private void Init()
 	{
 		if(m_Initialized)
@@ -27,6 +29,7 @@ public class MypagePvsRewardItem : DrariLia.CMNBehaviour
 	public void SetData(LantaTec.ItemData _item)
 	{
 		Init();
+		m_Item = _item;
 		// A null item hides the row so it does not keep showing the previous values.
 		if(_item == null)
 		{
@@ -61,5 +64,9 @@ public class MypagePvsRewardItem : DrariLia.CMNBehaviour
 	public void OnCreateRewardIcon(LinkPrefab.SendParam _param)
 	{
 		m_Icon = _param.gmo.GetComponent<RewardIcon>();
+		if(m_Icon != null && m_Item != null)
+		{
+			m_Icon.SetData(m_Item);
+		}
 	}
 }
