@@ -69,9 +69,14 @@ public class NetworkSetting : CMNScriptableObject<NetworkSetting>
 		{ 
 			int idx = -1;
 			
-			// Only the smartphone entry's release index is read here; the Standalone data and
-			// debugConnectServerIdx never affect the result.
-			idx = m_SmartPhoneServerData.connectServerIdx;
+			// The entry for the current platform is read, using the debug index when BUILD_DEBUG
+			// is defined and the release index otherwise.
+			ConnectServerData data = this.activeServerData;
+#if BUILD_DEBUG
+			idx = data.debugConnectServerIdx;
+#else
+			idx = data.connectServerIdx;
+#endif
 			
 			// An index of -1 (the default) or one past the end of the list after entries were
 			// removed both fall through to the warning.
@@ -83,6 +88,21 @@ public class NetworkSetting : CMNScriptableObject<NetworkSetting>
 			// Callers of useNetworkInfo and useNetworkName get null in this case, so they must
 			// handle a missing connection.
 			return null;
+		}
+	}
+
+	/// <summary>
+	/// 現在のプラットフォームの接続先サーバのデータ
+	/// </summary>
+	private ConnectServerData activeServerData
+	{
+		get
+		{
+#if UNITY_STANDALONE
+			return m_StandaloneServerData;
+#else
+			return m_SmartPhoneServerData;
+#endif
 		}
 	}
 
@@ -111,7 +131,11 @@ public class NetworkSetting : CMNScriptableObject<NetworkSetting>
 		{
 			// This changes the in-memory asset; in the editor that can persist into the saved
 			// asset.
-			m_SmartPhoneServerData.connectServerIdx = idx;	//スマートフォン接続
+#if BUILD_DEBUG
+			this.activeServerData.debugConnectServerIdx = idx;
+#else
+			this.activeServerData.connectServerIdx = idx;
+#endif
 			return true;
 		}
 		
