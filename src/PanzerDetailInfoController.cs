@@ -1199,6 +1199,7 @@ public class PanzerDetailInfoController : AppWindowBase, IWindowController
                         foreach( int partsID in resdata.partsIDArray )
                         {
                             LantaTec.PanzerPartsData partsData = null;
+                            panzerData2 = null;
 
                             if( m_ServerData.m_DictParts.ContainsKey( partsID ) )
                             {
