@@ -99,6 +99,7 @@ public class PanzerIcon : CMNBehaviour
 	
 	private PanzerStatus				m_Status;
 	private PanzerData					m_PanzerData;
+	private EPanzerTextureType			m_TextureType = EPanzerTextureType.eFullLD;
 
 	private Texture						m_DefaultTexture;
 
@@ -148,6 +149,7 @@ public class PanzerIcon : CMNBehaviour
 		m_Timer.Reset();
 		
 		m_PanzerData = _data;
+		m_TextureType = _type;
 		// Null means an empty slot: default picture, a shared placeholder name, and normal status.
 		// The endurance bar is left as it was.
 		if(_data == null)
@@ -494,7 +496,7 @@ public class PanzerIcon : CMNBehaviour
         // Data is applied again so the newly taken labels show the current state. If this runs
         // before any SetData, m_PanzerData is null and the icon falls back to the empty-slot
         // display.
-        SetData(m_PanzerData);
+        SetData(m_PanzerData, m_TextureType);
     }
 
     /// <summary>
