@@ -675,7 +675,7 @@ public class PanzerPartsChangeCustomController : AppWindowBase, IWindowControlle
 								// part goes onto that tank, so the two tanks swap parts. Otherwise
 								// the displaced part stays unequipped.
 								if( otherPanzerData != null ) {
-									before.Equip( data.tank_id );
+									before.Equip( otherPanzerData.tank_id );
 									otherPanzerData.EquipParts( before );
 								}
 							}
