@@ -1569,10 +1569,10 @@ public class PvpMenuScene : AppScene
             m_ServerData.m_StageIcon = _data.topographical_icon;
 
             // The counts come from the raw server arrays, before duplicates are removed. The
-            // panzer count is taken from the platoon data length.
+            // panzer count is taken from the panzer data length.
             m_ServerData.m_CardNum = new NumMax(_data.charaData.Length, _data.card_num_max);
 
-            m_ServerData.m_PanzerNum = new NumMax(_data.platoonData.Length, _data.tank_num_max);
+            m_ServerData.m_PanzerNum = new NumMax(_data.panzerData.Length, _data.tank_num_max);
 
             m_ServerData.m_PartsNum = new NumMax(_data.partsData.Length, _data.parts_num_max);
 
