@@ -255,7 +255,7 @@ public class PvpMenuSelectConditionController : AppWindowBase, IWindowController
 
 		ctrl.SetData(param.number, text, OnClickSelectCondition);
 
-		if(param.number == m_RecruitType)
+		if(param.number + 1 == m_RecruitType)
 		{
 			toggle.startsActive = true;
 		}
