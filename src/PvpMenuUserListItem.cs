@@ -81,9 +81,9 @@ public class PvpMenuUserListItem : ListItemGeneric<PvpMenuUserListItem.Data> {
 		int Second = curTime - m_DesableTime;
 
 		m_Timer.Reset();
-		// Uses m_LeftTime, the value set at show time, not the count saved in Disable. E.g. left
-		// 300, count 250 at disable, hidden 20 s: 300 - (20 - 250) = 530.
-		m_Timer.SetCount( (m_LeftTime - (Second-m_DesableCount)));
+		// Uses the count saved in Disable, less the seconds spent hidden. E.g. count 250 at
+		// disable, hidden 20 s: 250 - 20 = 230.
+		m_Timer.SetCount( (m_DesableCount - Second));
 		// -1 marks that no hidden period is being tracked.
 		m_DesableTime = -1;
 		m_DesableCount = 0;
