@@ -187,11 +187,10 @@ public class PvpMenuVSController : AppWindowBase, IWindowController
 		gameObject.SetActive(true);
 		
 		// Seconds the window spent hidden, whole seconds from realtimeSinceStartup. Example:
-		// hidden at 100 with 40 left on the timer, shown at 112 with m_LeftTime 60 gives 60 - (12
-		// - 40) = 88.
+		// hidden at 100 with 40 left on the timer, shown at 112 gives 40 - 12 = 28.
 		int DesableTime = (int)Time.realtimeSinceStartup - m_DesableTime;
 		m_Timer.Reset();
-		m_Timer.SetCount(m_LeftTime - (DesableTime - m_DesableCount), string.Empty );
+		m_Timer.SetCount(m_DesableCount - DesableTime, string.Empty );
 		// -1 and 0 mark "not hidden" so the next Disable records fresh values.
 		m_DesableTime = -1;
 		m_DesableCount = 0;
