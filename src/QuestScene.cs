@@ -186,8 +186,8 @@ m_SceneParam.m_PlayTopVoice = (m_SceneParam.m_TopVoice != null);
 m_SceneParam.m_LeaderVoiceDict = new Dictionary<int, VoiceDataGroup>();
 
 // platoonData is set only by a successful init response; if that request failed it is still null
-// here and this loop throws.
-foreach (var platoon in m_ServerData.platoonData)
+// here, so an empty array is iterated instead.
+foreach (var platoon in m_ServerData.platoonData ?? new PlatoonData[0])
 {
     if ( platoon == null) continue;
 
