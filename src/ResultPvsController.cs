@@ -165,18 +165,20 @@ public class ResultPvsController : AppWindowBase, IWindowController
         // points 100 and 300 at a deltaTime of 0.016, the gauge gains 3.2.
         this.m_CurrentGageValue += (nextRankTable.point - beforeRankTable.point) * Time.deltaTime;
 
-        // Reaching the next threshold clamps the gauge, plays the promotion and pauses. The
-        // grade-up and reward callbacks lift the pause.
-        if (nextRankTable.point <= this.m_CurrentGageValue)
+        // At the final rank, reaching the final points ends the gauge, even within a frame of the
+        // next threshold. Otherwise reaching the next threshold clamps the gauge, plays the
+        // promotion and pauses. The grade-up and reward callbacks lift the pause.
+        if (resultScene.m_ServerData.shadowData.after_user_data.event_rank <= m_CurrentViewRank && resultScene.m_ServerData.shadowData.after_user_data.point <= this.m_CurrentGageValue)
+        {
+            this.m_CurrentGageValue = resultScene.m_ServerData.shadowData.after_user_data.point;
+            this.ShowNextButton();
+            m_Initialized = false;
+        }
+        else if (nextRankTable.point <= this.m_CurrentGageValue)
         {
             this.m_CurrentGageValue = nextRankTable.point;
             this.SetGradeUp(beforeRankTable.rank_name, nextRankTable.rank_name);
             m_Pause = true;
-        }
-        else if (resultScene.m_ServerData.shadowData.after_user_data.event_rank <= m_CurrentViewRank && resultScene.m_ServerData.shadowData.after_user_data.point <= this.m_CurrentGageValue)
-        {
-            this.m_CurrentGageValue = resultScene.m_ServerData.shadowData.after_user_data.point;
-            this.ShowNextButton();
         }
 
 
