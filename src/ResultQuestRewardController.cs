@@ -261,6 +261,8 @@ public class ResultQuestRewardController : AppWindowBase , IWindowController
             // In the tutorial, WaitAnimFunc pauses every item, so the reveal chain is started here
             // from the first one.
             m_AnimCtrlList[0].PlayOpenAnim();
+        }else{
+            m_NextButtonObj.SafeActive(true) ;
         }
 
         // 次へボタンが出るまで待つ.
