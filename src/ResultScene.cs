@@ -144,6 +144,13 @@ public class ResultScene : AppScene {
 		//戦闘情報が返ってくるまで待つ
 		yield return StartCoroutine( RequestWait() );
 		
+		//初期化に失敗した場合はマイページへ戻る
+		if( m_ServerData.commonData == null ){
+			ClearHistory();
+			DrariLia.SceneBase.Instance.ChangeScene( "Mypage", null, true, false );
+			yield break;
+		}
+		
 		//ここでローディングを表示して各制御へ
 		AppSystem.Instance.ShowLoading( false );
 
