@@ -98,7 +98,7 @@ public class ShopListController : AppWindowBase, IWindowController
         ShopStoneItem[] itemList,
 		bool textEnable = true)
     {
-		m_VMoney = vmoney;
+		m_VMoney = vmoney != null ? vmoney : new ShopVMoneyData();
 		m_ProductList = productList;
 		m_ItemList = itemList;
 
