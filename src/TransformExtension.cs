@@ -44,6 +44,7 @@ public static class TransformExtension {
 				if ( gameObject.transform.parent == null && gameObject.name == descendantNames[0] ) {
 					descendantNames.RemoveAt( 0 );
 					descendant = gameObject.transform;
+					break;
 				}
 			}
 		}
