@@ -98,9 +98,9 @@ public class TutorialMessageWindow : CMNBehaviour
                         case "wait":
                             // ちょいとまち
                             float val = 0.0f;
-                            // A tag with no ':' value, such as "[wait]", throws here because index
+                            // A tag with no ':' value, such as "[wait]", does not wait because index
                             // 1 does not exist.
-                            if (float.TryParse(tagValues[1], out val))
+                            if (tagValues.Length > 1 && float.TryParse(tagValues[1], out val))
                             {
                                 float pre_time = Time.realtimeSinceStartup;
                                 while (Time.realtimeSinceStartup - pre_time <= val && m_RequestSkip == false)
@@ -115,7 +115,7 @@ public class TutorialMessageWindow : CMNBehaviour
                                 float val2 = 0.0f;
                                 // A speed value that is not a number goes back to the default
                                 // interval.
-                                if (float.TryParse(tagValues[1], out val2))
+                                if (tagValues.Length > 1 && float.TryParse(tagValues[1], out val2))
                                 {
                                     msgInterval = val2;
                                 }
