@@ -214,6 +214,10 @@ public class TutorialTopController : AppWindowBase, IWindowController
 						}
 						message += TextData.GetText( "Tutorial", 400050 );
 					}
+					if( !string.IsNullOrEmpty( message ) )
+					{
+						m_uiInfoUserName.SafeText( message );
+					}
 				}
 				break;
 		}
@@ -408,6 +412,8 @@ public class TutorialTopController : AppWindowBase, IWindowController
 			// Name-length, invalid-name and existing-name codes only set the flags read by the
 			// revise step. Any other failure opens the system dialog with responseFunc. Every
 			// failure returns to eRevise.
+			m_ErrorNameNum = false;
+			m_ErrorNGName = false;
 			if( response.ResponseCode == HttpMsgPackRequest.RespCode.NAME_COUNT_ERROR )
 			{
 				m_ErrorNameNum = true;					// ネームの文字数がオーバー

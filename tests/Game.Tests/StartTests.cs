@@ -30,7 +30,14 @@ public class StartTests : PlayerGameTest
 		Tap("click WebViewDialog/ButtonClose");
 		RunUntil(() => Player.Find("WebViewDialog") == null, "the policy closed");
 		Tap("click m_uiPolicy");
+		// A name the server refuses as too long is revised, with the reason shown.
+		Tap("input m_uiInputUserName TesterTester");
 		Tap("click ButtonConfirm");
+		Tap("click ButtonOK");
+		RunUntil(() => Player.Find("m_objRevise/ButtonRevise") != null, "the name refused");
+		Assert.Equal("Tutorial:400040", Player.Find("m_uiInfoUserName").GetComponent<UILabel>().text);
+		Tap("input m_uiInputUserName Tester");
+		Tap("click ButtonRevise");
 		Tap("click ButtonOK");
 		ReadTutorialMessage();
 		ReachScene(SceneName.Battle);
