@@ -290,6 +290,15 @@ public class UserInfoController : WindowBase,IWindowController
     {
         if (m_Param == null) return;
 
+        if (m_Param.stamina >= m_Param.stamina_max && m_Param.stamina - _value < m_Param.stamina_max)
+        {
+            m_Param.stamina_recover_next = m_Param.stamina_recover_interval;
+
+            m_Param.data_get_time = (int)Time.realtimeSinceStartup;
+
+            m_Timer.SetCount(m_Param.NextRecoverTime, string.Empty);
+        }
+
         SetStamina(m_Param.stamina - _value, m_Param.stamina_max);
     }
 
@@ -344,7 +353,7 @@ public class UserInfoController : WindowBase,IWindowController
     {
         if (m_Param == null) return;
 
-        SetUserExp(_value,m_Param.exp_from, m_Param.exp_to);
+        SetUserExp(_value,m_Param.exp_from, m_Param.exp_to - 1);
     }
 
     public void AddUserExp(int _value)
