@@ -52,6 +52,7 @@ public class WebView : MonoBehaviour {
 	{
 		if(isStarted && visible){
 			instance = this;
+			visible = false;
 			Visible = true;
 		}
 	}
@@ -62,6 +63,11 @@ public class WebView : MonoBehaviour {
 			Visible = false;
 			visible = true;//表示状態は保持する
 		}
+	}
+
+	void OnDestroy()
+	{
+		if(webView!=null) Destroy(webView.gameObject);
 	}
 
 	static void OnJavascriptMessage(string message)
