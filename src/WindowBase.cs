@@ -349,6 +349,10 @@ public abstract class WindowBase : CMNBehaviour
         {
             StartCoroutine(yieldClose(deleteEnable));
         }
+        else
+        {
+            m_Closing = false;
+        }
 
 
     }
@@ -390,7 +394,7 @@ public abstract class WindowBase : CMNBehaviour
         else
         {
             //前のポップアップがバックグラウンドを触っていた場合は戻す。
-            if (m_PopupEnable && (g_PopupZCount != 0) && (m_BackGround != null) && (bgPanel != null))
+            if (m_PopupEnable && (g_PopupZCount != 0))
             {
                 if (TopPopup != this)
                 {
@@ -403,8 +407,11 @@ public abstract class WindowBase : CMNBehaviour
                 {
                     if (Prev != null)
                     {
-                        bgPanel.depth = Prev.BGDepth;
-                        m_BackGround.SetLayer(Prev.BGLayer);
+                        if ((m_BackGround != null) && (bgPanel != null))
+                        {
+                            bgPanel.depth = Prev.BGDepth;
+                            m_BackGround.SetLayer(Prev.BGLayer);
+                        }
                         TopPopup = Prev;
                     }
                 }
@@ -413,6 +420,10 @@ public abstract class WindowBase : CMNBehaviour
             if (m_BackGround != null && g_PopupZCount == 0)
             {
                 m_BackGround.SetActive(false);
+                ResetPopup();
+            }
+            else if (m_PopupEnable && g_PopupZCount == 0)
+            {
                 ResetPopup();
             }
 
