@@ -13,9 +13,9 @@ namespace AI
 		/// <summary>
 		/// Six bytes are reserved here, so an ID longer than six bytes does not fit.
 		/// </summary>
-		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = sizeof(byte) * 6)]
+		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = sizeof(byte) * 6)]
 		public string ID;
-		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = sizeof(byte) * 6)]
+		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = sizeof(byte) * 6)]
 		public string Ver;
 		[System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = sizeof(byte) * 4)]
 		public byte[] Type;
