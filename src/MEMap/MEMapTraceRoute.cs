@@ -361,7 +361,7 @@ namespace MEMap
 					// Cells without map data count as blocked, like no_entry cells.
 					return true;
 				}
-				else if(hexInfo.no_entry)
+				else if(hexInfo.no_entry || GetSpeedRate(hexInfo, m_type) <= 0)
 				{
 					return true;
 				}
