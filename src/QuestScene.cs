@@ -471,9 +471,8 @@ foreach (var platoon in m_ServerData.platoonData ?? new PlatoonData[0])
             // Counts come from the raw response arrays, so duplicate ids still count toward the
             // cur values checked below.
             m_ServerData.card_num = new NumMax(data.charaData.Length, data.card_num_max);
-            // The current tank count uses the raw platoonData length, duplicates included, not the
-            // tank array.
-            m_ServerData.tank_num = new NumMax(data.platoonData.Length , data.tank_num_max);
+            // The current tank count uses the raw panzerData length, duplicates included.
+            m_ServerData.tank_num = new NumMax(data.panzerData.Length , data.tank_num_max);
             m_ServerData.parts_num = new NumMax(data.partsData.Length , data.parts_num_max);
 
             // 天城ボイス情報
