@@ -494,6 +494,7 @@ public class FormationCharaCompositionController : AppWindowBase, IWindowControl
         if (bef_refine_type != refine_type)
         {
             CreateList();
+            if (m_ButtonDecide != null) m_ButtonDecide.SetEnableAll(false);
         }
         else if(bef_sort_type != sort_type)
         {
