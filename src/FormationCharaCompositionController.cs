@@ -720,9 +720,9 @@ public class FormationCharaCompositionController : AppWindowBase, IWindowControl
     {
         int count = 3;
         SortParam[] datas = new SortParam[count];
-        datas[0] = new SortParam((int)0, TextData.GetText("Common", 23000));//全て
-        datas[1] = new SortParam((int)1, TextData.GetText("Common", 23001));//キャラ被りなし
-        datas[2] = new SortParam((int)7, TextData.GetText("Common", 23016));//表示条件（小隊未配置キャラクター）
+        datas[0] = new SortParam(0, TextData.GetText("Common", 23000));//全て
+        datas[1] = new SortParam(1, TextData.GetText("Common", 23001));//キャラ被りなし
+        datas[2] = new SortParam(7, TextData.GetText("Common", 23016));//表示条件（小隊未配置キャラクター）
 
         for (int i = 0; i < count; ++i)
         {
