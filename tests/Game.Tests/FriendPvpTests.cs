@@ -635,6 +635,8 @@ public class FriendPvpTests : PlayerGameTest
 		public void Transfer(string code, Action<Func<bool>, string> wait)
 		{
 			wait(() => Sees("m_ButtonTransferInput"), "other device: title");
+			// The title opens over its own frames, which a busy machine runs slower than the clock.
+			Do("frames 30");
 			Look(1000, wait);
 			Tap("click m_ButtonTransferInput", "m_Input", wait);
 			Do("input m_Input " + code);
