@@ -52,7 +52,6 @@ public class PvpMenuUserListItem : ListItemGeneric<PvpMenuUserListItem.Data> {
 	private int itemId;
 
 	private CountDownTimer m_Timer;
-	private int m_LeftTime; 
 	private int m_DesableCount;
 
 	private System.Action<int> m_ClickButtonFunction;
@@ -143,7 +142,6 @@ public class PvpMenuUserListItem : ListItemGeneric<PvpMenuUserListItem.Data> {
 						m_uiBattleCondition.gameObject.SetActive(false);
 					}
 					//--------------時間---
-					m_LeftTime = item.roomData.left_time;
 					m_Timer.SetCount(item.roomData.left_time);
 
 					m_uiBattleTime.SafeText(CMNUtil.StrDateTimeMS(item.roomData.left_time));
