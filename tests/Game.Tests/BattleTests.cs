@@ -146,8 +146,8 @@ public class BattleTests : PlayerGameTest
 	}
 
 	//----------------------------------------------------------------
-	/// A saved user's battle on the first stage, entered by taps from My page through Quest and
-	/// started with its start button.
+	/// A saved user's battle on a stage of the first area (the first stage unless one is named),
+	/// entered by taps from My page through Quest and started with its start button.
 	private ServerAccount EnterQuestBattle(System.Action<ServerAccount> prepare = null, string stage = "練習試合")
 	{
 		ServerAccount account = SavedUser();
