@@ -506,8 +506,7 @@ public class PanzerPartsCatalogListItem : ListItemGeneric<PanzerPartsCatalogList
 			// for rows that cannot be selected.
 			if(m_DispMode == EDispMode.eCatalog) {
 				m_ColliderListItem.enabled = false;
-				// m_PartsData is dereferenced here without a null check.
-				m_ObjCondition.SafeActive(m_PartsData.IsEquip);	// 通常中に装備された時に表示.
+				m_ObjCondition.SafeActive(m_PartsData != null && m_PartsData.IsEquip);	// 通常中に装備された時に表示.
 			}
 			else {
 				m_ColliderListItem.enabled = false;
