@@ -676,8 +676,8 @@ public class PanzerPartsCatalogListItem : ListItemGeneric<PanzerPartsCatalogList
 		int	vy	=	0;
 
 		// The sort key is read from global runtime data on every comparison, so it must not change
-		// while a sort is running.
-		LantaTec.ESortTypeParam	sortTypeParam	=	(LantaTec.ESortTypeParam)LantaTec.RuntimeData.PartsCatalogSortTypeParam;
+		// while a sort is running. Remodel rows, the parts change's list, use that screen's key.
+		LantaTec.ESortTypeParam	sortTypeParam	=	(LantaTec.ESortTypeParam)(x.mode == EDispMode.eRemodel ? LantaTec.RuntimeData.PartsChangeSortTypeParam : LantaTec.RuntimeData.PartsCatalogSortTypeParam);
 		bool	isUp					=	true;
 
 		switch(sortTypeParam) {

@@ -93,13 +93,18 @@ public class FormationTests : PlayerGameTest
 		Tap("click m_ObjPartsChange/ButtonWeapon");
 		RunUntil(() => Player.Find("PanzerPartsChangeCustom/m_ButtonDecide") != null, "parts change");
 		Assert.NotNull(Player.Find("0/CmnPanzerPartsCatalogListItem(Clone)/m_ObjRemove"));
+		// Sort0 is the later parts first: the part added last (8) comes first after the remove row.
+		Tap("click PanzerPartsChangeCustom/ButtonSort");
+		Tap("click Sort0");
+		Tap("click CmnSort/m_ButtonDecide");
+		Frames(5);
 		Tap("click 1/CmnPanzerPartsCatalogListItem(Clone)/m_ButtonListItem");
 		Tap("click PanzerPartsChangeCustom/m_ButtonDecide");
 		RunUntil(() => Player.Find("CmnPanzerDetailInfo/m_ObjPartsChange") != null, "back at the tank");
 		lock (Server.State)
 		{
 			Assert.Equal(0, account.FindPart(1).tank_id);
-			Assert.Equal(1, account.Parts.Count(p => p.item_id == 502001 && p.tank_id == 1 && p.parts_id > 6));
+			Assert.Equal(1, account.FindPart(8).tank_id);
 		}
 
 		ReloadFormation();
