@@ -12,6 +12,7 @@ using LantaTec;
 ///   キャラ   "Textures/Chara/&lt;resource&gt;[_&lt;resource_type&gt;]_&lt;種類&gt;"  種類: cutin_l, cutin_r, face_l, face_r, full
 ///   戦車     "Textures/Panzer/&lt;resource&gt;_&lt;種類&gt;"                   種類: battle, full_l, full_ld, full_r, full_rd
 ///   パーツ   "Textures/Parts/parts_&lt;ItemCategory&gt;_&lt;ERankPanzer&gt;", ランク表示 "Textures/Parts/rank_&lt;ERankPanzer&gt;"
+///   アイテム "Textures/Item/&lt;resource&gt;"
 ///   ガチャ演出 "Textures/GachaMovie/&lt;名前&gt;"
 ///
 /// 文言は TextData の "Common" カテゴリの次の番号から取る:
@@ -27,6 +28,7 @@ public static class AppUtil
 	public const string TEXTURE_CHARA_DIR = "Textures/Chara/";
 	public const string TEXTURE_PANZER_DIR = "Textures/Panzer/";
 	public const string TEXTURE_PARTS_DIR = "Textures/Parts/";
+	public const string TEXTURE_ITEM_DIR = "Textures/Item/";
 	public const string TEXTURE_GACHA_MOVIE_DIR = "Textures/GachaMovie/";
 
 	/// <summary>
@@ -283,6 +285,14 @@ public static class AppUtil
 		int rank = PanzerRank(rarity);
 		ChangePanzerPartsTexture(texture, category, rank);
 		ChangeTexture(rankTexture, TEXTURE_PARTS_DIR + "rank_" + rank);
+	}
+
+	/// <summary>
+	/// アイテムのテクスチャに切り替える（リソースが無ければ外す）.
+	/// </summary>
+	public static void ChangeItemTexture(UITexture texture, string resource)
+	{
+		ChangeTexture(texture, string.IsNullOrEmpty(resource) ? string.Empty : TEXTURE_ITEM_DIR + resource);
 	}
 
 	/// <summary>

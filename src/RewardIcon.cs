@@ -112,9 +112,7 @@ public class RewardIcon : DrariLia.CMNBehaviour
 				if( m_ItemBase != null ) m_ItemBase.SetActive( true );
 				if( m_ItemTex != null )
 				{
-					// This assigns the texture to itself, so the icon keeps whatever texture it
-					// already had. _item.resource is not used for this category.
-					m_ItemTex.mainTexture = m_ItemTex.mainTexture;
+					AppUtil.ChangeItemTexture( m_ItemTex, _item.resource );
 				}
 				break;
 
